@@ -1,0 +1,5 @@
+namespace Activities.Types {
+	public class CultureActivity : Activity {
+		public int CultureId;
+	}
+}

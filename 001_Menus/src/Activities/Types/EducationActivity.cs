@@ -1,0 +1,7 @@
+using Types;
+
+namespace Activities.Types {
+	public class EducationActivity : Activity {
+		public EducationType EducationType;
+	}
+}

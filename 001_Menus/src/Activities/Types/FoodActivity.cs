@@ -1,0 +1,5 @@
+namespace Activities.Types {
+	public class FoodActivity : Activity {
+		public int ItemId;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Activities.Types {
+	public class VictoryActivity : Activity {
+		[HideInInspector] public string Victor;
+	}
+}

@@ -1,0 +1,7 @@
+using Types;
+
+namespace Activities.Types {
+	public class WorkActivity : Activity {
+		public BuildingType WorkType;
+	}
+}

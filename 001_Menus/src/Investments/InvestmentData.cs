@@ -1,0 +1,10 @@
+using System;
+
+namespace Investments
+{
+    [Serializable]
+    public class InvestmentData
+    {
+        public int[] Data;
+    }
+}

@@ -1,0 +1,11 @@
+using Boo.Lang;
+using UnityEngine;
+
+namespace Items
+{
+    [CreateAssetMenu(menuName = "Indiana/Investment Item")]
+    public class InvestmentItem : Item
+    {
+        
+    }
+}

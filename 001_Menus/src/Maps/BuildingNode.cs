@@ -1,0 +1,10 @@
+using Types;
+
+namespace Maps
+{
+  public class BuildingNode : MapNode
+  {
+    // Public Fields
+    public BuildingType Type;
+  }
+}

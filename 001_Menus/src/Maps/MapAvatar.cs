@@ -1,0 +1,10 @@
+using Types;
+using UnityEngine;
+
+namespace Maps
+{
+  public class MapAvatar : MonoBehaviour
+  {
+    public AvatarType AvatarType;
+  }
+}

@@ -1,0 +1,5 @@
+namespace Menus {
+    public interface IMenuItemDelegate {
+        void OnItemSelected(int id);
+    }
+}

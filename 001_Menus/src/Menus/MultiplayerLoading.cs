@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Menus
+{
+    public class MultiplayerLoading : MonoBehaviour
+    {
+    }
+}

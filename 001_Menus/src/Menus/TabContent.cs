@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Menus
+{
+  public class TabContent : MonoBehaviour
+  {
+    // Public Fields
+    public int Index;
+  }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Saves
+{
+    public class SaveGame
+    {   
+        public SaveGame() { }
+    }
+}

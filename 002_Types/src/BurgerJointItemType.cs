@@ -1,0 +1,11 @@
+namespace Types
+{
+    public enum BurgerJointItemType
+    {
+        BurgerMeal,
+        ChickenNuggets,
+        Fries,
+        HotDog,
+        Shake
+    }
+}

@@ -1,0 +1,10 @@
+namespace Types
+{
+    public enum ButtonEffectType
+    {
+        Color,
+        Scale,
+        None,
+        Both // Color + Scale
+    }
+}

@@ -1,0 +1,24 @@
+namespace Types.Comparers
+{
+    public enum ActionType
+    {
+        Move,
+        Buy,
+        Exit,
+        Work,
+        Rent,
+        Relax,
+        PayRent,
+        Deposit,
+        Withdraw,
+        TakeLoan,
+        PayLoan,
+        BuyInvestment,
+        SellInvestment,
+        ApplyForJob,
+        Enroll,
+        Study,
+        ConfirmEnroll,
+        SwitchBuilding
+    }
+}

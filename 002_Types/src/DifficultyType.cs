@@ -1,0 +1,10 @@
+namespace Types
+{
+	public enum DifficultyType
+	{
+		Short,
+		Medium,
+		Long,
+		Marathon
+	}
+}

@@ -1,0 +1,8 @@
+namespace Types 
+{
+	public enum DirectionType
+	{
+		Left,
+		Right
+	}
+}

@@ -1,0 +1,9 @@
+namespace Types
+{
+    public enum EmojiType
+    {
+        Positive, // green
+        Negative, // red
+        Neutral // grey
+    }
+}

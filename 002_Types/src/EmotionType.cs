@@ -1,0 +1,10 @@
+namespace Types
+{
+    public enum EmotionType
+    {
+        Happy,
+        Sad,
+        Shock,
+        Angry
+    }
+}

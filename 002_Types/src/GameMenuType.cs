@@ -1,0 +1,22 @@
+namespace Types
+{
+    // Main menu screens
+    public enum GameMenuType
+    {
+        MainMenu,
+
+        // Multiplayer begin
+        MultiplayerAuthenticate, // Only one player can be logged in
+        MultiplayerMatchmaking,
+        PlayerSelection,
+        AvatarSelection,
+        DifficultySelection,
+        LoadingScreen,
+        // Multiplayer end
+
+        // Challenge CPU begin
+        ChallengeCpuScreen
+        // Challenge CPU end
+
+    }
+}

@@ -1,0 +1,13 @@
+namespace Types
+{
+    public enum InputGameMode
+    {
+        Board,
+        Building,
+        Weekend,
+        Freeze,
+        PlayerInformation,
+        Tutorial,
+        Comic
+    }
+}

@@ -1,0 +1,11 @@
+namespace Types
+{
+	public enum InputMenuMode
+	{
+        Hidden,
+        Menu,
+        Settings,
+        Freeze,
+        ScoreScreen
+	}
+}

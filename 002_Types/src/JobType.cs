@@ -1,0 +1,16 @@
+namespace Types
+{
+    public enum JobType
+    {
+        Any,
+        Academic,
+        Business,
+        Clerk,
+        Food,
+        Office,
+        Management,
+        None,
+        Tech,
+        Service
+    }
+}

@@ -1,0 +1,12 @@
+namespace Types
+{
+	public enum NetworkMenuType
+	{
+		GameBrowser,
+		HostOptions,
+        HostOrJoin,
+        Lobby,
+        None,
+        StatusMessage
+	}
+}

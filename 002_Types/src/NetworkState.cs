@@ -1,0 +1,14 @@
+namespace Types
+{
+    public enum NetworkState
+    {
+        None,
+        Connected,
+        Registered,
+        Authorized,
+        PendingMatch,
+        Match,
+        Game
+    }
+
+}

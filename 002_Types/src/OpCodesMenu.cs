@@ -1,0 +1,18 @@
+namespace Types
+{
+    public enum OpCodesMenu
+    {
+        DisconnectGameSparks = 0,
+
+        GameReady = 1001,
+        /// <summary>
+        /// Message Data: bool withbots
+        /// </summary>
+        StartGame = 1002,
+        ImReady = 1003,
+        ChoseAvatar = 1004,
+        UpdatePlayersAvatar = 1005,
+        LobbyCountdown = 1006,
+        HostForceStarted = 1007
+    }
+}

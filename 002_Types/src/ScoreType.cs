@@ -1,0 +1,10 @@
+namespace Types
+{
+    public enum ScoreType
+    {
+        Health,
+        Wealth,
+        Education,
+        Happiness
+    }
+}
