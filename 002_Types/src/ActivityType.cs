@@ -2,7 +2,10 @@ namespace Types {
     public enum ActivityCardType {
         Positive, // green
         Negative, // red
-        Neutral // grey
+        Neutral, // grey
+        Pos = Positive,
+        Neg = Negative,
+        Neu = Neutral
     }
     public static class ActivityType {
         public const int FoodSpoiled = 0;

@@ -16,6 +16,38 @@ namespace Types
         TechStartup,
         University,
         Culture,
-        Any
+        Any,
+        InformationBooth, // no building menu open: the map
+        Homeless,
+        PLAYER_WIDGET,
+        Housing,
+        SleepLocation,
+        Smithy,
+
+        ApplianceStore = Appliances,
+        Appliance = Appliances,
+        Broker = Investments,
+        Investment = Investments,
+        InvestmentStore = Investments,
+        Invest = Investments,
+        ClothingStore = Clothing,
+        Clothes = Clothing,
+        Mall = Clothing,
+        KFC = FastFood,
+        Cluckers = FastFood,
+        Restaurant = FastFood,
+        Government = GovernmentOffice,
+        GovernmentSellNRent = GovernmentOffice,
+        FitnessMembership = Gym,
+        Supermarket = Market,
+        House = Market, // storage food and lottery tickets, bought at the market
+        Entertainment = Culture,
+        Startups = TechStartup,
+        PlayerShittyApartment = CheapHousing,
+        PlayerFancyApartment = FancyHousing,
+        FancyApartment = FancyHousing,
+        Work = CheapHousing, // a new player's square: home, where every week starts
+        Mortengangen = CheapHousing,
+        Wardrobe = CheapHousing
     }
 }

@@ -5,6 +5,11 @@ namespace Types
 		Short,
 		Medium,
 		Long,
-		Marathon
+		Marathon,
+
+		Easy = Short,
+		Normal = Medium,
+		Hard = Long,
+		Extreme = Marathon
 	}
 }

@@ -12,6 +12,19 @@ namespace Types
         Phd = 7,
         PostDoctoral = 8,
         Research = 9,
-        Publishing = 10
+        Publishing = 10,
+        CommerceMediocre = 11,
+        CommerceProper = 12,
+        HobbyCards = 13,
+        HobbyJogging = 14,
+        HealthBooks = 15,
+        HealthScripts = 16,
+        AppetiteBakery = 17,
+        AppetiteCafe = 18,
+        BeautyHair = 19,
+        BeautyNails = 20,
+        VocationalSchool = 21,
+
+        Basic = None // the education every player starts with
     }
 }

@@ -4,6 +4,8 @@ namespace Types
     {
         Positive, // green
         Negative, // red
-        Neutral // grey
+        Neutral, // grey
+        Happy = Positive,
+        Angry = Negative
     }
 }

@@ -5,6 +5,9 @@ namespace Types
         Happy,
         Sad,
         Shock,
-        Angry
+        Angry,
+        Worry,
+        Money,
+        Relax
     }
 }

@@ -19,7 +19,27 @@ namespace Types
         HasNoClothes,
         AlreadyHasLoan,
         DontHaveLoan,
-        JobNotAvailable
+        JobNotAvailable,
+        NotEnoughCashForLoan,
+        GotTheJob,
+        WrongClothes,
+
+        Delivery = None, // an online action that went through
+        NotEnoughCash = NotEnoughFunds,
+        NotEnoughMoney = NotEnoughFunds,
+        AlreadyHaveTheJob = AlreadyHaveJob,
+        NotEnoughEducation = RequirementEducationNotMet,
+        MissingRequiredEducation = RequirementEducationNotMet,
+        MissingRequiredExperience = NotEnoughExperience,
+        AlreadyHaveAppliance = AlreadyHasItem,
+        AlreadyHaveCulture = AlreadyHasCulture,
+        AlreadyInvestedItem = AlreadyHasInvestment,
+        AlreadyFinished = AlreadyFinishedDegree,
+        AlreadyHaveTheEducation = AlreadyFinishedDegree,
+        FoodStorageFull = FullFoodStorage,
+        FridgeFull = FullFoodStorage,
+        NotEnoughClothes = HasNoClothes,
+        AlreadyHaveLoan = AlreadyHasLoan
     }
 
 }

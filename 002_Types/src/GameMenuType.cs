@@ -15,8 +15,11 @@ namespace Types
         // Multiplayer end
 
         // Challenge CPU begin
-        ChallengeCpuScreen
+        ChallengeCpuScreen,
         // Challenge CPU end
 
+        ChallengeCpu = ChallengeCpuScreen,
+        ChallengeCPU = ChallengeCpuScreen,
+        RoomType = LoadingScreen // the game is set up: load it
     }
 }

@@ -8,6 +8,24 @@ namespace Types
         Freeze,
         PlayerInformation,
         Tutorial,
-        Comic
+        Comic,
+        None,
+        Menu,
+        PlayerTurn,
+        PostRoll,
+
+        BOARD = Board,
+        Overview = Board,
+        Input = Board,
+        HighlightedBuilding = Board,
+        BuildingMenu = Building,
+        PLAYER_WIDGET = Weekend, // the weekend cards, shown in the player widget
+        GameOver = Freeze, // the no-input mode of the keyboard and mouse controllers
+        NoInput = Freeze,
+        Locked = Freeze,
+        Travelling = Freeze,
+        POPUP = Freeze,
+        Information = PlayerInformation,
+        PlayerInfo = PlayerInformation
     }
 }

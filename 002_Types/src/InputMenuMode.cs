@@ -6,6 +6,19 @@ namespace Types
         Menu,
         Settings,
         Freeze,
-        ScoreScreen
+        ScoreScreen,
+        MouseFree,
+        RealPlayerControl,
+        OnlineOnly,
+
+        None = Hidden,
+        InGame = Hidden,
+        Ingame = Hidden,
+        InGameMenu = Menu,
+        SettingsWindow = Settings,
+        Loading = Freeze,
+        NoInput = Freeze,
+        Closing = Freeze,
+        ForcedOneShot = Freeze
 	}
 }

@@ -11,6 +11,10 @@ namespace Types
         Management,
         None,
         Tech,
-        Service
+        Service,
+        Custodian,
+
+        NONE = None,
+        Jobless = None
     }
 }

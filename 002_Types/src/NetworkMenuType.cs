@@ -7,6 +7,13 @@ namespace Types
         HostOrJoin,
         Lobby,
         None,
-        StatusMessage
+        StatusMessage,
+
+        Hidden = None,
+        Main = None,
+        HostJoin = HostOrJoin,
+        DisplayStatus = StatusMessage,
+        DisplayInfo = StatusMessage,
+        Loading = StatusMessage // the status menu, showing the connection's progress
 	}
 }

@@ -2,6 +2,7 @@ namespace Types
 {
     public enum OpCode
     {
+        Invalid = 0,
         ApplyForJob = 1,
         MoveToBuilding = 2,
         BuyItem = 3,
@@ -39,6 +40,51 @@ namespace Types
         EmojiClicked = 34,
         HeartBeat = 35,
         RequestPlayerInfo = 36,
-        DropPlayer = 37
+        DropPlayer = 37,
+
+        // The receiver's names (Network/RealtimeNetworkManager)
+        Enroll = EducationApplication,
+        Invest = BuyInvestment,
+        FinishedTurn = RoundEnded,
+        PlayerIsReady = IsReady,
+        HostStartGame = StartGame,
+        OpenedEnrollmentWindow = EnrollmentWindow,
+        PlayerHasSynced = HasSyncedPlayer,
+        StartRound = BeginYourWeek,
+        PlayerBegunControlling = ShowInfo,
+        PlayerLeftControlling = HideInfo,
+        Sync = PlayerSyncInfo,
+        UseEmoji = EmojiClicked,
+        SyncPlayerConnection = HeartBeat,
+        ReAskForSyncData = RequestPlayerInfo,
+
+        // The sender's names (Level/NetworkActionReceiver)
+        PLAYER_APPLIED_FOR_JOB = ApplyForJob,
+        PLAYER_MOVING = MoveToBuilding,
+        PLAYER_BUYING_ITEM = BuyItem,
+        PLAYER_APPLIED_FOR_EDUCATION = EducationApplication,
+        PLAYER_WORK = PerformWork,
+        PLAYER_BANK_DESPOSIT = BankDeposit,
+        PLAYER_BANK_WITHDRAW = BankWithdraw,
+        PLAYER_APPLY_FOR_LOAN = ApplyForLoan,
+        PLAYER_PAY_LOAN = PayLoan,
+        PLAYER_ADD_INVESTMENT = BuyInvestment,
+        PLAYER_RELAX = Relax,
+        PLAYER_WEEK_DONE = RoundEnded,
+        PLAYER_PAID_RENT = PayRent,
+        PLAYER_CLOSED_BUILDING = CloseBuilding,
+        PLAYER_SWAP_TAB = ChangeTab,
+        PLAYER_OPEN_ENROLLMENT_WINDOW = EnrollmentWindow,
+        PLAYER_STUDYING = Study,
+        PLAYER_RENT_APPARTMENT = RentApartment,
+        PLAYER_SHOW_NEXT_CARD = ShowNextCard,
+        PLAYER_SHOW_INFO = ShowInfo,
+        PLAYER_HIDE_INFO = HideInfo,
+        NEW_WEEK_DATA = PlayerSyncInfo,
+        PLAYER_HIGHLIGHTING_BUILDING = HighlightBuilding,
+        PLAYER_SELECTING_INVESTMENT = InvestmentSelected,
+        PLAYER_SELECTING_JOB = JobSelected,
+        PLAYER_OPEN_BUILDING = OpenBuilding,
+        PLAYER_USING_EMOJI = EmojiClicked
     }
 }

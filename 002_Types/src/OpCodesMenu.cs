@@ -13,6 +13,15 @@ namespace Types
         ChoseAvatar = 1004,
         UpdatePlayersAvatar = 1005,
         LobbyCountdown = 1006,
-        HostForceStarted = 1007
+        HostForceStarted = 1007,
+        Invalid = 1008,
+        Request = 1009,
+
+        PlayerDataSentOut = GameReady,
+        Response = ImReady,
+        AvatarChange = ChoseAvatar,
+        AvatarInfo = UpdatePlayersAvatar,
+        PlayerUpdateMatchmakingCountdown = LobbyCountdown,
+        StartGameFinal = HostForceStarted
     }
 }

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Buildings;
 using Buildings.BuildingButton;
-using Game.Difficulty;
+using static Game.Difficulty;
 using Level;
 using Network;
 using Players;
@@ -541,9 +541,9 @@ namespace AI {
 		}
 
 		private bool HasActivity(int id) {
-			List<NetworkData.PlayerWeekData.CardData> weekActivities = CurrentAi.Rounds[CurrentWeekIndex].WeekActivities;
+			List<Network.NetworkData.PlayerWeekData.CardData> weekActivities = CurrentAi.Rounds[CurrentWeekIndex].WeekActivities;
 			
-			foreach (NetworkData.PlayerWeekData.CardData t in weekActivities) {
+			foreach (Network.NetworkData.PlayerWeekData.CardData t in weekActivities) {
 				if (t.Id == id) {
 					return true;
 				}

@@ -6,7 +6,6 @@ using Players;
 using Sirenix.OdinInspector;
 using Types;
 using Types.Comparers;
-using UI.Game;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -106,7 +105,7 @@ namespace AI {
 		}
 
 		public void EndRound() {
-			foreach (NetworkData.PlayerWeekData.CardData card in _levelManager.PlayerManager.CurrentPlayer.WeekendStack) {
+			foreach (Network.NetworkData.PlayerWeekData.CardData card in _levelManager.PlayerManager.CurrentPlayer.WeekendStack) {
 				CurrentRound.WeekActivities.Add(card);
 			}
 			

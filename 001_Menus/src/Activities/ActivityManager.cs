@@ -14,7 +14,6 @@ using Activities.Types;
 using Events;
 using Items;
 using Sirenix.OdinInspector;
-using UI;
 using UnityEngine.Serialization;
 using Utils;
 using Debug = UnityEngine.Debug;

@@ -7,7 +7,6 @@ using Investments;
 using Items;
 using Level;
 using Network;
-using Player;
 using Types;
 using UnityEngine;
 using UnityEngine.UI;

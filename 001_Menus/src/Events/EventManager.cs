@@ -11,7 +11,6 @@ using Types;
 using UnityEngine;
 using Utils;
 using Utils.Console;
- using WeekEvents;
 
 namespace Events
 {
@@ -51,6 +50,7 @@ namespace Events
 
         public void PlayerRanOutOfTime(global::Players.Player player)
         {
+            _levelManager.BuildingManager.OnPlayerRanOutOfTime(player);
         }
 
         
@@ -390,18 +390,18 @@ namespace Events
             var outcome = _levelManager.PlayerManager.HasTimeForEvent();
             if (!outcome.Successful)
             {
-                _actionReceiver.PlayerBuyingItem(clothes, BuildingType.Supermarket, (int)outcome.Type);
+                _actionReceiver.PlayerBuyingItem(clothes, BuildingType.ClothingStore, (int)outcome.Type);
                 return outcome;
             }
 
             outcome = _levelManager.PlayerManager.CanPayForItem(clothes.Price);
             if (!outcome.Successful)
             {
-                _actionReceiver.PlayerBuyingItem(clothes, BuildingType.Supermarket, (int)outcome.Type);
+                _actionReceiver.PlayerBuyingItem(clothes, BuildingType.ClothingStore, (int)outcome.Type);
                 return outcome;
             }
            
-            _actionReceiver.PlayerBuyingItem(clothes, BuildingType.Supermarket, (int)outcome.Type);
+            _actionReceiver.PlayerBuyingItem(clothes, BuildingType.ClothingStore, (int)outcome.Type);
 
             const int timeCost = 10; 
             PlayerBuyingClothes(clothes, timeCost, clothes.Price);

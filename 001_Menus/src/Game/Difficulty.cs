@@ -1,4 +1,3 @@
-using Economies;
 using Educations;
 using Types;
 using Players;

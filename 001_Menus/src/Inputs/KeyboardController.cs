@@ -197,7 +197,7 @@ namespace Inputs
                         {
                             if (_buildingManager.CurrentOpenBuildingMenu.Type == Types.BuildingType.Bank)
                             {
-                                var investments = (Investments) _buildingManager.CurrentOpenBuildingMenu;
+                                var investments = (Buildings.Investments) _buildingManager.CurrentOpenBuildingMenu;
 
                                 if (InputOverlord.GetButtonDown(PlayerAction.MoveDown))
                                     investments.NextInvestment();

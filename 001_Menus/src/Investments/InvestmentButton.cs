@@ -30,7 +30,7 @@ namespace Investments
         [HideInInspector]
         public Image Image;
         
-        public BuildingButton.ButtonEffects ButtonEffects;
+        public Buildings.BuildingButton.ButtonEffects ButtonEffects;
 
         private void Awake()
         {

@@ -146,7 +146,7 @@ namespace Level
         {
         }
 
-        public void PlayerSendData(NetworkData.PlayerWeekData playerWeekData)
+        public void PlayerSendData(Network.NetworkData.PlayerWeekData playerWeekData)
         {
         }
 

@@ -25,7 +25,7 @@ namespace Level
 
         public static void NewWeekStarted()
         {
-            Console.PC.l($"Set Inflation Next Week: {InflationNextWeek}");
+            Utils.Console.PC.l($"Set Inflation Next Week: {InflationNextWeek}");
             Inflation = InflationNextWeek;
         }
 

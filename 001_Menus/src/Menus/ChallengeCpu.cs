@@ -1,4 +1,5 @@
 using Network;
+using Players;
 using Types;
 using UnityEngine;
 

@@ -13,7 +13,7 @@ namespace Menus
         protected Vector2 _contentOutPos = new Vector2(0f, -1300f);
 
         [SerializeField] protected Button[] _menuButtons;
-        [SerializeField] protected BuildingButton.ButtonEffects[] _buttonEffects;
+        [SerializeField] protected Buildings.BuildingButton.ButtonEffects[] _buttonEffects;
 
         [SerializeField] protected GameObject _content;
         [SerializeField] protected GameObject _header;

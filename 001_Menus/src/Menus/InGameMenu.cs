@@ -8,7 +8,7 @@ using Utils;
 using Types;
 using Events;
 using Inputs;
-using SettingsMenu;
+using static Menus.SettingsMenu;
 using UnityEngine.EventSystems;
 
 namespace Menus

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.Analytics;
 using Network;
 using Game;
-using SettingsMenu;
+using static Menus.SettingsMenu;
 
 namespace Menus
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using DarkTonic.MasterAudio;
 using DG.Tweening;
 using Game;
-using Game.Difficulty;
+using static Game.Difficulty;
 using Players;
 using Sirenix.OdinInspector;
 using Types;

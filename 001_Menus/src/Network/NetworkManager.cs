@@ -17,7 +17,7 @@ using GameManager = Game.GameManager;
 
 namespace Network
 {
-  public class NetworkManager : MonoBehaviour
+  public partial class NetworkManager : MonoBehaviour
   {
     public const string ShortCode4P      = "4p_main";
     public const string HostIdKey        = "host_id";

@@ -16,7 +16,6 @@ using Level;
 using Network.NetworkData;
 using Players;
 using Sirenix.Utilities;
-using UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Utils;
@@ -431,7 +430,7 @@ namespace Network
 				if(!player.PlayerInvestments.HasInvestment(id))
 				{
 					Items.InvestmentItem item = LevelManager.InvestmentManager.GetInvestmentById(id);
-					Investment inv = new Investment(id, LevelManager.WeekManager.WeekCount, item.Price);
+					Investment inv = new Investment(id, LevelManager.WeekManager.WeekCount, item.Price, InvestmentManager.InvestmentReturnTime);
 					player.PlayerInvestments.Add(inv);
 				}
 			});
@@ -451,7 +450,7 @@ namespace Network
 			if (player.FoodStorage.GetFoodCount() < data.Food)
 			{
 				int count = data.Food - player.FoodStorage.GetFoodCount();
-				player.FoodStorage.AddMany(count ,-1, LevelManager.WeekManager.WeekCount);
+				player.FoodStorage.AddMany(count ,-1, LevelManager.WeekManager.WeekCount, 0);
 			}
 
 			data.Appliances.ForEach(id =>

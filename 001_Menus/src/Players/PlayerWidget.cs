@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using DG.Tweening;
 using Game;
-using Game.Difficulty;
+using static Game.Difficulty;
 using I2.Loc;
 using Level;
 using Spine.Unity;

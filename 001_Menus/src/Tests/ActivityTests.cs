@@ -1,6 +1,4 @@
-using Achievements;
 using Activities;
-using Categories;
 using Educations;
 using Events;
 using Items;

@@ -19,6 +19,16 @@ namespace Types.Comparers
         Enroll,
         Study,
         ConfirmEnroll,
-        SwitchBuilding
+        SwitchBuilding,
+
+        BuildingEntered = Move,
+        BuildingExit = Exit,
+        ShiftStart = Work,
+        ApartmentRent = Rent,
+        RentPaid = PayRent,
+        BankDeposit = Deposit,
+        BankWithdraw = Withdraw,
+        BankTakeLoan = TakeLoan,
+        BankPayLoan = PayLoan
     }
 }

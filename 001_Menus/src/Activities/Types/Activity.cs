@@ -35,8 +35,8 @@ namespace Activities.Types {
         public Sprite Image;
 
 
-		public NetworkData.PlayerWeekData.CardData GetCardData(Player player) {
-			NetworkData.PlayerWeekData.CardData cardData = new NetworkData.PlayerWeekData.CardData {
+		public Network.NetworkData.PlayerWeekData.CardData GetCardData(Player player) {
+			Network.NetworkData.PlayerWeekData.CardData cardData = new Network.NetworkData.PlayerWeekData.CardData {
 				Id = Id,
 				Time = Time,
 				Cash = GetCashValue(player.Wallet.Funds),

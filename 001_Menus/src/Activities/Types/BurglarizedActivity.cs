@@ -1,6 +1,4 @@
 using Sirenix.Utilities;
-using Spaces;
-using Users;
 using UnityEngine;
 
 namespace Activities.Types {

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Utils
+{
+    public static class ListExtensions
+    {
+        /// <summary>
+        /// Shuffles the list in place (Fisher-Yates).
+        /// </summary>
+        public static void Shuffle<T>(this IList<T> list)
+        {
+            for (var i = list.Count - 1; i > 0; i--)
+            {
+                var j = Random.Range(0, i + 1);
+                var item = list[i];
+                list[i] = list[j];
+                list[j] = item;
+            }
+        }
+    }
+}

@@ -1,0 +1,74 @@
+// Stand-in for Steamworks.NET's Callback<T> and CallResult<T>: an API call's result is queued and SteamAPI.RunCallbacks
+// hands it to the CallResult set on that call. A Callback<T> keeps its handler: no Steam client raises events here.
+using System;
+using System.Collections.Generic;
+
+namespace Steamworks
+{
+    public sealed class Callback<T> where T : struct
+    {
+        public delegate void DispatchDelegate(T param);
+
+        private readonly DispatchDelegate _func;
+
+        private Callback(DispatchDelegate func)
+        {
+            _func = func;
+        }
+
+        public static Callback<T> Create(DispatchDelegate func) => new Callback<T>(func);
+    }
+
+    public sealed class CallResult<T> where T : struct
+    {
+        public delegate void APIDispatchDelegate(T param, bool bIOFailure);
+
+        private readonly APIDispatchDelegate _func;
+
+        private CallResult(APIDispatchDelegate func)
+        {
+            _func = func;
+        }
+
+        public static CallResult<T> Create(APIDispatchDelegate func) => new CallResult<T>(func);
+
+        public void Set(SteamAPICall_t hAPICall) => CallbackDispatcher.Bind(hAPICall, (result, ioFailure) => _func((T)result, ioFailure));
+    }
+
+    /// <summary>The finished API calls waiting for RunCallbacks, and the CallResults set on them.</summary>
+    internal static class CallbackDispatcher
+    {
+        private static readonly Dictionary<ulong, object> _results = new Dictionary<ulong, object>();
+        private static readonly Dictionary<ulong, Action<object, bool>> _handlers = new Dictionary<ulong, Action<object, bool>>();
+        private static ulong _lastCall;
+
+        internal static SteamAPICall_t Complete(object result)
+        {
+            var call = new SteamAPICall_t { m_SteamAPICall = ++_lastCall };
+            _results[call.m_SteamAPICall] = result;
+            return call;
+        }
+
+        internal static void Bind(SteamAPICall_t call, Action<object, bool> handler) => _handlers[call.m_SteamAPICall] = handler;
+
+        internal static void Run()
+        {
+            var ready = new List<ulong>();
+            foreach (ulong call in _results.Keys)
+            {
+                if (_handlers.ContainsKey(call))
+                {
+                    ready.Add(call);
+                }
+            }
+            foreach (ulong call in ready)
+            {
+                object result = _results[call];
+                Action<object, bool> handler = _handlers[call];
+                _results.Remove(call);
+                _handlers.Remove(call);
+                handler(result, false);
+            }
+        }
+    }
+}

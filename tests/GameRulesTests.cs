@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using Educations;
+using Game;
+using Investments;
+using Items;
+using Players;
+using Types;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public class GameRulesTests
+    {
+        private static Player PlayerWith(int funds, int happiness, int health, int educationProgress)
+        {
+            var player = new Player();
+            player.Wallet.SetFunds(funds);
+            player.Happiness.SetScore(happiness);
+            player.Health.SetScore(health);
+            var education = ScriptableObject.CreateInstance<Education>();
+            JsonUtility.FromJsonOverwrite("{\"_type\":" + (int)EducationType.BusinessBachelor + "}", education);
+            player.Educations.Add(new Degree(education) { Progress = educationProgress });
+            return player;
+        }
+
+        [Fact]
+        public void ShortGameIsWonByThePlayerWhoMeetsEveryGoal()
+        {
+            var winner = PlayerWith(Difficulty.ShortValue, Difficulty.ShortValue, Difficulty.ShortValue, 10);
+            var shortOfHealth = PlayerWith(5000, 5000, Difficulty.ShortValue - 1, 10);
+            var difficulty = new Difficulty();
+
+            Assert.Same(winner, difficulty.CheckForVictory(new List<Player> { shortOfHealth, winner }, DifficultyType.Short));
+            Assert.Null(difficulty.CheckForVictory(new List<Player> { shortOfHealth }, DifficultyType.Short));
+            Assert.Null(difficulty.CheckForVictory(new List<Player> { winner }, DifficultyType.Medium));
+        }
+
+        [Fact]
+        public void ClothesWearOutWeekByWeekUntilThePlayerIsNaked()
+        {
+            var player = new Player();
+            var clothes = ScriptableObject.CreateInstance<ClothesItem>();
+            clothes.Type = ClothesType.Normal;
+            clothes.Durability = 2;
+            player.Clothes.ChangeClothes(clothes);
+
+            player.Clothes.RoundEnded();
+            Assert.True(player.Clothes.CompareClothes(ClothesType.Normal));
+            Assert.False(player.Clothes.PlayerNeedsNewClothes());
+
+            player.Clothes.RoundEnded();
+            Assert.True(player.Clothes.IsNaked());
+            Assert.False(player.Clothes.CompareClothes(ClothesType.Normal));
+            Assert.True(player.Clothes.PlayerNeedsNewClothes());
+        }
+
+        [Fact]
+        public void InvestmentPricesAreReadFromTheStockJson()
+        {
+            var manager = new GameObject("Level").AddComponent<InvestmentManager>();
+            manager.Json = new TextAsset("{\"ItemPrices\":[{\"Id\":50,\"PriceList\":[{\"Values\":[1,2,3]},{\"Values\":[4,5,6]}]}]}");
+
+            manager.LoadInvestmentData(new Dictionary<int, int> { { 50, 1 } });
+
+            Assert.Equal(6, manager.GetInvestmentPrice(50, 3));
+        }
+    }
+}
