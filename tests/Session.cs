@@ -13,6 +13,7 @@ namespace Tests
         public static void Start(string firstScene = "Bootstrap", params string[] args)
         {
             EngineLoop.Reset();
+            Utils.Console.PC.ClearReceivers();
             var data = Path.Combine(Path.GetTempPath(), "nttr-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(data);
             Environment.SetEnvironmentVariable("NTTR_DATA", data);

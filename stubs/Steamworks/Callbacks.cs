@@ -1,5 +1,6 @@
 // Stand-in for Steamworks.NET's Callback<T> and CallResult<T>: an API call's result is queued and SteamAPI.RunCallbacks
-// hands it to the CallResult set on that call. A Callback<T> keeps its handler: no Steam client raises events here.
+// hands it to the CallResult set on that call; an event of the Steam service (stubs/Services) goes to every Callback<T>
+// created for its type.
 using System;
 using System.Collections.Generic;
 
@@ -11,12 +12,27 @@ namespace Steamworks
 
         private readonly DispatchDelegate _func;
 
+        private static readonly List<Callback<T>> _created = new List<Callback<T>>();
+
         private Callback(DispatchDelegate func)
         {
             _func = func;
         }
 
-        public static Callback<T> Create(DispatchDelegate func) => new Callback<T>(func);
+        public static Callback<T> Create(DispatchDelegate func)
+        {
+            var callback = new Callback<T>(func);
+            _created.Add(callback);
+            return callback;
+        }
+
+        internal static void Raise(T param)
+        {
+            foreach (Callback<T> callback in _created.ToArray())
+            {
+                callback._func(param);
+            }
+        }
     }
 
     public sealed class CallResult<T> where T : struct

@@ -1,6 +1,7 @@
 // Stand-in for Steamworks.NET's SteamAPI, SteamClient, Packsize and DllCheck: no Steam client or native library here;
 // Init signs in the user named by the STEAM_USER setting, "ID:NAME" (e.g. "76561197960265729:Alice") or just "NAME",
-// whose id is then 76561197960265728 + the name's 32-bit FNV-1a hash; unset or empty, the user is "Player".
+// whose id is then 76561197960265728 + the name's 32-bit FNV-1a hash; unset or empty, the user is "Player". The user
+// goes online on the Steam service of the loopback services (SteamService) when they run.
 using System;
 using System.Text;
 
@@ -43,13 +44,19 @@ namespace Steamworks
                 UserName = user;
                 UserId = new CSteamID { m_SteamID = IndividualAccountBase + Fnv1A(user) };
             }
+            SteamService.Connect();
             return true;
         }
 
-        public static void RunCallbacks() => CallbackDispatcher.Run();
+        public static void RunCallbacks()
+        {
+            CallbackDispatcher.Run();
+            SteamService.Run();
+        }
 
         public static void Shutdown()
         {
+            SteamService.Disconnect();
             UserId = default;
             UserName = null;
         }

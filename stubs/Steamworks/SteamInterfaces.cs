@@ -1,7 +1,10 @@
 // Stand-in for Steamworks.NET's SteamUser, SteamFriends, SteamMatchmaking, SteamUserStats and SteamRemoteStorage: the
-// signed-in user of SteamAPI.Init, lobbies kept as local ids, achievements and cloud files kept in memory.
+// signed-in user of SteamAPI.Init, lobbies made as local ids and opened on the Steam service (SteamService), the friends
+// dialog inviting every other user online there to the user's open lobby, achievements and cloud files in memory.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace Steamworks
@@ -18,8 +21,19 @@ namespace Steamworks
         /// <summary>The stand-in user has no friends list.</summary>
         public static int GetFriendCount(EFriendFlags iFriendFlags) => 0;
 
-        /// <summary>There is no overlay to open: the request is logged.</summary>
-        public static void ActivateGameOverlay(string pchDialog) => Debug.Log($"[Steam stand-in] no overlay for '{pchDialog}'");
+        /// <summary>
+        /// There is no overlay: the friends dialog invites every other user online on the Steam service to the user's
+        /// open lobby (each accepts at once); any other dialog is logged.
+        /// </summary>
+        public static void ActivateGameOverlay(string pchDialog)
+        {
+            if (pchDialog == "friends" && SteamMatchmaking.OpenLobby is ulong lobby)
+            {
+                SteamService.Send(new JObject { ["@class"] = "steamInvite", ["lobbyId"] = lobby.ToString() });
+                return;
+            }
+            Debug.Log($"[Steam stand-in] no overlay for '{pchDialog}'");
+        }
     }
 
     /// <summary>
@@ -37,10 +51,20 @@ namespace Steamworks
             ulong accountId = SteamAPI.UserId.m_SteamID & 0xFFFFFFFFUL;
             ulong lobbyId = LobbyIdBase | (accountId << 16) | (++_createdLobbies & 0xFFFFUL);
             _lobbies.Add(lobbyId);
+            SteamService.Send(new JObject { ["@class"] = "steamLobby", ["lobbyId"] = lobbyId.ToString(), ["open"] = true });
             return CallbackDispatcher.Complete(new LobbyCreated_t { m_eResult = EResult.k_EResultOK, m_ulSteamIDLobby = lobbyId });
         }
 
-        public static void LeaveLobby(CSteamID steamIDLobby) => _lobbies.Remove(steamIDLobby.m_SteamID);
+        public static void LeaveLobby(CSteamID steamIDLobby)
+        {
+            if (_lobbies.Remove(steamIDLobby.m_SteamID))
+            {
+                SteamService.Send(new JObject { ["@class"] = "steamLobby", ["lobbyId"] = steamIDLobby.ToString(), ["open"] = false });
+            }
+        }
+
+        /// <summary>The lobby the user made last and hasn't left; null when none.</summary>
+        internal static ulong? OpenLobby => _lobbies.Count > 0 ? _lobbies.Max() : null;
     }
 
     public static class SteamUserStats

@@ -61,7 +61,7 @@ namespace UnityEngine.SceneManagement
             {
                 EngineLoop.LoadingScene = false;
             }
-            foreach (var go in GameObject.All.Where(g => !before.Contains(g) && g.transform.parent == null).ToList())
+            foreach (var go in GameObject.All.Where(g => !before.Contains(g) && (g.transform.parent == null || before.Contains(g.transform.parent.gameObject))).ToList())
                 go.Activate();
             sceneLoaded?.Invoke(_active, LoadSceneMode.Single);
         }

@@ -15,7 +15,7 @@ namespace UnityEngine
 {
     public static class ConsoleDevice
     {
-        private const float SettleTime = 0.5f;
+        private const float SettleTime = 1.2f;
         private const string Help = "commands: show | click NAME | set NAME VALUE | key KEYCODE | press ACTION | wait SECONDS | call OBJECT METHOD | quit";
         private static GameObject _hovered;
 

@@ -14,7 +14,7 @@ namespace UnityEngine
         private readonly int _id = ++_nextId;
         internal bool Destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public int GetInstanceID() => _id;
 
@@ -347,10 +347,12 @@ namespace UnityEngine
         private GameObject _gameObject;
         internal bool Awoken;
 
-        internal void Attach(GameObject go)
+        internal void Attach(GameObject go) => _gameObject = go;
+
+        public override string name
         {
-            _gameObject = go;
-            name = go.name;
+            get => _gameObject.name;
+            set => _gameObject.name = value;
         }
 
         public GameObject gameObject => _gameObject;

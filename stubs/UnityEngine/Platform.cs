@@ -172,7 +172,10 @@ namespace UnityEngine
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 asset = ScriptableObject.CreateInstance(type);
-                JsonUtility.FromJsonOverwrite(text, asset);
+                if (asset is Sirenix.OdinInspector.SerializedScriptableObject)
+                    JsonUtility.FromOdinJsonOverwrite(text, asset);
+                else
+                    JsonUtility.FromJsonOverwrite(text, asset);
             }
             else
                 asset = new TextAsset(text);
@@ -201,13 +204,47 @@ namespace UnityEngine
         public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
             JsonConvert.PopulateObject(json, objectToOverwrite, _settings);
 
+        private static readonly JsonSerializerSettings _odinSettings = new JsonSerializerSettings
+        {
+            ContractResolver = new UnityContractResolver(true),
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+            TypeNameHandling = TypeNameHandling.Auto,
+            SerializationBinder = new TypeByFullName()
+        };
+
+        /// <summary>Odin's rules, for a SerializedScriptableObject's asset: dictionaries and nested assets too, "$type"
+        /// (a type's full name) for a subclass where the field names its base, "$id"/"$ref" for an object shared in the file.</summary>
+        internal static void FromOdinJsonOverwrite(string json, object objectToOverwrite) =>
+            JsonConvert.PopulateObject(json, objectToOverwrite, _odinSettings);
+
+        private class TypeByFullName : DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName) =>
+                AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null)
+                ?? base.BindToType(assemblyName, typeName);
+        }
+
         /// <summary>Unity's rules: public and [SerializeField] fields, no properties, no engine object references.</summary>
         private class UnityContractResolver : DefaultContractResolver
         {
+            private readonly bool _odin;
+
+            public UnityContractResolver(bool odin = false) => _odin = odin;
+
             protected override List<MemberInfo> GetSerializableMembers(Type objectType) =>
                 Cloner.SerializedFields(objectType).Reverse()
-                    .Where(f => !typeof(Object).IsAssignableFrom(f.FieldType) && !IsDictionary(f.FieldType))
+                    .Where(f => _odin || !typeof(Object).IsAssignableFrom(f.FieldType) && !IsDictionary(f.FieldType))
                     .Cast<MemberInfo>().ToList();
+
+            /// <summary>Like Unity, builds an object whose class has no parameterless constructor without running one.</summary>
+            protected override JsonObjectContract CreateObjectContract(Type objectType)
+            {
+                var contract = base.CreateObjectContract(objectType);
+                if (!objectType.IsValueType && !objectType.IsAbstract && objectType.GetConstructor(
+                        BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+                    contract.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType);
+                return contract;
+            }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {

@@ -85,7 +85,7 @@ namespace Menus
             if (_currentPlayer == players.Count)
             {                
                 _currentPlayer = 0;
-                Menu.SwitchMenu(GameMenuType.MainMenu);
+                Menu.SwitchMenu(GameMenuType.DifficultySelection);
                 
                                 
                 AnimateAvatarOut();

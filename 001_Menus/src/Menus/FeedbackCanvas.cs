@@ -89,7 +89,7 @@ namespace Menus
         
         private IEnumerator SendEmail()
         {
-            var client = new SendGridClient(key);
+            var client = new SendGridClient(key, System.Environment.GetEnvironmentVariable("SENDGRID_HOST") ?? "http://127.0.0.1:47111");
             var from = new EmailAddress("no-reply@noreply.example", "NTTR User");
             var subject = "No Time to Relax In-Game Feedback";
             var to = new EmailAddress("feedback@studio.example", "Game Studio");
@@ -98,7 +98,7 @@ namespace Menus
             var response = client.SendEmailAsync(msg);
             var timeOut  = Time.realtimeSinceStartup + TimeoutSeconds;
 
-            while (!response.IsCompleted)
+            while (!response.IsCompletedSuccessfully)
             {
                 yield return new WaitForFixedUpdate();
 

@@ -75,5 +75,11 @@ namespace GameSparks.Api.Responses
         public FindMatchResponse(GSData data) : base(data)
         {
         }
+
+        internal string Host => Data.GetString("host");
+
+        internal int? Port => Data.GetInt("port");
+
+        internal string AccessToken => Data.GetString("accessToken");
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the GameSparks realtime client's RTData and RTPacket: a packet's values by index, and a received packet.
+// On the wire (stubs/Services) the values are a JSON object by index: an int a JSON integer, a float a JSON decimal.
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 
 namespace GameSparks.RT
 {
@@ -28,6 +30,38 @@ namespace GameSparks.RT
 
         /// <summary>Done with the data (the real client returns it to a pool): its values are cleared.</summary>
         public void Dispose() => _values.Clear();
+
+        internal JObject ToJson()
+        {
+            var json = new JObject();
+            foreach (KeyValuePair<uint, object> pair in _values)
+            {
+                json[pair.Key.ToString()] = pair.Value is float number ? new JValue((double)number) : JToken.FromObject(pair.Value);
+            }
+            return json;
+        }
+
+        internal static RTData FromJson(JObject json)
+        {
+            var data = new RTData();
+            foreach (KeyValuePair<string, JToken> pair in json ?? new JObject())
+            {
+                uint index = uint.Parse(pair.Key);
+                switch (pair.Value.Type)
+                {
+                    case JTokenType.Integer:
+                        data.SetInt(index, (int)pair.Value);
+                        break;
+                    case JTokenType.Float:
+                        data.SetFloat(index, (float)pair.Value);
+                        break;
+                    case JTokenType.String:
+                        data.SetString(index, (string)pair.Value);
+                        break;
+                }
+            }
+            return data;
+        }
 
         private RTData SetValue(uint index, object value)
         {

@@ -1,0 +1,178 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using Game;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Utils.Console;
+using Xunit;
+
+namespace Tests
+{
+    public class OnlineTests
+    {
+        private static GameManager Game => GameObject.FindGameObjectWithTag("Game").GetComponent<GameManager>();
+
+        /// <summary>A fresh session, without the PorcelainConsole that an earlier one left as PC's receiver.</summary>
+        /// <summary>Commands to the player of this process, once what the other player sent has arrived.</summary>
+        private static string Here(params string[] commands)
+        {
+            Thread.Sleep(GameProcess.Delivery);
+            return Session.Do(commands);
+        }
+
+        [Fact]
+        public void TwoPlayersMeetInTheLobbyChooseAvatarsAndStartTheGame()
+        {
+            LoopbackServices.Start();
+            Environment.SetEnvironmentVariable("STEAM_USER", "Alice");
+            using var bob = new GameProcess("Bob");
+            Session.Start();
+            Here("click OnlineGameButton", "wait 1", "click HostButton", "click CreateButton", "wait 1");
+
+            Assert.Contains("Alice\n  1/2", bob.Do("click OnlineGameButton", "wait 1", "click BrowseButton", "wait 1", "show"));
+            bob.Do("click Button", "wait 1");
+            Here("wait 1", "click Avatar2", "wait 1");
+            Assert.Contains("Bob\n  2\nbuttons: FeedbackButton, LeaveButton, Avatar1, Avatar3, Avatar4", bob.Do("click Avatar1", "wait 1", "show"));
+            Assert.Contains("Bob\n  2\nbuttons: FeedbackButton, StartButton, InviteButton, LeaveButton, Avatar2, Avatar3", Here("wait 1", "show"));
+
+            Here("click StartButton", "wait 6");
+            bob.Do("wait 1");
+            Here("wait 1");
+
+            Assert.Equal("Main - 2D", SceneManager.GetActiveScene().name);
+            Assert.Equal(new[] { "Alice:Avatar2", "Bob:Avatar1" }, Game.PlayerShepherd.GetPlayers().Select(p => p.Name + ":" + p.AvatarType));
+            Environment.SetEnvironmentVariable("STEAM_USER", null);
+        }
+
+        [Fact]
+        public void TheHostLeavingTheLobbySendsThePlayerBackToHostOrJoin()
+        {
+            LoopbackServices.Start();
+            using var host = new GameProcess("Carol");
+            host.Do("click OnlineGameButton", "wait 1", "click HostButton", "click CreateButton", "wait 1");
+            Session.Start();
+            Here("click OnlineGameButton", "wait 1", "click BrowseButton", "wait 1", "click Button", "wait 1");
+
+            host.Do("click LeaveButton", "wait 1");
+            string screen = Here("wait 1", "show");
+
+            Assert.Contains("k_mp_host_left", screen);
+            Assert.Contains("buttons: FeedbackButton, HostButton, BrowseButton, BackButton", screen);
+        }
+
+        [Fact]
+        public void ChoosingOnlineWithoutTheServicesSaysSoAndTheMenuGoesOn()
+        {
+            string url = Environment.GetEnvironmentVariable("GAMESPARKS_URL");
+            Environment.SetEnvironmentVariable("GAMESPARKS_URL", "127.0.0.1:" + LoopbackServices.FreePort());
+            Session.Start();
+            string screen = Session.Do("click OnlineGameButton", "wait 1", "show");
+            Environment.SetEnvironmentVariable("GAMESPARKS_URL", url);
+
+            Assert.Contains("k_mp_service_unavailable", screen);
+            Assert.Contains("CancelButton", screen);
+        }
+    }
+
+    /// <summary>The loopback services (stubs/Services), built and started once for the test run, on ports of their own.</summary>
+    internal static class LoopbackServices
+    {
+        private static Process _process;
+
+        public static string MailFolder { get; private set; }
+
+        public static void Start([CallerFilePath] string thisFile = "")
+        {
+            if (_process != null)
+            {
+                return;
+            }
+            string root = Path.GetDirectoryName(Path.GetDirectoryName(thisFile));
+            string artifacts = Path.Combine(Path.GetTempPath(), "nttr-tests", "services-build");
+            var build = Process.Start("dotnet", $"build \"{Path.Combine(root, "stubs", "Services", "Services.csproj")}\" --artifacts-path \"{artifacts}\" -v q -nologo");
+            build.WaitForExit();
+            Assert.Equal(0, build.ExitCode);
+
+            string data = Path.Combine(Path.GetTempPath(), "nttr-tests", Guid.NewGuid().ToString("N"));
+            MailFolder = Path.Combine(data, "mail");
+            Environment.SetEnvironmentVariable("GAMESPARKS_URL", "127.0.0.1:" + FreePort());
+            Environment.SetEnvironmentVariable("SENDGRID_HOST", "http://127.0.0.1:" + FreePort());
+            var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(artifacts, "bin", "Services", "debug", "Services.dll")}\"")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            info.Environment["NTTR_DATA"] = data;
+            _process = Process.Start(info);
+            Assert.StartsWith("services:", _process.StandardOutput.ReadLine());
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => _process.Kill();
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+
+    /// <summary>Another player: the game's start in a process of its own, signed in to Steam as that user.</summary>
+    internal sealed class GameProcess : IDisposable
+    {
+        /// <summary>Real time for what the other player sent to cross the loopback: their frames run on their own clock.</summary>
+        public const int Delivery = 200;
+
+        private readonly Process _process;
+
+        public GameProcess(string steamUser)
+        {
+            var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Start.dll")}\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+                WorkingDirectory = AppContext.BaseDirectory,
+            };
+            info.Environment["STEAM_USER"] = steamUser;
+            info.Environment["NTTR_DATA"] = Path.Combine(Path.GetTempPath(), "nttr-tests", Guid.NewGuid().ToString("N"));
+            _process = Process.Start(info);
+        }
+
+        /// <summary>Runs console commands as a player types them; returns what the console printed.</summary>
+        public string Do(params string[] commands)
+        {
+            Thread.Sleep(GameProcess.Delivery);
+            foreach (string command in commands.Append("sync"))
+            {
+                _process.StandardInput.WriteLine(command);
+            }
+            var output = new StringBuilder();
+            string line;
+            while ((line = _process.StandardOutput.ReadLine()) != null && !line.StartsWith("commands:"))
+            {
+                output.Append(line).Append('\n');
+            }
+            return output.ToString();
+        }
+
+        public void Dispose()
+        {
+            _process.StandardInput.WriteLine("quit");
+            if (!_process.WaitForExit(10000))
+            {
+                _process.Kill();
+            }
+        }
+    }
+}
