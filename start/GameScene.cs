@@ -36,7 +36,7 @@ namespace Start
     /// Names on screen: a building's square is its type's name ("click Bank" walks there; each square has a label of
     /// its name); "PlayerWidget1" is the current player's widget (a click opens the information window);
     /// "InGameMenuButton", "TutorialButton"; the tutorial's "ClickOverlay"; the in-game menu's "Settings",
-    /// "ExitToMainMenu", "ExitGame", "Continue", "Yes", "No".
+    /// "ExitToMainMenu", "ExitGame", "Continue", "Yes", "No"; the end screens' "ScoreContinue" and "MainMenu".
     /// </summary>
     public static class GameScene
     {
@@ -462,7 +462,7 @@ namespace Start
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!field.IsPublic && !field.IsDefined(typeof(SerializeField)) || field.IsNotSerialized || field.IsInitOnly ||
+                    if (!field.IsPublic && !field.IsDefined(typeof(SerializeField)) || field.IsDefined(typeof(NonSerializedAttribute)) || field.IsInitOnly ||
                         field.GetValue(component) != null)
                     {
                         continue;

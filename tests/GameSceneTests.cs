@@ -68,13 +68,8 @@ namespace Tests
             Session.Do("press Choose", "wait 2");
         }
 
-        /// <summary>Clicks a building's square and waits for the walk. The console moves the pointer and clicks in one
-        /// frame, so the cursor the game hid after 10 idle seconds would miss the hover that selects the square.</summary>
-        private string Walk(string square)
-        {
-            InputOverlord.MouseEnabled = true;
-            return Session.Do("click " + square, "wait 2");
-        }
+        /// <summary>Clicks a building's square and waits for the walk.</summary>
+        private string Walk(string square) => Session.Do("click " + square, "wait 2");
 
         private IEnumerable<string> Exceptions => _log.Where(line => line.StartsWith("Exception"));
 

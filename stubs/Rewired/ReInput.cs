@@ -42,7 +42,8 @@ namespace Rewired
         internal static bool IsDown(int actionId) =>
             _down.Contains(actionId) || MouseButtons.TryGetValue(actionId, out int button) && Input.GetMouseButtonDown(button);
 
-        internal static bool AnyDown => _down.Count > 0 || MouseButtons.Values.Any(Input.GetMouseButtonDown);
+        /// <summary>Any action, key or mouse button: the keyboard and mouse are Rewired's controllers too.</summary>
+        internal static bool AnyDown => _down.Count > 0 || Input.anyKeyDown;
 
         private static void OnLateTick()
         {

@@ -19,6 +19,7 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
         private static GameObject _pendingTarget;
         private static bool _pendingClick;
+        private static bool _pressNext;
 
         public static Vector3 mousePosition { get; private set; }
 
@@ -37,12 +38,11 @@ namespace UnityEngine
         /// <summary>The key goes down during the next frame.</summary>
         public static void SimulateKeyDown(KeyCode key) => _pending.Add(key);
 
-        /// <summary>The mouse moves onto the target and its left button goes down during the next frame.</summary>
+        /// <summary>The mouse moves onto the target during the next frame, and its left button goes down in the frame after.</summary>
         public static void SimulateClick(GameObject target)
         {
             _pendingTarget = target;
             _pendingClick = true;
-            _pending.Add(KeyCode.Mouse0);
         }
 
         internal static void BeginFrame()
@@ -55,6 +55,9 @@ namespace UnityEngine
                     inputString += (char)('a' + (key - KeyCode.A));
                 else if (key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9)
                     inputString += (char)('0' + (key - KeyCode.Alpha0));
+            if (_pressNext)
+                _down.Add(KeyCode.Mouse0);
+            _pressNext = _pendingClick;
             if (_pendingClick)
             {
                 Pointed = _pendingTarget;
