@@ -7,7 +7,6 @@ using System.Reflection;
 using Buildings;
 using Buildings.BuildingButton;
 using Buildings.Items;
-using Educations;
 using I2.Loc;
 using Investments;
 using Items;
@@ -21,11 +20,13 @@ using Object = UnityEngine.Object;
 namespace Start
 {
     /// <summary>
-    /// Names on screen (what the console's show lists and click takes): every menu has "Exit"; a work building "Work";
-    /// an item button "BuyItem_NAME", a job button "ApplyJob_NAME", an investment "Invest_NAME" (NAME: the term
-    /// without its "k_item_"-like prefix); a university skill "Study_EDUCATIONTYPE" with "EnrollYes"/"EnrollNo"; a tab
-    /// "Tab_NAME"; the bank "Deposit100/500/All", "Withdraw100/500/All", "TakeLoan", "PayLoan100/500/All", "PayRent",
-    /// "SeeBroker"; the broker "GoToBank"; the home "Relax", "KitchenKnives", "Goldfish"; the apartment offer "Rent".
+    /// Names on screen (what the console's show lists and click takes): every menu has "Exit"; a work building "Work"
+    /// (shown at the player's workplace); an item button "BuyItem_NAME" (the item's term without "k_item_"), a job
+    /// button "ApplyJob_NAME" (without "k_job_"), an investment "Invest_NAME" (without "k_item_invest_"); a university
+    /// skill "Study_EDUCATIONTYPE", then "EnrollYes"/"EnrollNo"; tabs "Tab_Clothes"/"Tab_Furniture", "Tab_Appliances",
+    /// and the government office's "Tab_MENU" per workplace (Tab_Cluckers, Tab_Market, ...); the bank "Deposit100",
+    /// "Deposit500", "DepositAll", the same for "Withdraw" and "PayLoan", "TakeLoan", "PayRent", "SeeBroker"; the broker
+    /// "GoToBank"; the home "Relax", "KitchenKnives", "Goldfish"; the other apartment's offer "Rent". Menus are "BankMenu" etc.
     /// </summary>
     public static class BuildingMenus
     {
@@ -116,7 +117,7 @@ namespace Start
             var uni = Menu<Uni>(canvas, "UniversityMenu", BuildingType.University);
             var tree = Child(uni.transform, "SkillTree");
             var skills = new List<EducationSkill>();
-            foreach (var education in GameData.Educations.Where(e => e.Type != EducationType.None))
+            foreach (var education in GameData.Educations)
             {
                 var button = NewButton(tree.transform, "Study_" + education.Type);
                 button.gameObject.AddComponent<Shadow>();

@@ -1,75 +1,125 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using Buildings;
+using Buildings.Items;
 using Game;
+using Inputs;
 using Level;
-using Start;
+using Menus;
+using Players;
+using Types;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Tests
 {
+    /// <summary>The building menus of the "Main - 2D" scene, travelled to and used through the console.</summary>
     public class BuildingTests
     {
-        private readonly ITestOutputHelper _out;
+        private readonly List<string> _log = new List<string>();
+        private LevelManager _level;
 
-        public BuildingTests(ITestOutputHelper output) => _out = output;
+        private Player Current => _level.PlayerManager.CurrentPlayer;
 
-        private static LevelManager StartGame(List<string> log)
+        private Building Open => _level.BuildingManager.CurrentOpenBuildingMenu;
+
+        /// <summary>Two local players past the comic and week 1's announcement, tutorials off (as GameSceneTests.Load).</summary>
+        private void Begin()
         {
-            Debug.Output = log.Add;
-            SceneManager.Register("Two players", () => new GameObject("Game") { tag = "Game" }.AddComponent<GameManager>());
-            Session.Start("Two players");
+            SceneManager.Register("Empty", () => { });
+            Session.Start("Empty");
+            Debug.Output = _log.Add;
             PlayerPrefs.SetInt("Tutorial", 0);
-            var game = GameObject.FindWithTag("Game").GetComponent<GameManager>();
+            var game = new GameObject("Game") { tag = "Game" }.AddComponent<GameManager>();
+            var settings = new GameObject("Settings") { tag = "Settings" };
+            settings.transform.SetParent(game.transform);
+            var settingsWindow = new GameObject("SettingsWindow");
+            settingsWindow.SetActive(false);
+            settingsWindow.transform.SetParent(settings.transform);
+            settingsWindow.AddComponent<SettingsMenu>();
             game.PlayerCount = 2;
             game.CreateLocalPlayers();
+            game.PlayerShepherd.GetPlayers()[1].AvatarType = (AvatarType)1;
             SceneManager.LoadScene("Main - 2D");
-            EngineLoop.Run(2f);
-            return GameObject.FindWithTag("Level").GetComponent<LevelManager>();
+            EngineLoop.Run(1f);
+            _level = GameObject.FindGameObjectWithTag("Level").GetComponent<LevelManager>();
+            Session.Do("press Choose", "wait 2");
+        }
+
+        /// <summary>Leaves the open building, clicks a square and waits for the walk.</summary>
+        private void Enter(string square)
+        {
+            if (Open)
+            {
+                Session.Do("click Exit");
+            }
+            InputOverlord.MouseEnabled = true;
+            Session.Do("click " + square, "wait 2");
+        }
+
+        /// <summary>Clicks an item button of the open shop: the price is paid and the shopkeeper says so.</summary>
+        private void Buy(string button)
+        {
+            int funds = Current.Wallet.Funds;
+            int price = Open.GetComponentsInChildren<ItemButton>(true).First(b => b.name == button).GetItemPrice();
+
+            Assert.Contains("_buy", Session.Do("click " + button, "show"));
+            Assert.Equal(funds - price, Current.Wallet.Funds);
+        }
+
+        private IEnumerable<string> Exceptions => _log.Where(line => line.StartsWith("Exception"));
+
+        [Fact]
+        public void TravellingToABuildingOpensItsMenuUntilExitOrTheTimeRunsOut()
+        {
+            Begin();
+            var first = Current;
+
+            Enter("Bank");
+            var bank = Open;
+            Assert.Equal(BuildingType.Bank, bank.Type);
+            Assert.Equal(BuildingType.Bank, first.CurrentLocation);
+            Assert.Contains("k_message_bank_deposit", Session.Do("click Deposit100", "show"));
+            Session.Do("click Exit");
+            Assert.False(bank.gameObject.activeSelf);
+            Assert.Null(Open);
+
+            Enter("Culture");
+            first.TimePiece.SpendTime(first.TimePiece.TimeLeft - 5);
+            var culture = Open;
+            Session.Do("click BuyItem_culture_museum", "wait 2");
+            Assert.False(culture.gameObject.activeSelf);
+            Assert.NotSame(first, Current);
+            Assert.Empty(Exceptions);
         }
 
         [Fact]
-        public void Explore()
+        public void OnePurchaseInEachShopAndTooLittleCashIsRefused()
         {
-            var log = new List<string>();
-            var level = StartGame(log);
-            _out.WriteLine(Session.Do("key Space", "wait 3"));
-            var script = new (Types.BuildingType, string[])[]
-            {
-                (Types.BuildingType.FastFood, new[] { "click BuyItem_burger_meal", "show" }),
-                (Types.BuildingType.Bank, new[] { "click Deposit100", "show", "click Withdraw100", "click TakeLoan", "show", "click PayLoan100", "click PayRent", "show", "click SeeBroker", "show" }),
-                (Types.BuildingType.Market, new[] { "click BuyItem_lottery_tickets", "click BuyItem_food_for_one_week", "show" }),
-                (Types.BuildingType.Gym, new[] { "click BuyItem_gym_workout", "show" }),
-                (Types.BuildingType.University, new[] { "click Study_CommerceMediocre", "show", "click EnrollYes", "show", "click Study_CommerceMediocre", "show" }),
-                (Types.BuildingType.GovernmentOffice, new[] { "click Tab_Market", "show", "click ApplyJob_market_cashier", "show" }),
-                (Types.BuildingType.Market, new[] { "click Work", "show" }),
-                (Types.BuildingType.Investments, new[] { "click Invest_oil", "show", "click GoToBank", "show" }),
-                (Types.BuildingType.CheapHousing, new[] { "click Relax", "click KitchenKnives", "click KitchenKnives", "click KitchenKnives", "click KitchenKnives", "click KitchenKnives", "wait 2", "show" }),
-                (Types.BuildingType.Clothing, new[] { "click BuyItem_clothes_smart", "click Tab_Furniture", "show", "click BuyItem_plant", "show" }),
-                (Types.BuildingType.Appliances, new[] { "click BuyItem_coffee_machine", "show" }),
-                (Types.BuildingType.Culture, new[] { "click BuyItem_culture_museum", "show" }),
-                (Types.BuildingType.FancyHousing, new[] { "click Rent", "show" }),
-            };
-            foreach (var (t, commands) in script)
-            {
-                log.Add("=== " + t);
-                level.BuildingManager.ShowBuildingMenu(t);
-                EngineLoop.Run(1f);
-                _out.WriteLine("=== " + t);
-                foreach (var c in commands)
-                {
-                    log.Add("> " + c);
-                    _out.WriteLine("> " + c + "\n" + Session.Do(c));
-                }
-                log.Add("--- exit");
-                _out.WriteLine(Session.Do("click Exit", "wait 1"));
-                var p = level.PlayerManager.CurrentPlayer;
-                _out.WriteLine($"player {p.Name} cash {p.Wallet.Funds} time {p.TimePiece.TimeLeft} deposit {p.BankDeposit} loan {p.LoanDept}");
-            }
-            System.IO.File.WriteAllLines("/tmp/menus/log.txt", log);
+            Begin();
+            Current.Wallet.AddFunds(1000);
+
+            Enter("FastFood");
+            Buy("BuyItem_burger_meal");
+            Enter("Clothing");
+            Buy("BuyItem_clothes_smart");
+            Session.Do("click Tab_Furniture");
+            Buy("BuyItem_plant");
+            Enter("Culture");
+            Buy("BuyItem_culture_museum");
+            Enter("Appliances");
+            Buy("BuyItem_coffee_machine");
+
+            Assert.Equal(0, Current.CurrentFood);
+            Assert.Equal(ClothesType.Tier2, Current.Clothes.Current);
+            Assert.Equal(42, Current.CurrentCulture.Id);
+            Assert.True(Current.Appliances.HasAppliance(23) && Current.Appliances.HasAppliance(15));
+            Current.Wallet.RemoveFunds(Current.Wallet.Funds - 10);
+            Assert.Contains("k_message_not_enough_money", Session.Do("click BuyItem_computer", "show"));
+            Assert.Equal(10, Current.Wallet.Funds);
+            Assert.False(Current.Appliances.HasAppliance(12));
+            Assert.Empty(Exceptions);
         }
     }
 }

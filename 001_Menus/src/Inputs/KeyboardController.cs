@@ -195,7 +195,7 @@ namespace Inputs
                         }
                         default:
                         {
-                            if (_buildingManager.CurrentOpenBuildingMenu.Type == Types.BuildingType.Bank)
+                            if (_buildingManager.CurrentOpenBuildingMenu.Type == Types.BuildingType.Investments)
                             {
                                 var investments = (Buildings.Investments) _buildingManager.CurrentOpenBuildingMenu;
 
