@@ -151,7 +151,7 @@ namespace Start
 
             var educationManager = level.GetComponent<EducationManager>();
             if (educationManager != null)
-                Set(educationManager, "_education", Educations);
+                Set(educationManager, "_education", Educations.Prepend(StartingEducation).ToList());
 
             var playerManager = level.GetComponent<PlayerManager>();
             if (playerManager != null)

@@ -8,11 +8,11 @@ namespace Saves
     {
         private const float CurrentVersion = 0.1f;
         private const string Key = "YOUR_SAVE_KEY";
-        private const string GamesPath = @"\My Games\No Time to Relax";
+        private static readonly string GamesPath = Path.Combine("My Games", "No Time to Relax");
 
         public SaveGameManager()
         {
-            _path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + GamesPath;
+            _path = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.DoNotVerify), GamesPath);
         }
 
         private readonly string _path;
@@ -25,7 +25,7 @@ namespace Saves
             }
             
             var filename = name;
-            var fullPath = _path + @"\" + filename;
+            var fullPath = Path.Combine(_path, filename);
 
             var playerCount = players.Count;
             var playerSaveGameDatas = new PlayerSaveGameData[playerCount];
@@ -47,7 +47,7 @@ namespace Saves
 
         public SaveGameData LoadGame(string name)
         {
-            return BinarySerialization.ReadFromBinaryFile<SaveGameData>(_path + @"\" + name);
+            return BinarySerialization.ReadFromBinaryFile<SaveGameData>(Path.Combine(_path, name));
         }
         
         private static PlayerSaveGameData ConvertPlayerToSaveGameData(Players.Player player) {
