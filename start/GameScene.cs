@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Activities;
 using AI;
@@ -35,7 +36,7 @@ namespace Start
     /// <summary>
     /// Names on screen: a building's square is its type's name ("click Bank" walks there; each square has a label of
     /// its name); "PlayerWidget1" is the current player's widget (a click opens the information window);
-    /// "InGameMenuButton", "TutorialButton"; the tutorial's "ClickOverlay"; the in-game menu's "Settings",
+    /// "InGameMenuButton", "TutorialButton"; the tutorial's "ClickOverlay"; the in-game menu's "SettingsButton",
     /// "ExitToMainMenu", "ExitGame", "Continue", "Yes", "No"; the end screens' "ScoreContinue" and "MainMenu".
     /// </summary>
     public static class GameScene
@@ -111,6 +112,20 @@ namespace Start
             // MouseController moves the player; this older controller would send each click on a square a second time
             Add<LevelMouseController>(level).enabled = false;
             Add<CanvasMouseController>(level);
+            // The developer tools the scene held: the cheat codes (typed with the start's "--cheats"), the recorder's
+            // inspector, Shift+R's id checks, the price data generator
+            var cheats = Add<Debugs.CheatManager>(level);
+            Set(cheats, "_enableCheats", Scenes.Cheats);
+            Set(cheats, "_gameSpeed", 1);
+            var recording = Add<AiRecordingInterface>(level);
+            recording.Recorder = level.GetComponent<AiRecorder>();
+            recording.Director = level.GetComponent<AiDirector>();
+            recording.RecordingTimeScale = recording.PlaybackTimeScale = 1;
+            Add<Tests.JobTests>(level);
+            Add<Tests.ApplianceTests>(level);
+            var generator = Add<Utils.StockDataGenerator>(level);
+            generator.Items.AddRange(GameData.Items.Items.OfType<InvestmentItem>());
+            generator.Data = GameData.StockPrices;
             Set(inputOverlord, "EventSystem", events);
             Set(inputOverlord, "RewiredInputModule", inputModule);
 
@@ -365,7 +380,7 @@ namespace Start
             Set(menu, "_content", content);
             Set(menu, "_quitConfirmation", confirmation);
             Set(menu, "_levelManager", levelManager);
-            Set(menu, "_settingsButton", Button("Settings", content.transform, "k_ui_settings", menu.ShowSettings));
+            Set(menu, "_settingsButton", Button("SettingsButton", content.transform, "k_ui_settings", menu.ShowSettings));
             Set(menu, "_exitToMainMenuButton", Button("ExitToMainMenu", content.transform, "k_ui_main_menu", menu.ExitToMainMenu));
             Set(menu, "_exitGameButton", Button("ExitGame", content.transform, "k_ui_quit", menu.ExitGame));
             Set(menu, "_continueButton", Button("Continue", content.transform, "k_ui_continue", levelManager.HideInGameMenu));

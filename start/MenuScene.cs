@@ -35,8 +35,14 @@ namespace Start
             new GameObject("MrAudio") { tag = "MrAudio" }.AddComponent<MrAudio>();
 
             var console = new GameObject("PorcelainConsole") { tag = "PorcelainConsole" }.AddComponent<PorcelainConsole>();
-            Place(console, "Line", "Line", console.transform, false);
-            Place(console, "Content", "Content", console.transform, false);
+            // The console's lines show with the cheats; its line is a prefab, kept under a hidden holder
+            Place(console, "Line", "Line", Node("Prefabs", console.transform, false).transform);
+            Place(console, "Content", "Content", console.transform, Scenes.Cheats);
+
+            if (Scenes.AiTester && !Object.FindObjectOfType<Debugs.AiTester>())
+            {
+                Add<Debugs.AiTester>("AiTester", null).GameManager = game;
+            }
         }
 
         /// <summary>The object tagged "Game", kept across scenes with its settings window and the online prefab.</summary>

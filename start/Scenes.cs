@@ -9,8 +9,16 @@ namespace Start
 {
     public static class Scenes
     {
+        /// <summary>"--cheats": the Level's CheatManager takes its typed codes, and the PorcelainConsole shows its lines.</summary>
+        public static bool Cheats { get; private set; }
+
+        /// <summary>"--ai-tester": the menu holds the AiTester, which plays the shipped CPU brains.</summary>
+        public static bool AiTester { get; private set; }
+
         public static void RegisterAll(string[] args)
         {
+            Cheats = Array.IndexOf(args, "--cheats") >= 0;
+            AiTester = Array.IndexOf(args, "--ai-tester") >= 0;
             SceneManager.Register("Bootstrap", BootstrapScene.Build);
             SceneManager.Register("Menu", MenuScene.Build);
             SceneManager.Register("Main - 2D", GameScene.Build);

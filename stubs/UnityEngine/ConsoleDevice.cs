@@ -207,13 +207,17 @@ namespace UnityEngine
             return $"\"{value}\" is not a number";
         }
 
+        /// <summary>A key, or keys held together joined by '+' (LeftShift+R), down for one frame.</summary>
         private static string Key(string argument)
         {
-            if (!Enum.TryParse(argument, true, out KeyCode key) || !Enum.IsDefined(typeof(KeyCode), key))
+            foreach (string name in argument.Split('+'))
             {
-                return $"no key \"{argument}\"";
+                if (!Enum.TryParse(name, true, out KeyCode key) || !Enum.IsDefined(typeof(KeyCode), key))
+                {
+                    return $"no key \"{name}\"";
+                }
+                Input.SimulateKeyDown(key);
             }
-            Input.SimulateKeyDown(key);
             return "";
         }
 

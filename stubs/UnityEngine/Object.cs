@@ -336,9 +336,9 @@ namespace UnityEngine
                 child.gameObject.DestroyNow();
             foreach (var c in Components.ToList())
                 c.DestroyComponent(false);
+            base.DestroyNow();
             transform.SetParent(null);
             All.Remove(this);
-            base.DestroyNow();
         }
     }
 

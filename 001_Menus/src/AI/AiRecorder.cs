@@ -43,7 +43,7 @@ namespace AI {
 		public string SaveRecording() {
 			DifficultyType gameLength = _levelManager.Game.Difficulty;
 
-			string folderPath = "./Assets/Resources/Saved Brains/";
+			string folderPath = Resources.Root + "/Saved Brains/";
 			string lengthTag;
 			
 			switch (gameLength) {
@@ -74,6 +74,7 @@ namespace AI {
 				}
 			}
 			
+			Directory.CreateDirectory(folderPath);
 			int nextAvailableId = FindNextAvailableId(folderPath);
 			
 			if (nextAvailableId == -1) {
@@ -133,7 +134,7 @@ namespace AI {
 		public void ConvertWithWolfenstein() {
 			string ogText = ToConvert.text;
 			string converted = Utils.Wolfenstein3D.Blazkowicz(ogText);
-			File.WriteAllText("./Assets/AI Recordings/" + ToConvert.name + "-Converted.txt", converted);
+			File.WriteAllText(Application.persistentDataPath + "/" + ToConvert.name + "-Converted.txt", converted);
 		}
 
 		[Button()]

@@ -49,6 +49,53 @@ namespace AI {
         [DisplayAsString]
         [HideLabel]
         public string Message = "...";
+
+        private void Awake()
+        {
+            _levelManager = GetComponent<LevelManager>();
+        }
+
+        /// <summary>What the inspector's IsRecording toggle does.</summary>
+        [Button]
+        public void ToggleRecording()
+        {
+            IsRecording = !IsRecording;
+            SetRecordingState();
+        }
+
+        private void SetRecordingState()
+        {
+            Recorder.IsRecording = IsRecording;
+            StateImage.sprite = IsRecording ? RecSprite : PlaySprite;
+
+            if (IsRecording)
+            {
+                // The round under way is recorded from here; each action the player takes goes to the recorder
+                if (Recorder.CurrentRound == null)
+                {
+                    Recorder.StartNewRound(_levelManager.WeekManager.WeekCount);
+                    Recorder.CurrentRound.SetUnavailableJobs(_levelManager.PlayerManager.CurrentPlayer.UnavailableJobIds);
+                    Recorder.CurrentRound.SetSaleIds(_levelManager.PlayerManager.CurrentPlayer.Sales);
+                    Recorder.SetInflationForCurrentRound(InflationState.Inflation);
+                }
+
+                AiRecordingReceiver.Attach(_levelManager.EventManager, Recorder);
+                _prevPlaybackTimeScale = (int) Time.timeScale;
+                Time.timeScale = RecordingTimeScale;
+                _unSaved = true;
+                Message = "Recording...";
+                return;
+            }
+
+            Time.timeScale = _prevPlaybackTimeScale;
+            Message = "Recorded " + Recorder.Rounds.Count + " rounds";
+
+            if (AutoSave && _unSaved)
+            {
+                Message = Recorder.SaveRecording();
+                _unSaved = false;
+            }
+        }
     }
     
 }

@@ -25,7 +25,7 @@ namespace Debugs
         private bool _isDelaying;
         private Player _player;
         private TextAsset _currentRecording;
-        private const string Path = "./Assets/Resources/CPU Brains/Recording-Log.txt";
+        private static string Path => Application.persistentDataPath + "/Recording-Log.txt";
         private List<string> _log = new List<string>();
 
         private void Awake()
@@ -109,12 +109,16 @@ namespace Debugs
             if (GameManager.LevelManager != null)
             {
                 Time.timeScale = Speed;
+                StartCoroutine(HideComic());
             }
         }
 
         private void Update()
         {
             if (GameManager.LevelManager == null) return;
+
+            // The Level's CheatManager sets its own speed when it starts
+            Time.timeScale = Speed;
 
             if (Time.time - GameManager.LevelManager.AiDirector.LastActionTime > 300)
             {
@@ -129,6 +133,13 @@ namespace Debugs
                 _isDelaying = true;
                 StartCoroutine(LoadNextRecordingWithDelay(15));
             }
+        }
+
+        private IEnumerator HideComic()
+        {
+            // Nobody is at the keys to pass the comic, once the level has started
+            yield return new WaitForEndOfFrame();
+            GameManager.LevelManager.LoadingScreenHider.Hide();
         }
 
         private IEnumerator LoadNextRecordingWithDelay(float delay)

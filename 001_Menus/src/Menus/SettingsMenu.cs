@@ -340,6 +340,7 @@ namespace Menus
 
             PreSetupToggle(_enableTutorialToggle, true, "13");
             PreSetupToggle(_enableOnlineEmojisToggle, true, "16");
+            PreSetupToggle(_largeCursorToggle, false, "15");
 
             PreSetupVolume(_masterVolumeSlider, _masterVolumeToggle, "4", "0", 1);
             PreSetupVolume(_musicVolumeSlider, _musicVolumeToggle, "5", "1", 0.8f);
@@ -472,15 +473,19 @@ namespace Menus
                 List<string> options = new List<string>(3);
                 options.Add(I2.Loc.LocalizationManager.GetTermTranslation("k_ui_fullscreen"));
                 options.Add(I2.Loc.LocalizationManager.GetTermTranslation("k_ui_windowed"));
+                int screen = _screenDropdown.value;
                 _screenDropdown.ClearOptions();
                 _screenDropdown.AddOptions(options);
+                _screenDropdown.value = screen;
             }
             {
                 List<string> options = new List<string>(2);
                 options.Add(I2.Loc.LocalizationManager.GetTermTranslation("k_ui_low"));
                 options.Add(I2.Loc.LocalizationManager.GetTermTranslation("k_ui_high"));
+                int quality = _qualityDropdown.value;
                 _qualityDropdown.ClearOptions();
                 _qualityDropdown.AddOptions(options);
+                _qualityDropdown.value = quality;
             }
         }
 
@@ -515,6 +520,8 @@ namespace Menus
         {
             bool val = _enableTutorialToggle.isOn;
             PlayerPrefs.SetInt("13", val ? 1 : 0);
+            Settings.CurrentSettings.Instance.EnableTutorial = val;
+            global::Tutorial.TutorialManager.ShowTutorials = val;
         }
 
         private void OnOnlineEmojisChanged()

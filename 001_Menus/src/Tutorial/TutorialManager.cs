@@ -53,7 +53,7 @@ namespace Tutorial
             }
             else
             {
-                ShowTutorials = PlayerPrefs.GetInt("Tutorial", 1) == 1;
+                ShowTutorials = PlayerPrefs.GetInt("Tutorial", 1) == 1 && Settings.CurrentSettings.Instance.EnableTutorial;
             }
 
             Instance = this;

@@ -19,7 +19,7 @@ namespace Utils
 
         private const float Volatility = 35;
 
-        private const string Path = "./Assets/Items/price_data.json";
+        private static string Path => Resources.Root + "/price_data.json";
 
         public List<InvestmentItem> Items;
 
