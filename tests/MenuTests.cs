@@ -36,6 +36,7 @@ namespace Tests
             Assert.Equal(3, Game.PlayerCount);
             Assert.Equal(DifficultyType.Medium, Game.Difficulty);
             Assert.True(Game.IsAiGame);
+            Assert.Same(players[0], Game.LevelManager.PlayerManager.CurrentPlayer);
         }
 
         [Fact]

@@ -8,11 +8,6 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeReference : Attribute
-    {
-    }
-
     public sealed class HideInInspector : Attribute
     {
     }

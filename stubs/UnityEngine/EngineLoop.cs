@@ -54,9 +54,6 @@ namespace UnityEngine
                     Messages.Send(mb, "Update");
             Resume(c => c.Waiting is WaitForSeconds w ? w.Due : c.Waiting is Coroutine d ? d.Done :
                 c.Waiting is AsyncOperation a ? a.isDone : !(c.Waiting is WaitForEndOfFrame || c.Waiting is WaitForFixedUpdate));
-            foreach (var mb in behaviours)
-                if (mb.Started && mb.isActiveAndEnabled)
-                    Messages.Send(mb, "LateUpdate");
             LateTick?.Invoke();
             Resume(c => c.Waiting is WaitForEndOfFrame);
             EndOfFrame();
@@ -247,15 +244,5 @@ namespace UnityEngine
 
     public sealed class WaitForFixedUpdate : YieldInstruction
     {
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset()
-        {
-        }
     }
 }

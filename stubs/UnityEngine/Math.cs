@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's value types and maths: Vector2/3, Vector2Int, Quaternion (Euler angles only), Color, Rect,
+// Stand-in for UnityEngine's value types and maths: Vector2/3, Vector2Int, Quaternion (Euler angles only), Color,
 // Mathf and Random.
 using System;
 
@@ -26,8 +26,6 @@ namespace UnityEngine
         public static bool operator !=(Vector2 a, Vector2 b) => !a.Equals(b);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
         public bool Equals(Vector2 other) => x == other.x && y == other.y;
         public override bool Equals(object obj) => obj is Vector2 v && Equals(v);
@@ -62,7 +60,6 @@ namespace UnityEngine
         public static bool operator !=(Vector3 a, Vector3 b) => !a.Equals(b);
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
         public bool Equals(Vector3 other) => x == other.x && y == other.y && z == other.z;
         public override bool Equals(object obj) => obj is Vector3 v && Equals(v);
@@ -110,13 +107,6 @@ namespace UnityEngine
         public static Color green => new Color(0, 1, 0);
         public static Color cyan => new Color(0, 1, 1);
         public static Color magenta => new Color(1, 0, 1);
-        public static Color clear => new Color(0, 0, 0, 0);
-
-        public static Color Lerp(Color x, Color y, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-        }
 
         public static bool operator ==(Color x, Color y) => x.Equals(y);
         public static bool operator !=(Color x, Color y) => !x.Equals(y);
@@ -125,25 +115,8 @@ namespace UnityEngine
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
     }
 
-    public struct Rect
-    {
-        public Rect(float x, float y, float width, float height)
-        {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
-        }
-
-        public float x { get; set; }
-        public float y { get; set; }
-        public float width { get; set; }
-        public float height { get; set; }
-    }
-
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int i) => Math.Abs(i);
         public static float Min(float a, float b) => Math.Min(a, b);
@@ -156,12 +129,10 @@ namespace UnityEngine
         public static float Ceil(float f) => (float)Math.Ceiling(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static float Floor(float f) => (float)Math.Floor(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static float Round(float f) => (float)Math.Round(f);
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static bool Approximately(float a, float b) => Math.Abs(a - b) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), 1E-45f * 8);
     }
 
@@ -169,14 +140,10 @@ namespace UnityEngine
     {
         private static System.Random _random = new System.Random();
 
-        public static void InitState(int seed) => _random = new System.Random(seed);
-
         /// <summary>An int from min (inclusive) to max (exclusive).</summary>
         public static int Range(int min, int max) => max <= min ? min : _random.Next(min, max);
 
         /// <summary>A float from min to max, both inclusive.</summary>
         public static float Range(float min, float max) => min + (float)_random.NextDouble() * (max - min);
-
-        public static float value => (float)_random.NextDouble();
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
 
-        public int GetInstanceID() => _id;
-
         public override string ToString() => name;
 
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !this;
@@ -172,7 +170,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsInitOnly && !f.IsNotSerialized &&
-                        (f.IsPublic || f.IsDefined(typeof(SerializeField), true) || f.IsDefined(typeof(SerializeReference), true)))
+                        (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
                         yield return f;
         }
     }
@@ -301,26 +299,6 @@ namespace UnityEngine
             }
             return default;
         }
-
-        public static GameObject Find(string name)
-        {
-            var path = name.Split('/');
-            foreach (var go in All.Where(g => g.activeInHierarchy && g.name == path[path.Length - 1]))
-            {
-                var t = go.transform;
-                bool match = true;
-                for (int i = path.Length - 2; i >= 0 && match; i--)
-                {
-                    t = t.parent;
-                    match = t != null && t.name == path[i];
-                }
-                if (match)
-                    return go;
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 
         public static GameObject FindGameObjectWithTag(string tag) => All.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 
@@ -496,8 +474,6 @@ namespace UnityEngine
             base.Sleep();
             EngineLoop.StopAll(this);
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     internal static class Messages

@@ -91,17 +91,9 @@ namespace UnityEngine
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var v) ? Convert.ToInt32(v) : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Prefs.TryGetValue(key, out var v) ? Convert.ToSingle(v) : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var v) ? Convert.ToString(v) : defaultValue;
 
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
-
-        public static void DeleteKey(string key)
-        {
-            Prefs.Remove(key);
-            Save();
-        }
 
         private static void Set(string key, object value)
         {
@@ -109,7 +101,7 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save()
+        private static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonConvert.SerializeObject(Prefs));

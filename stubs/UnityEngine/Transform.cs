@@ -118,7 +118,5 @@ namespace UnityEngine
         public Vector2 anchoredPosition { get; set; }
 
         public Vector2 sizeDelta { get; set; }
-
-        public Rect rect => new Rect(0, 0, sizeDelta.x, sizeDelta.y);
     }
 }
