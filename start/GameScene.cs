@@ -106,7 +106,8 @@ namespace Start
             var inputOverlord = Add<InputOverlord>(level);
             var keyboardController = Add<KeyboardController>(level);
             var mouseController = Add<MouseController>(level);
-            Add<AiRecorder>(level);
+            // The recorder's ConvertWithWolfenstein button reads the brain the inspector gave it: the shipped short one
+            Add<AiRecorder>(level).ToConvert = Resources.Load<TextAsset>("CPU Brains/Short/Brain-S-0");
             Add<AiDirector>(level).enabled = false;
             var endScreenManager = Add<EndScreenManager>(level);
             // MouseController moves the player; this older controller would send each click on a square a second time
@@ -135,6 +136,10 @@ namespace Start
             var hud = Canvas("Hud");
             var widgets = BuildHud(hud.transform, playerManager, weekManager, mapManager, inputOverlord, keyboardController, levelManager);
             BuildCards(hud.transform, activityManager);
+            if (Scenes.CardTester)
+            {
+                CardTests.Build(Get<List<ActivityCard>>(activityManager, "_activityCards")[0]);
+            }
 
             var levelMenu = Canvas("LevelMenu");
             levelMenu.tag = "LevelMenu";
@@ -156,6 +161,7 @@ namespace Start
             BuildEndScreen(endScreenManager, weekManager, widgets);
             BuildEmojiCanvas(levelManager);
             BuildSyncCanvas();
+            BuildMessageQueue(overlay.transform);
             Add<ParticleManager>(Node("ParticleManager", null));
 
             GameData.Fill(level);
@@ -450,6 +456,13 @@ namespace Start
         {
             var syncCanvas = Add<SyncCanvas>(Canvas("SyncCanvas"));
             Label("Text", syncCanvas.Panel, "k_ui_waiting_for_players");
+        }
+
+        /// <summary>The messages to every player, over the map (an online player who left); the text on its panel.</summary>
+        private static void BuildMessageQueue(Transform parent)
+        {
+            var queue = Add<Game.MessageQueue>(Node("MessageQueue", parent));
+            queue.Text.transform.SetParent(queue.Panel.transform, false);
         }
 
         // The scene's pieces

@@ -15,10 +15,14 @@ namespace Start
         /// <summary>"--ai-tester": the menu holds the AiTester, which plays the shipped CPU brains.</summary>
         public static bool AiTester { get; private set; }
 
+        /// <summary>"--card-tester": the game scene holds the card test objects (CardTester, CardChecklist, Initializer).</summary>
+        public static bool CardTester { get; private set; }
+
         public static void RegisterAll(string[] args)
         {
             Cheats = Array.IndexOf(args, "--cheats") >= 0;
             AiTester = Array.IndexOf(args, "--ai-tester") >= 0;
+            CardTester = Array.IndexOf(args, "--card-tester") >= 0;
             SceneManager.Register("Bootstrap", BootstrapScene.Build);
             SceneManager.Register("Menu", MenuScene.Build);
             SceneManager.Register("Main - 2D", GameScene.Build);

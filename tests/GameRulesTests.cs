@@ -1,4 +1,8 @@
 using System.Collections.Generic;
+using System.Reflection;
+using Activities;
+using Activities.Types;
+using Level;
 using Educations;
 using Game;
 using Investments;
@@ -39,22 +43,27 @@ namespace Tests
         }
 
         [Fact]
-        public void ClothesWearOutWeekByWeekUntilThePlayerIsNaked()
+        public void ClothesWornOutToNakedBringTheBuyClothesCardAtTheWeekEnd()
         {
-            var player = new Player();
+            Session.Start();
+            Session.Do("click LocalGameButton", "click Players1", "click Avatar1", "click Short", "click No");
+            var level = Object.FindObjectOfType<LevelManager>();
+            var player = level.PlayerManager.CurrentPlayer;
             var clothes = ScriptableObject.CreateInstance<ClothesItem>();
             clothes.Type = ClothesType.Normal;
             clothes.Durability = 2;
             player.Clothes.ChangeClothes(clothes);
+            player.Wallet.SetFunds(5000);
+            var buyClothes = (Activity)typeof(ActivityManager).GetField("_needNewClothes", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(level.ActivityManager);
 
-            player.Clothes.RoundEnded();
+            level.WeekManager.UpdatePlayerForNextRound(player);
             Assert.True(player.Clothes.CompareClothes(ClothesType.Normal));
-            Assert.False(player.Clothes.PlayerNeedsNewClothes());
+            Assert.DoesNotContain(player.WeekendStack, card => card.Id == buyClothes.Id);
 
-            player.Clothes.RoundEnded();
+            level.WeekManager.UpdatePlayerForNextRound(player);
             Assert.True(player.Clothes.IsNaked());
-            Assert.False(player.Clothes.CompareClothes(ClothesType.Normal));
-            Assert.True(player.Clothes.PlayerNeedsNewClothes());
+            Assert.Contains(player.WeekendStack, card => card.Id == buyClothes.Id);
         }
 
         [Fact]

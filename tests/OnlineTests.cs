@@ -10,6 +10,8 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using Game;
+using Level;
+using Types;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Utils.Console;
@@ -21,7 +23,6 @@ namespace Tests
     {
         private static GameManager Game => GameObject.FindGameObjectWithTag("Game").GetComponent<GameManager>();
 
-        /// <summary>A fresh session, without the PorcelainConsole that an earlier one left as PC's receiver.</summary>
         /// <summary>Commands to the player of this process, once what the other player sent has arrived.</summary>
         private static string Here(params string[] commands)
         {
@@ -29,8 +30,18 @@ namespace Tests
             return Session.Do(commands);
         }
 
+        /// <summary>A step of the player of this process; then the other's game runs on a moment and shows its screen.</summary>
+        private static string Play(GameProcess other, params string[] commands)
+        {
+            Here(commands);
+            return other.Do("wait 1", "show");
+        }
+
+        /// <summary>The cash on the players' widgets, the current player's first.</summary>
+        private static string[] Cash(string screen) => screen.Split('\n').Where(line => line.StartsWith("  $ ")).ToArray();
+
         [Fact]
-        public void TwoPlayersMeetInTheLobbyChooseAvatarsAndStartTheGame()
+        public void TwoPlayersMeetInTheLobbyPlayAWeekTogetherAndTheOtherGoesOnOfflineWhenTheHostQuits()
         {
             LoopbackServices.Start();
             Environment.SetEnvironmentVariable("STEAM_USER", "Alice");
@@ -47,10 +58,51 @@ namespace Tests
             Here("click StartButton", "wait 6");
             bob.Do("wait 1");
             Here("wait 1");
+            Environment.SetEnvironmentVariable("STEAM_USER", null);
 
             Assert.Equal("Main - 2D", SceneManager.GetActiveScene().name);
             Assert.Equal(new[] { "Alice:Avatar2", "Bob:Avatar1" }, Game.PlayerShepherd.GetPlayers().Select(p => p.Name + ":" + p.AvatarType));
-            Environment.SetEnvironmentVariable("STEAM_USER", null);
+
+            // Past the comic in both games, the host plays first: her move, shift and purchase show in his game
+            Here("press Choose", "wait 1");
+            bob.Do("press Choose", "wait 1");
+            Here("wait 3");
+            bob.Do("wait 3");
+            var level = GameObject.FindGameObjectWithTag("Level").GetComponent<LevelManager>();
+            var alice = level.PlayerManager.CurrentPlayer;
+            Assert.Contains("k_message_government_sell_nrent_open", Play(bob, "click GovernmentOffice", "wait 2"));
+            Play(bob, "click ApplyJob_fastfood_cook");
+            Play(bob, "click Exit");
+            Play(bob, "click FastFood", "wait 2");
+            Play(bob, "click Work");
+            string screen = Play(bob, "click BuyItem_burger_meal");
+            Assert.Contains("k_message_restaurant_buy", screen);
+            Assert.Contains($"$ {alice.Wallet.Funds}\n", screen);
+
+            // Her time runs out, then his: both players' data is synced and week 2 starts in both games
+            alice.TimePiece.SpendTime(alice.TimePiece.TimeLeft - 20);
+            Play(bob, "click Work", "wait 2");
+            bob.Do("wait 2", "click CheapHousing", "wait 2");
+            Here("wait 1");
+            bob.Do(Enumerable.Repeat("click Relax", 10).Append("wait 2").ToArray());
+            Assert.Contains("k_ui_week 2", Play(bob, "wait 5"));
+            Assert.Equal(2, level.WeekManager.WeekCount);
+            for (int i = 0; i < 10 && level.InputOverlord.GetGameMode() == InputGameMode.Weekend; i++)
+            {
+                Play(bob, "press Choose");
+            }
+            Assert.Equal(Cash(Here("show")), Cash(bob.Do("show")));
+
+            // He waits and sends an emoji: it shows in her game
+            bob.Do("click Happy");
+            Assert.Contains("k_message_player_emoji_positive", Here("wait 1", "show"));
+
+            // She quits to the main menu: he is told, and his game goes on alone, offline, into week 3
+            Here("click InGameMenuButton", "click ExitToMainMenu", "click Yes");
+            screen = bob.Do("wait 1", "show");
+            Assert.Contains("k_mp_host_left", screen);
+            Assert.Contains("k_ui_week 3", screen);
+            Assert.Single(Cash(screen));
         }
 
         [Fact]

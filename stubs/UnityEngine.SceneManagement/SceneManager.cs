@@ -14,9 +14,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-
-        public GameObject[] GetRootGameObjects() =>
-            GameObject.All.Where(g => g.transform.parent == null).ToArray();
     }
 
     public static class SceneManager

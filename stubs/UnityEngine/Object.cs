@@ -459,8 +459,6 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) => EngineLoop.Stop(this, routine);
 
-        public void StopAllCoroutines() => EngineLoop.StopAll(this);
-
         public void Invoke(string methodName, float time) => EngineLoop.Start(this, InvokeLater(methodName, time));
 
         private IEnumerator InvokeLater(string methodName, float time)

@@ -84,8 +84,6 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent.Children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (_parent == null)
