@@ -231,7 +231,8 @@ namespace UnityEngine
             return "";
         }
 
-        /// <summary>Calls a parameterless method, public or not, on the first component of the named object that has it.</summary>
+        /// <summary>Calls a parameterless method, public or not, on the first component of the named object that has it,
+        /// or on a loaded data asset of that name.</summary>
         private static string Call(string argument)
         {
             int split = argument.LastIndexOf(' ');
@@ -242,11 +243,15 @@ namespace UnityEngine
             string objectName = argument.Substring(0, split).Trim();
             string methodName = argument.Substring(split + 1);
             var objects = ActiveObjects().Where(g => g.name == objectName).ToList();
-            if (objects.Count == 0)
+            // Without such an object, a loaded data asset of that name: the inspector showed a selected asset's buttons
+            var targets = objects.Count > 0
+                ? objects.SelectMany(g => g.GetComponents<Component>()).ToList<Object>()
+                : Resources.Assets.Where(a => a.name == objectName).ToList<Object>();
+            if (targets.Count == 0)
             {
                 return $"no \"{objectName}\" on screen";
             }
-            foreach (var component in objects.SelectMany(g => g.GetComponents<Component>()))
+            foreach (var component in targets)
             {
                 var method = FindMethod(component.GetType(), methodName);
                 if (method == null)

@@ -141,6 +141,10 @@ namespace UnityEngine
         /// <summary>The folder Resources.Load reads: the game's Resources, copied beside the program.</summary>
         public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
+        /// <summary>The data assets loaded so far, as the project's assets that the inspector could select: the
+        /// console's call finds one by name.</summary>
+        internal static readonly List<ScriptableObject> Assets = new List<ScriptableObject>();
+
         public static T Load<T>(string path) where T : Object
         {
             var file = Directory.Exists(Path.GetDirectoryName(Path.Combine(Root, path)))
@@ -164,6 +168,7 @@ namespace UnityEngine
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 asset = ScriptableObject.CreateInstance(type);
+                Assets.Add((ScriptableObject)asset);
                 if (asset is Sirenix.OdinInspector.SerializedScriptableObject)
                     JsonUtility.FromOdinJsonOverwrite(text, asset);
                 else
