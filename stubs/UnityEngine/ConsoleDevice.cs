@@ -35,7 +35,12 @@ namespace UnityEngine
                     {
                         return "usage: wait SECONDS";
                     }
-                    EngineLoop.Run(seconds);
+                    // a tenth of it passes in real time too, so an answer from a real server (a mail sent) can come
+                    for (float waited = 0; waited < seconds && !Application.HasQuit; waited += 0.1f)
+                    {
+                        EngineLoop.Run(Math.Min(0.1f, seconds - waited));
+                        System.Threading.Thread.Sleep(10);
+                    }
                     return "";
                 case "quit":
                     Application.Quit();
