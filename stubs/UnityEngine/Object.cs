@@ -507,6 +507,7 @@ namespace UnityEngine
 
     internal static class Placeholders
     {
+        /// <summary>The scene's missing art: a blank for each unassigned engine-typed field the inspector showed.</summary>
         public static void Fill(Component component)
         {
             var stubs = typeof(Object).Assembly;
@@ -514,6 +515,7 @@ namespace UnityEngine
             {
                 var type = field.FieldType;
                 if (!typeof(Object).IsAssignableFrom(type) || type.Assembly != stubs || type.IsAbstract ||
+                    field.IsDefined(typeof(HideInInspector), true) ||
                     typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(TextAsset) || field.GetValue(component) is Object)
                     continue;
                 object value;
