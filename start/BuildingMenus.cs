@@ -16,6 +16,7 @@ using Types;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
+using static Start.MenuParts;
 
 namespace Start
 {
@@ -372,34 +373,6 @@ namespace Start
         {
             int kind = term.StartsWith("k_") ? term.IndexOf('_', 2) : -1;
             return (kind < 0 ? term : term.Substring(kind + 1)).Replace(' ', '_');
-        }
-
-        private static T Get<T>(object target, string field) => (T)Field(target, field).GetValue(target);
-
-        /// <summary>Sets a serialized field, removing the blank placeholder the engine made for it.</summary>
-        private static void Set(Component target, string field, object value)
-        {
-            var info = Field(target, field);
-            var old = info.GetValue(target) as Object;
-            var placeholder = old as GameObject ?? (old as Component)?.gameObject;
-            if (placeholder && placeholder.name == field && placeholder.transform.parent == target.transform)
-            {
-                Object.DestroyImmediate(placeholder);
-            }
-            info.SetValue(target, value);
-        }
-
-        private static FieldInfo Field(object target, string name)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    return field;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, name);
         }
     }
 

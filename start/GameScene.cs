@@ -30,6 +30,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
+using static Start.MenuParts;
 
 namespace Start
 {
@@ -467,14 +468,6 @@ namespace Start
 
         // The scene's pieces
 
-        private static GameObject Node(string name, Transform parent, bool active = true)
-        {
-            var node = new GameObject(name);
-            node.transform.SetParent(parent, false);
-            node.SetActive(active);
-            return node;
-        }
-
         private static GameObject Canvas(string name)
         {
             var canvas = Node(name, null);
@@ -539,38 +532,6 @@ namespace Start
                 sprites[i] = new Sprite { name = name + (i + 1) };
             }
             return sprites;
-        }
-
-        private static T Get<T>(object target, string field)
-        {
-            return (T)Field(target, field).GetValue(target);
-        }
-
-        /// <summary>Sets a serialized field; the blank placeholder the engine made for it goes.</summary>
-        private static void Set(object target, string field, object value)
-        {
-            var info = Field(target, field);
-            var old = info.GetValue(target) as Object;
-            var placeholder = old as GameObject ?? (old as Component)?.gameObject;
-            if (target is Component owner && placeholder && placeholder != value as Object && placeholder.name == field &&
-                placeholder.transform.parent == owner.transform)
-            {
-                Object.DestroyImmediate(placeholder);
-            }
-            info.SetValue(target, value);
-        }
-
-        private static FieldInfo Field(object target, string name)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    return field;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, name);
         }
     }
 }

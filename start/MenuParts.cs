@@ -53,13 +53,14 @@ namespace Start
         }
 
         /// <summary>Sets a serialized field; the blank placeholder the engine made for it goes.</summary>
-        public static void Set(Component target, string field, object value)
+        public static void Set(object target, string field, object value)
         {
             var old = Field(target, field).GetValue(target) as Object;
-            var oldObject = old as GameObject ?? (old as Component)?.gameObject;
-            if (oldObject && oldObject.name == field && oldObject.transform.parent == target.transform)
+            var placeholder = old as GameObject ?? (old as Component)?.gameObject;
+            if (target is Component owner && placeholder && placeholder != value as Object && placeholder.name == field &&
+                placeholder.transform.parent == owner.transform)
             {
-                Object.DestroyImmediate(oldObject);
+                Object.DestroyImmediate(placeholder);
             }
             Field(target, field).SetValue(target, value);
         }
@@ -117,7 +118,7 @@ namespace Start
             dropdown.AddOptions(new List<string>(options));
         }
 
-        private static FieldInfo Field(object target, string name)
+        public static FieldInfo Field(object target, string name)
         {
             for (var type = target.GetType(); type != null; type = type.BaseType)
             {

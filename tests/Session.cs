@@ -14,6 +14,7 @@ namespace Tests
         {
             EngineLoop.Reset();
             Utils.Console.PC.ClearReceivers();
+            GameSparks.Core.GS.Disconnect();
             var data = Path.Combine(Path.GetTempPath(), "nttr-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(data);
             Environment.SetEnvironmentVariable("NTTR_DATA", data);
