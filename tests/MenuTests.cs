@@ -69,10 +69,11 @@ namespace Tests
         [Fact]
         public void OnlineWithoutServicesSaysSoAndCancelLeadsBackToTheMainMenu()
         {
+            string url = System.Environment.GetEnvironmentVariable("GAMESPARKS_URL");
             System.Environment.SetEnvironmentVariable("GAMESPARKS_URL", "127.0.0.1:1");
             Session.Start();
             Assert.Contains("k_mp_service_unavailable", Session.Do("click OnlineGameButton", "wait 1", "show"));
-            System.Environment.SetEnvironmentVariable("GAMESPARKS_URL", null);
+            System.Environment.SetEnvironmentVariable("GAMESPARKS_URL", url);
 
             Assert.Contains("buttons: LocalGameButton", Play("CancelButton") + Session.Do("show"));
         }

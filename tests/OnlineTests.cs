@@ -120,19 +120,6 @@ namespace Tests
             Assert.Contains("k_mp_host_left", screen);
             Assert.Contains("buttons: FeedbackButton, HostButton, BrowseButton, BackButton", screen);
         }
-
-        [Fact]
-        public void ChoosingOnlineWithoutTheServicesSaysSoAndTheMenuGoesOn()
-        {
-            string url = Environment.GetEnvironmentVariable("GAMESPARKS_URL");
-            Environment.SetEnvironmentVariable("GAMESPARKS_URL", "127.0.0.1:" + LoopbackServices.FreePort());
-            Session.Start();
-            string screen = Session.Do("click OnlineGameButton", "wait 1", "show");
-            Environment.SetEnvironmentVariable("GAMESPARKS_URL", url);
-
-            Assert.Contains("k_mp_service_unavailable", screen);
-            Assert.Contains("CancelButton", screen);
-        }
     }
 
     /// <summary>The loopback services (stubs/Services), built and started once for the test run, on ports of their own.</summary>
@@ -156,8 +143,12 @@ namespace Tests
 
             string data = Path.Combine(Path.GetTempPath(), "nttr-tests", Guid.NewGuid().ToString("N"));
             MailFolder = Path.Combine(data, "mail");
-            Environment.SetEnvironmentVariable("GAMESPARKS_URL", "127.0.0.1:" + FreePort());
-            Environment.SetEnvironmentVariable("SENDGRID_HOST", "http://127.0.0.1:" + FreePort());
+            int port = FreePort(), mailPort;
+            while ((mailPort = FreePort()) == port)
+            {
+            }
+            Environment.SetEnvironmentVariable("GAMESPARKS_URL", "127.0.0.1:" + port);
+            Environment.SetEnvironmentVariable("SENDGRID_HOST", "http://127.0.0.1:" + mailPort);
             var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(artifacts, "bin", "Services", "debug", "Services.dll")}\"")
             {
                 RedirectStandardOutput = true,
@@ -169,7 +160,7 @@ namespace Tests
             AppDomain.CurrentDomain.ProcessExit += (sender, args) => _process.Kill();
         }
 
-        public static int FreePort()
+        private static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
