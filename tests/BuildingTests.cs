@@ -24,26 +24,10 @@ namespace Tests
 
         private Building Open => _level.BuildingManager.CurrentOpenBuildingMenu;
 
-        /// <summary>Two local players past the comic and week 1's announcement, tutorials off (as GameSceneTests.Load).</summary>
+        /// <summary>Two local players past the comic and week 1's announcement, tutorials off.</summary>
         private void Begin()
         {
-            SceneManager.Register("Empty", () => { });
-            Session.Start("Empty");
-            Debug.Output = _log.Add;
-            PlayerPrefs.SetInt("Tutorial", 0);
-            var game = new GameObject("Game") { tag = "Game" }.AddComponent<GameManager>();
-            var settings = new GameObject("Settings") { tag = "Settings" };
-            settings.transform.SetParent(game.transform);
-            var settingsWindow = new GameObject("SettingsWindow");
-            settingsWindow.SetActive(false);
-            settingsWindow.transform.SetParent(settings.transform);
-            settingsWindow.AddComponent<SettingsMenu>();
-            game.PlayerCount = 2;
-            game.CreateLocalPlayers();
-            game.PlayerShepherd.GetPlayers()[1].AvatarType = (AvatarType)1;
-            SceneManager.LoadScene("Main - 2D");
-            EngineLoop.Run(1f);
-            _level = GameObject.FindGameObjectWithTag("Level").GetComponent<LevelManager>();
+            _level = Session.StartGame(2, false, false, _log.Add);
             Session.Do("press Choose", "wait 2");
         }
 
@@ -54,7 +38,6 @@ namespace Tests
             {
                 Session.Do("click Exit");
             }
-            InputOverlord.MouseEnabled = true;
             Session.Do("click " + square, "wait 2");
         }
 

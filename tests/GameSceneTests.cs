@@ -23,43 +23,8 @@ namespace Tests
 
         private string Analytics => File.ReadAllText(Path.Combine(Application.persistentDataPath, "analytics.log"));
 
-        /// <summary>A fresh engine with the Game object the menu leaves (local players, and the CPU when asked), then
-        /// the game scene; the tutorials are off unless asked for.</summary>
-        private void Load(int humans, bool cpu = false, bool tutorials = false)
-        {
-            SceneManager.Register("Empty", () => { });
-            Session.Start("Empty");
-            Debug.Output = _log.Add;
-            PlayerPrefs.SetInt("Tutorial", tutorials ? 1 : 0);
-            InputOverlord.MouseEnabled = true;
-            var game = new GameObject("Game") { tag = "Game" }.AddComponent<GameManager>();
-            var settings = new GameObject("Settings") { tag = "Settings" };
-            settings.transform.SetParent(game.transform);
-            var settingsWindow = new GameObject("SettingsWindow");
-            settingsWindow.SetActive(false);
-            settingsWindow.transform.SetParent(settings.transform);
-            settingsWindow.AddComponent<SettingsMenu>();
-            game.PlayerCount = humans;
-            game.CreateLocalPlayers();
-            for (int i = 0; i < humans; i++)
-            {
-                game.PlayerShepherd.GetPlayers()[i].AvatarType = (AvatarType)i;
-            }
-            if (cpu)
-            {
-                game.IsAiGame = true;
-                var player = new Player
-                {
-                    Id = "cpu", PeerId = -9, Name = "CPU Player", AvatarType = AvatarType.CookPaulinho, IsHuman = false, Order = humans
-                };
-                player.Wallet.AddFunds(200);
-                game.PlayerShepherd.AddPlayer(player);
-                game.PlayerCount++;
-            }
-            SceneManager.LoadScene("Main - 2D");
-            EngineLoop.Run(1f);
-            _level = GameObject.FindGameObjectWithTag("Level").GetComponent<LevelManager>();
-        }
+        private void Load(int humans, bool cpu = false, bool tutorials = false) =>
+            _level = Session.StartGame(humans, cpu, tutorials, _log.Add);
 
         /// <summary>Passes the comic and the week's announcement.</summary>
         private void Begin(int humans, bool cpu = false)
