@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Buildings;
 using Buildings.BuildingButton;
 using Buildings.Items;
@@ -66,17 +65,17 @@ namespace Start
             Set(bank, "_moneySprites", Enumerable.Range(0, 6).Select(i => new Sprite { name = "Money" + i }).ToArray());
             Named(bank, "_seeBrokerButton", "SeeBroker");
 
-            var open = Child(bank.transform, "OpenEnvelope");
+            var open = Node("OpenEnvelope", bank.transform);
             var payRent = NewButton(open.transform, "PayRent");
             payRent.gameObject.AddComponent<PayRentButton>();
-            var closed = Child(bank.transform, "ClosedEnvelope");
+            var closed = Node("ClosedEnvelope", bank.transform);
             Set(bank, "_rentEnvelope", new Bank.RentEnvelope
             {
                 OpenEnvelope = open,
                 ClosedEnvelope = closed,
                 PayRentButton = payRent,
-                DueRentLabel = Label(open.transform, "DueRent"),
-                OwedRentLabel = Label(closed.transform, "OwedRent")
+                DueRentLabel = Add<Text>("DueRent", open.transform),
+                OwedRentLabel = Add<Text>("OwedRent", closed.transform)
             });
             open.SetActive(false);
             closed.SetActive(false);
@@ -116,20 +115,20 @@ namespace Start
         private static Uni BuildUni(Transform canvas)
         {
             var uni = Menu<Uni>(canvas, "UniversityMenu", BuildingType.University);
-            var tree = Child(uni.transform, "SkillTree");
+            var tree = Node("SkillTree", uni.transform);
             var skills = new List<EducationSkill>();
             foreach (var education in GameData.Educations)
             {
                 var button = NewButton(tree.transform, "Study_" + education.Type);
                 button.gameObject.AddComponent<Shadow>();
-                var badge = Child(button.transform, "Badge").AddComponent<Image>();
+                var badge = Add<Image>("Badge", button.transform);
                 var skill = button.gameObject.AddComponent<EducationSkill>();
                 Set(skill, "_type", education.Type);
                 Set(skill, "_prerequisite", education.Prerequisit);
                 Set(skill, "_prerequisiteAlt", education.AltPrerequisit);
                 Set(skill, "_button", button);
                 Set(skill, "_badge", badge);
-                Set(skill, "_badgeLevelLabel", Label(badge.transform, "BadgeLevel"));
+                Set(skill, "_badgeLevelLabel", Add<Text>("BadgeLevel", badge.transform));
                 Set(skill, "_buttonEffects", button.GetComponent<ButtonEffects>());
                 badge.gameObject.SetActive(false);
                 skills.Add(skill);
@@ -138,7 +137,7 @@ namespace Start
 
             var bubble = Get<GameObject>(uni, "_enrollBubble");
             bubble.name = "EnrollBubble";
-            var question = Child(bubble.transform, "EnrollText").AddComponent<LocalizationParamsManager>();
+            var question = Add<LocalizationParamsManager>("EnrollText", bubble.transform);
             Set(uni, "_enrollBubbleText", question.GetComponent<Localize>());
             Set(uni, "_localizationParams", question);
             Set(uni, "_enrollYesButton", NewButton(bubble.transform, "EnrollYes"));
@@ -167,11 +166,11 @@ namespace Start
                 buttons.Add(investmentButton);
             }
             Set(broker, "_investmentButtons", buttons);
-            var chart = Child(broker.transform, "Chart");
-            var pylons = Enumerable.Range(1, 7).Select(week => Child(chart.transform, "Pylon" + week)).ToList();
+            var chart = Node("Chart", broker.transform);
+            var pylons = Enumerable.Range(1, 7).Select(week => Node("Pylon" + week, chart.transform)).ToList();
             Set(broker, "_pylons", pylons.Select(p => p.AddComponent<Image>().rectTransform).ToList());
-            Set(broker, "_pylonLabels", pylons.Select(p => Label(p.transform, "Price")).ToList());
-            Set(broker, "_weekLabels", pylons.Select(p => Label(p.transform, "Week")).ToList());
+            Set(broker, "_pylonLabels", pylons.Select(p => Add<Text>("Price", p.transform)).ToList());
+            Set(broker, "_weekLabels", pylons.Select(p => Add<Text>("Week", p.transform)).ToList());
             Set(broker, "_firstSelectedObject", buttons[0].gameObject);
             return broker;
         }
@@ -182,15 +181,15 @@ namespace Start
             var relax = Named(home, "_relaxButton", "Relax");
             Get<GameObject>(home, "_shittyBackground").SetActive(false);
             Get<GameObject>(home, "_fancyBackground").SetActive(false);
-            Set(home, "_shittyStaticItems", new List<GameObject> { Inactive(home.transform, "CheapFurniture") });
-            Set(home, "_fancyStaticItems", new List<GameObject> { Inactive(home.transform, "FancyFurniture") });
-            Set(home, "_fancyEasterEggImages", new[] { Inactive(home.transform, "EasterEgg").AddComponent<Image>() });
+            Set(home, "_shittyStaticItems", new List<GameObject> { Node("CheapFurniture", home.transform, false) });
+            Set(home, "_fancyStaticItems", new List<GameObject> { Node("FancyFurniture", home.transform, false) });
+            Set(home, "_fancyEasterEggImages", new[] { Add<Image>("EasterEgg", home.transform, false) });
 
-            var room = Child(home.transform, "Room");
+            var room = Node("Room", home.transform);
             var appliances = new List<PlayerApartmentAppliance>();
             foreach (var item in items.OfType<ApartmentItem>())
             {
-                var appliance = Child(room.transform, "Appliance_" + Short(item.Name)).AddComponent<PlayerApartmentAppliance>();
+                var appliance = Add<PlayerApartmentAppliance>("Appliance_" + Short(item.Name), room.transform);
                 Set(appliance, "_type", item);
                 appliances.Add(appliance);
             }
@@ -228,7 +227,7 @@ namespace Start
             Set(government, "_contents", new List<GameObject>());
             Set(government, "_firstButtons", new List<GameObject>());
 
-            var content = Child(Child(government.transform, "Contents").transform, "JobList");
+            var content = Node("JobList", Node("Contents", government.transform).transform);
             content.AddComponent<TabContent>();
             var button = NewButton(content.transform, "JobButton");
             var colors = button.gameObject.AddComponent<ButtonStateColorEffects>();
@@ -246,8 +245,8 @@ namespace Start
             // The job's requirements: the education image sits in a box that hides when none is needed.
             var info = Get<GameObject>(government, "_jobInfoContent");
             info.name = "JobInfo";
-            var education = Child(info.transform, "Education");
-            Set(government, "_educationImage", Child(education.transform, "EducationIcon").AddComponent<Image>());
+            var education = Node("Education", info.transform);
+            Set(government, "_educationImage", Add<Image>("EducationIcon", education.transform));
             int educations = Enum.GetValues(typeof(EducationType)).Cast<int>().Max();
             Set(government, "_educationSprites", Enumerable.Range(1, educations).Select(i => new Sprite { name = ((EducationType)i).ToString() }).ToArray());
             Get<Image>(government, "_stampImage").gameObject.SetActive(false);
@@ -258,15 +257,12 @@ namespace Start
         /// building's work button.</summary>
         private static T Menu<T>(Transform canvas, string name, BuildingType type) where T : Building
         {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            go.transform.SetParent(canvas, false);
-            var menu = go.AddComponent<T>();
+            var menu = Add<T>(name, canvas, false);
             Set(menu, "_type", type);
             Named(menu, "_exitButton", "Exit");
             var bubble = Get<GameObject>(menu, "_talkBubble");
             bubble.name = "TalkBubble";
-            Child(bubble.transform, "TalkText").AddComponent<Localize>();
+            Add<Localize>("TalkText", bubble.transform);
             if (menu is WorkBuilding)
             {
                 Named(menu, "_workButton", "Work");
@@ -277,7 +273,7 @@ namespace Start
 
         private static T ItemMenu<T>(T menu, string field, IEnumerable<Item> items) where T : WorkBuilding
         {
-            var shelf = Child(menu.transform, "Items");
+            var shelf = Node("Items", menu.transform);
             var buttons = items.Select(item => NewItemButton(shelf.transform, item)).ToList();
             Set(menu, field, buttons);
             Set(menu, "_firstSelectedObject", buttons[0].gameObject);
@@ -287,12 +283,12 @@ namespace Start
         /// <summary>A shop with a tab per group of items; the contents are active until the menu first starts.</summary>
         private static T TabMenu<T>(T menu, params (string name, IEnumerable<Item> items)[] tabs) where T : WorkBuildingTabs
         {
-            var contents = Child(menu.transform, "Contents");
+            var contents = Node("Contents", menu.transform);
             var firstButtons = new List<GameObject>();
             var contentList = new List<GameObject>();
             foreach (var (name, items) in tabs)
             {
-                var content = Child(contents.transform, name);
+                var content = Node(name, contents.transform);
                 var buttons = items.Select(item => NewItemButton(content.transform, item)).ToList();
                 contentList.Add(content);
                 firstButtons.Add(buttons[0].gameObject);
@@ -307,12 +303,12 @@ namespace Start
         private static ItemButton NewItemButton(Transform parent, Item item)
         {
             var button = NewButton(parent, "BuyItem_" + Short(item.Name));
-            Child(button.transform, "Icon").AddComponent<Image>();
-            var priceTag = Child(button.transform, "PriceTag");
+            Add<Image>("Icon", button.transform);
+            var priceTag = Node("PriceTag", button.transform);
             priceTag.AddComponent<Image>();
             var itemButton = button.gameObject.AddComponent<ItemButton>();
             Set(itemButton, "_item", item);
-            Set(itemButton, "_priceUi", Label(priceTag.transform, "Price"));
+            Set(itemButton, "_priceUi", Add<Text>("Price", priceTag.transform));
             itemButton.DiscountMarker.gameObject.SetActive(false);
             return itemButton;
         }
@@ -320,7 +316,7 @@ namespace Start
         private static BankButton NewBankButton(Transform parent, string name, string label)
         {
             var button = NewButton(parent, name);
-            Label(button.transform, "Label").text = label;
+            Add<Text>("Label", button.transform).text = label;
             var bankButton = button.gameObject.AddComponent<BankButton>();
             Set(bankButton, "Button", button);
             bankButton.ButtonEffects = button.GetComponent<ButtonEffects>();
@@ -329,35 +325,19 @@ namespace Start
 
         private static TabButton NewTab(Transform menu, string name)
         {
-            var tabs = menu.Find("Tabs") ?? Child(menu, "Tabs").transform;
-            var tab = Child(tabs, "Tab_" + name);
-            Child(tab.transform, "Icon").AddComponent<Image>();
+            var tabs = menu.Find("Tabs") ?? Node("Tabs", menu).transform;
+            var tab = Node("Tab_" + name, tabs);
+            Add<Image>("Icon", tab.transform);
             return tab.AddComponent<TabButton>();
         }
 
         /// <summary>A button with its image and the building buttons' effects (the CPU plays their click effect).</summary>
         private static Button NewButton(Transform parent, string name)
         {
-            var go = Child(parent, name);
+            var go = Node(name, parent);
             go.AddComponent<Image>();
             go.AddComponent<ButtonEffects>();
             return go.GetComponent<Button>();
-        }
-
-        private static Text Label(Transform parent, string name) => Child(parent, name).AddComponent<Text>();
-
-        private static GameObject Child(Transform parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            return go;
-        }
-
-        private static GameObject Inactive(Transform parent, string name)
-        {
-            var go = Child(parent, name);
-            go.SetActive(false);
-            return go;
         }
 
         /// <summary>The placeholder button of a field, named for the screen.</summary>

@@ -1,9 +1,7 @@
 // The game's data assets, as the scene files and the asset database held them: loaded once from the shipped
 // Resources (001_Menus/Resources) and set on the "Level" object's components the way the game scene did.
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Activities;
 using Activities.Types;
 using AI;
@@ -18,6 +16,7 @@ using Jobs;
 using Players;
 using Types;
 using UnityEngine;
+using static Start.MenuParts;
 
 namespace Start
 {
@@ -28,7 +27,6 @@ namespace Start
         public const int RefrigeratorId = 10;
         public const int StartingClothesId = 30;
         public const int NewspaperId = 58;
-        public const int LotteryTicketId = 59;
 
         // The weekend cards ActivityManager holds by field
         public const int FoodSpoiledCard = 30;
@@ -39,7 +37,6 @@ namespace Start
         public const int SickCard = 35;
         public const int WonLotteryCard = 36;
         public const int MoneyFromRelativesCard = 37;
-        public const int MuggedCard = 38;
         public const int NeedNewClothesCard = 39;
         public const int LoanIncreasedCard = 40;
         public const int RentDueCard = 41;
@@ -54,7 +51,6 @@ namespace Start
         private static ItemStorage _items;
         private static ActivityStorage _activities;
         private static List<Education> _educations;
-        private static Education _startingEducation;
         private static List<Apartment> _apartments;
         private static TextAsset _stockPrices;
         private static TextAsset _backerList;
@@ -66,9 +62,11 @@ namespace Start
         public static ActivityStorage Activities => _activities ??= Resources.Load<ActivityStorage>("Data/ActivityStorage");
 
         /// <summary>The university's degrees (the skill tree), without the basic education every player starts with.</summary>
-        public static List<Education> Educations => _educations ??= LoadEducations().Where(e => e.Type != EducationType.Basic).ToList();
+        public static List<Education> Educations => AllEducations.Where(e => e.Type != EducationType.Basic).ToList();
 
-        public static Education StartingEducation => _startingEducation ??= LoadEducations().First(e => e.Type == EducationType.Basic);
+        public static Education StartingEducation => AllEducations.First(e => e.Type == EducationType.Basic);
+
+        private static List<Education> AllEducations => _educations ??= Resources.LoadAll<Education>("Educations").ToList();
 
         /// <summary>The cheap apartment first, then the fancy one.</summary>
         public static List<Apartment> Apartments => _apartments ??= Resources.LoadAll<Apartment>("Apartments").ToList();
@@ -86,109 +84,63 @@ namespace Start
         /// <summary>How many CPU brains ship for a game length (CPU Brains/Short, Medium, Long, Marathon).</summary>
         public static int BrainCount(DifficultyType length) => Resources.LoadAll<TextAsset>("CPU Brains/" + length).Length;
 
-        /// <summary>Sets every data field of the Level object's components, as the game scene held them.</summary>
+        /// <summary>Sets every data field of the Level object's components, as the game scene held them (the scene's
+        /// Add gave their lists and arrays, empty).</summary>
         public static void Fill(GameObject level)
         {
             var jobManager = level.GetComponent<JobManager>();
-            if (jobManager != null)
-            {
-                Set(jobManager, "_jobStorage", Jobs);
-                Set(jobManager, "_sprites", Enumerable.Range(0, 12).Select(i => new Sprite()).ToList());
-            }
+            Set(jobManager, "_jobStorage", Jobs);
+            Set(jobManager, "_sprites", Enumerable.Range(0, 12).Select(i => new Sprite()).ToList());
 
             var itemManager = level.GetComponent<ItemManager>();
-            if (itemManager != null)
-            {
-                Set(itemManager, "_fastFoodItems", new List<FoodItem>());
-                Set(itemManager, "_applianceItems", new List<ApartmentItem>());
-                Set(itemManager, "_furnitureItems", new List<ApartmentItem>());
-                Set(itemManager, "_marketItems", new List<MarketItem>());
-                Set(itemManager, "_clothesItems", new List<ClothesItem>());
-                Set(itemManager, "_gymItems", new List<GymItem>());
-                Set(itemManager, "_cultureItems", new List<CultureItem>());
-                Set(itemManager, "_refrigeratorFoodItems", new List<RefrigeratorFoodItem>());
-                Set(itemManager, "_investmentItems", new List<InvestmentItem>());
-                Set(itemManager, "_lotteryTicket", GetItem(LotteryTicketId));
-                Set(itemManager, "_newspaper", GetItem(NewspaperId));
-                Set(itemManager, "_refrigerator", GetItem(RefrigeratorId));
-                Set(itemManager, "_itemStorage", Items);
-            }
+            Set(itemManager, "_lotteryTicket", GetItem(Market.LotteryTicketId));
+            Set(itemManager, "_newspaper", GetItem(NewspaperId));
+            Set(itemManager, "_refrigerator", GetItem(RefrigeratorId));
+            Set(itemManager, "_itemStorage", Items);
 
             var activityManager = level.GetComponent<ActivityManager>();
-            if (activityManager != null)
-            {
-                activityManager.ActivityStorage = Activities;
-                Set(activityManager, "_tier1Activities", new List<Activity>());
-                Set(activityManager, "_tier2Activities", new List<Activity>());
-                Set(activityManager, "_tier3Activities", new List<Activity>());
-                Set(activityManager, "_tier4Activities", new List<Activity>());
-                Set(activityManager, "_educationActivities", new List<EducationActivity>());
-                Set(activityManager, "_applianceActivities", new List<ApplianceActivity>());
-                Set(activityManager, "_workActivities", new List<WorkActivity>());
-                Set(activityManager, "_cultureActivities", new List<CultureActivity>());
-                Set(activityManager, "_foodActivities", new List<FoodActivity>());
-                Set(activityManager, "_investmentActivities", new List<InvestmentActivity>());
-                Set(activityManager, "_forgotToEat", GetActivity(ForgotToEatCard));
-                Set(activityManager, "_isSick", GetActivity(SickCard));
-                Set(activityManager, "_wonLottery", GetActivity(WonLotteryCard));
-                Set(activityManager, "_gotMoneyFromRelatives", GetActivity(MoneyFromRelativesCard));
-                Set(activityManager, "_needNewClothes", GetActivity(NeedNewClothesCard));
-                Set(activityManager, "_foodSpoiled", GetActivity(FoodSpoiledCard));
-                Set(activityManager, "_rentIsDue", GetActivity(RentDueCard));
-                Set(activityManager, "_loanDept", GetActivity(LoanIncreasedCard));
-                Set(activityManager, "_victoryActivity", GetActivity(VictoryCard));
-                Set(activityManager, "_tooManyFries", GetActivity(TooManyFriesCard));
-                Set(activityManager, "_muggedActivity", GetActivity(MuggedCard));
-                Set(activityManager, "_burglarizedActivity", GetActivity(BurglarizedCard));
-                Set(activityManager, "_crimeWaveStartedActivity", GetActivity(CrimeWaveStartedCard));
-                Set(activityManager, "_crimeWaveEndedActivity", GetActivity(CrimeWaveEndedCard));
-                Set(activityManager, "_lostJobActivity", GetActivity(LostJobCard));
-                Set(activityManager, "_healthyFoodActivity", GetActivity(HealthyFoodCard));
-                Set(activityManager, "_applianceBonusActivity", GetActivity(ApplianceBonusCard));
-                Set(activityManager, "_stressActivities", StressCards.Select(GetActivity).ToArray());
-                Set(activityManager, "_debugCards", new Activity[0]);
-            }
+            activityManager.ActivityStorage = Activities;
+            Set(activityManager, "_forgotToEat", GetActivity(ForgotToEatCard));
+            Set(activityManager, "_isSick", GetActivity(SickCard));
+            Set(activityManager, "_wonLottery", GetActivity(WonLotteryCard));
+            Set(activityManager, "_gotMoneyFromRelatives", GetActivity(MoneyFromRelativesCard));
+            Set(activityManager, "_needNewClothes", GetActivity(NeedNewClothesCard));
+            Set(activityManager, "_foodSpoiled", GetActivity(FoodSpoiledCard));
+            Set(activityManager, "_rentIsDue", GetActivity(RentDueCard));
+            Set(activityManager, "_loanDept", GetActivity(LoanIncreasedCard));
+            Set(activityManager, "_victoryActivity", GetActivity(VictoryCard));
+            Set(activityManager, "_tooManyFries", GetActivity(TooManyFriesCard));
+            Set(activityManager, "_muggedActivity", GetActivity(ActivityManager.MuggedActivityId));
+            Set(activityManager, "_burglarizedActivity", GetActivity(BurglarizedCard));
+            Set(activityManager, "_crimeWaveStartedActivity", GetActivity(CrimeWaveStartedCard));
+            Set(activityManager, "_crimeWaveEndedActivity", GetActivity(CrimeWaveEndedCard));
+            Set(activityManager, "_lostJobActivity", GetActivity(LostJobCard));
+            Set(activityManager, "_healthyFoodActivity", GetActivity(HealthyFoodCard));
+            Set(activityManager, "_applianceBonusActivity", GetActivity(ApplianceBonusCard));
+            Set(activityManager, "_stressActivities", StressCards.Select(GetActivity).ToArray());
 
-            var educationManager = level.GetComponent<EducationManager>();
-            if (educationManager != null)
-                Set(educationManager, "_education", Educations.Prepend(StartingEducation).ToList());
+            Set(level.GetComponent<EducationManager>(), "_education", Educations.Prepend(StartingEducation).ToList());
 
             var playerManager = level.GetComponent<PlayerManager>();
-            if (playerManager != null)
-            {
-                playerManager.StartingJob = GetJob(StartingJobId);
-                playerManager.StartingEducation = StartingEducation;
-                playerManager.StartingApartment = Apartments[0];
-                playerManager.StartingClothes = (ClothesItem)GetItem(StartingClothesId);
-                Set(playerManager, "_fries", GetItem(FriesId));
-            }
+            playerManager.StartingJob = GetJob(StartingJobId);
+            playerManager.StartingEducation = StartingEducation;
+            playerManager.StartingApartment = Apartments[0];
+            playerManager.StartingClothes = (ClothesItem)GetItem(StartingClothesId);
+            Set(playerManager, "_fries", GetItem(FriesId));
 
             var investmentManager = level.GetComponent<InvestmentManager>();
-            if (investmentManager != null)
-            {
-                investmentManager.Json = StockPrices;
-                investmentManager.Items = Items.Items.OfType<InvestmentItem>().ToList();
-            }
+            investmentManager.Json = StockPrices;
+            investmentManager.Items = Items.Items.OfType<InvestmentItem>().ToList();
 
             var aiDirector = level.GetComponent<AiDirector>();
-            if (aiDirector != null)
-            {
-                Set(aiDirector, "ShortBrainCount", BrainCount(DifficultyType.Short));
-                Set(aiDirector, "MediumBrainCount", BrainCount(DifficultyType.Medium));
-                Set(aiDirector, "LongBrainCount", BrainCount(DifficultyType.Long));
-                Set(aiDirector, "MarathonBrainCount", BrainCount(DifficultyType.Marathon));
-            }
+            Set(aiDirector, "ShortBrainCount", BrainCount(DifficultyType.Short));
+            Set(aiDirector, "MediumBrainCount", BrainCount(DifficultyType.Medium));
+            Set(aiDirector, "LongBrainCount", BrainCount(DifficultyType.Long));
+            Set(aiDirector, "MarathonBrainCount", BrainCount(DifficultyType.Marathon));
 
-            var buildingManager = level.GetComponent<BuildingManager>();
-            if (buildingManager != null)
-                Set(buildingManager, "_apartments", Apartments);
-
-            var cheatManager = level.GetComponent<CheatManager>();
-            if (cheatManager != null)
-                Set(cheatManager, "_job", Jobs.Jobs.OrderBy(job => job.GetInflatedSalary()).Last());
+            Set(level.GetComponent<BuildingManager>(), "_apartments", Apartments);
+            Set(level.GetComponent<CheatManager>(), "_job", Jobs.Jobs.OrderBy(job => job.GetInflatedSalary()).Last());
         }
-
-        private static List<Education> LoadEducations() => Resources.LoadAll<Education>("Educations").ToList();
 
         /// <summary>The references between assets that the asset database kept: a culture item's card, an appliance card's item.</summary>
         private static ItemStorage Link(ItemStorage items)
@@ -198,21 +150,6 @@ namespace Start
             foreach (var card in Activities.Activities.OfType<ApplianceActivity>())
                 card.ApartmentItem = (ApartmentItem)items.Items.Find(item => item.Id == card.ApartmentItem.Id);
             return items;
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-
-            throw new MissingFieldException(target.GetType().Name, field);
         }
     }
 }

@@ -475,31 +475,7 @@ namespace Start
             return canvas;
         }
 
-        /// <summary>Adds a component with the values a scene gives every one: empty serialized lists and arrays.</summary>
-        private static T Add<T>(GameObject go) where T : Component
-        {
-            var component = go.AddComponent<T>();
-            for (var type = typeof(T); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
-            {
-                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!field.IsPublic && !field.IsDefined(typeof(SerializeField)) || field.IsDefined(typeof(NonSerializedAttribute)) || field.IsInitOnly ||
-                        field.GetValue(component) != null)
-                    {
-                        continue;
-                    }
-                    if (field.FieldType.IsArray)
-                    {
-                        field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
-                    }
-                    else if (typeof(IList).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
-                    {
-                        field.SetValue(component, Activator.CreateInstance(field.FieldType));
-                    }
-                }
-            }
-            return component;
-        }
+        private static T Add<T>(GameObject go) where T : Component => go.AddComponent<T>();
 
         private static Text Label(string name, Transform parent, string term)
         {

@@ -51,10 +51,7 @@ namespace Start
             var about = Panel(menu, "_aboutPanel", "AboutPanel", "_aboutSlider", "AboutScroll").gameObject.AddComponent<AboutMenu>();
             Place(about, "BackersLabel", "Backers", about.transform);
             about.BackerList = GameData.BackerList;
-            if (about.BackerList != null)
-            {
-                about.BackersLabel.text = string.Join("\n", about.BackerList.text.Trim().Split('\n').Select(line => line.Trim()));
-            }
+            about.BackersLabel.text = string.Join("\n", about.BackerList.text.Trim().Split('\n').Select(line => line.Trim()));
 
             Place(menu, "_defaultButton", "DefaultButton", window);
             Place(menu, "_closeButton", "CloseButton", window);

@@ -2,14 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Buildings;
 using Buildings.Items;
-using Game;
-using Inputs;
 using Level;
-using Menus;
 using Players;
 using Types;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests

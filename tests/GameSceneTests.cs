@@ -1,14 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Game;
-using Inputs;
 using Level;
-using Menus;
 using Players;
 using Types;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests

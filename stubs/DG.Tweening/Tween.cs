@@ -41,7 +41,7 @@ namespace DG.Tweening
             Apply(PositionOf(loop, inLoop));
         }
 
-        internal void Complete()
+        private void Complete()
         {
             StartOnce();
             Apply(PositionOf(Loops - 1, 1f));

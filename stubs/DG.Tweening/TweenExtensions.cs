@@ -3,18 +3,13 @@ namespace DG.Tweening
 {
     public static class TweenExtensions
     {
-        // Like DOTween, a null or finished tween is ignored.
+        // Like DOTween, a null tween is ignored; the game never completes the tweens it kills (complete is always false).
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (t == null || !t.Active)
+            if (t != null)
             {
-                return;
+                t.Active = false;
             }
-            if (complete && t.Loops >= 0)
-            {
-                t.Complete();
-            }
-            t.Active = false;
         }
 
         public static T Play<T>(this T t) where T : Tween

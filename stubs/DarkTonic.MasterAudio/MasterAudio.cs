@@ -1,35 +1,27 @@
-// Stand-in for Dark Tonic's Master Audio (DarkTonic.MasterAudio): no sound is heard; it only keeps the mixer's state
-// (sounds playing, muted buses, playlists' volume and mute, master volume).
+// Stand-in for Dark Tonic's Master Audio (DarkTonic.MasterAudio): no sound is heard; it only keeps the state the game
+// reads back (playlists' volume and mute, master volume).
 using System.Collections.Generic;
 
 namespace DarkTonic.MasterAudio
 {
     public static class MasterAudio
     {
-        private static readonly HashSet<string> _playingSounds = new HashSet<string>();
-        private static readonly HashSet<string> _mutedBuses = new HashSet<string>();
-        private static bool _mixerMuted;
-
         public static float MasterVolumeLevel { get; set; } = 1f;
 
         public static void PlaySound(string sType)
         {
-            _playingSounds.Add(sType);
         }
 
         public static void StopAllOfSound(string sType)
         {
-            _playingSounds.Remove(sType);
         }
 
         public static void MuteBus(string busName)
         {
-            _mutedBuses.Add(busName);
         }
 
         public static void UnmuteBus(string busName, bool checkMute = true)
         {
-            _mutedBuses.Remove(busName);
         }
 
         public static void MutePlaylist(string playlistControllerName)
@@ -49,13 +41,11 @@ namespace DarkTonic.MasterAudio
 
         public static void MuteEverything()
         {
-            _mixerMuted = true;
             PlaylistController.SetAllMuted(true);
         }
 
         public static void UnmuteEverything()
         {
-            _mixerMuted = false;
             PlaylistController.SetAllMuted(false);
         }
     }

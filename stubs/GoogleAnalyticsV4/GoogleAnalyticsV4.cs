@@ -1,7 +1,7 @@
 // Stand-in for the Google Analytics V4 plug-in's GoogleAnalyticsV4 component: each hit is appended as a line to
 // analytics.log under Application.persistentDataPath (NTTR_DATA) instead of being sent.
-using System.IO;
 using UnityEngine;
+using static UnityEngine.Analytics.Analytics;
 
 public class GoogleAnalyticsV4 : MonoBehaviour
 {
@@ -13,11 +13,5 @@ public class GoogleAnalyticsV4 : MonoBehaviour
     public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value)
     {
         Append($"GoogleAnalyticsV4\tevent\t{eventCategory}\t{eventAction}\t{eventLabel}\t{value}");
-    }
-
-    private static void Append(string line)
-    {
-        Directory.CreateDirectory(Application.persistentDataPath);
-        File.AppendAllText(Path.Combine(Application.persistentDataPath, "analytics.log"), line + "\n");
     }
 }

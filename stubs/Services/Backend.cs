@@ -112,14 +112,11 @@ namespace Services
                 var user = new User
                 {
                     Id = NewId("user"),
-                    UserName = userName,
                     DisplayName = (string)request["displayName"] ?? userName,
                     Password = (string)request["password"] ?? "",
                 };
                 _users[userName] = user;
                 response["newPlayer"] = true;
-                response["userId"] = user.Id;
-                response["displayName"] = user.DisplayName;
                 return messages;
             }
             if (type == ".AuthenticationRequest")
@@ -136,7 +133,6 @@ namespace Services
                 user.Connection = connection;
                 connection.User = user;
                 response["userId"] = user.Id;
-                response["displayName"] = user.DisplayName;
                 return messages;
             }
             User player = connection.User;
@@ -168,7 +164,6 @@ namespace Services
                         .Select(match => (JsonNode)new JsonObject
                         {
                             ["id"] = match.Id,
-                            ["matchShortCode"] = match.ShortCode,
                             ["matchData"] = match.Data.DeepClone(),
                             ["matchedPlayers"] = new JsonArray(match.Players.Select(p => (JsonNode)new JsonObject { ["playerId"] = p.User.Id }).ToArray()),
                         }).ToArray());
@@ -179,22 +174,11 @@ namespace Services
                     if (target == null || target.Players.Count >= maxPlayers || target.Players.Any(p => p.User == player))
                     {
                         response["error"] = new JsonObject { ["pendingMatchId"] = target == null ? "NOT_FOUND" : "FULL" };
-                        messages.Add((connection, new JsonObject { ["@class"] = ".MatchNotFoundMessage", ["matchShortCode"] = shortCode }));
+                        messages.Add((connection, new JsonObject { ["@class"] = ".MatchNotFoundMessage" }));
                         break;
                     }
                     messages.AddRange(Leave(player));
                     messages.AddRange(Join(target, player));
-                    break;
-                case ".MatchDetailsRequest":
-                    Match details = _matches.Find(match => match.Id == (string)request["matchId"]);
-                    if (details == null)
-                    {
-                        response["error"] = new JsonObject { ["matchId"] = "NOT_FOUND" };
-                        break;
-                    }
-                    response["matchId"] = details.Id;
-                    response["matchData"] = details.Data.DeepClone();
-                    response["participants"] = Participants(details);
                     break;
                 default:
                     response["error"] = new JsonObject { ["@class"] = "UNKNOWN" };
@@ -253,8 +237,6 @@ namespace Services
             return new JsonObject
             {
                 ["@class"] = ".MatchFoundMessage",
-                ["matchId"] = match.Id,
-                ["matchShortCode"] = match.ShortCode,
                 ["matchData"] = match.Data.DeepClone(),
                 ["participants"] = Participants(match),
                 ["host"] = "127.0.0.1",
@@ -268,7 +250,6 @@ namespace Services
             var message = new JsonObject
             {
                 ["@class"] = ".MatchUpdatedMessage",
-                ["matchId"] = match.Id,
                 ["participants"] = Participants(match),
             };
             if (added != null)
@@ -374,7 +355,6 @@ namespace Services
         internal sealed class User
         {
             public string Id;
-            public string UserName;
             public string DisplayName;
             public string Password;
             public Connection Connection;

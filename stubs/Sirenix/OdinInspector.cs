@@ -1,5 +1,5 @@
-// Stand-in for Sirenix.OdinInspector: the inspector attributes the game uses (plain attributes that only keep their
-// arguments) and the Serialized* base classes.
+// Stand-in for Sirenix.OdinInspector: the inspector attributes the game uses (plain attributes; there is no inspector,
+// so their arguments are not kept) and the Serialized* base classes.
 using System;
 using UnityEngine;
 
@@ -21,17 +21,11 @@ namespace Sirenix.OdinInspector
 
         public ButtonAttribute(ButtonSizes size)
         {
-            ButtonSize = size;
         }
 
-        public ButtonAttribute(string name, ButtonSizes size = ButtonSizes.Medium)
+        public ButtonAttribute(string name, ButtonSizes size)
         {
-            Name = name;
-            ButtonSize = size;
         }
-
-        public string Name { get; }
-        public ButtonSizes ButtonSize { get; }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
@@ -39,14 +33,7 @@ namespace Sirenix.OdinInspector
     {
         public BoxGroupAttribute(string group, bool showLabel = true, bool centerLabel = false)
         {
-            GroupName = group;
-            ShowLabel = showLabel;
-            CenterLabel = centerLabel;
         }
-
-        public string GroupName { get; }
-        public bool ShowLabel { get; }
-        public bool CenterLabel { get; }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
@@ -54,10 +41,7 @@ namespace Sirenix.OdinInspector
     {
         public FoldoutGroupAttribute(string group)
         {
-            GroupName = group;
         }
-
-        public string GroupName { get; }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
@@ -65,11 +49,8 @@ namespace Sirenix.OdinInspector
     {
         public HorizontalGroupAttribute(string group, float width = 0)
         {
-            GroupName = group;
-            Width = width;
         }
 
-        public string GroupName { get; }
         public float Width { get; set; }
     }
 
@@ -78,10 +59,7 @@ namespace Sirenix.OdinInspector
     {
         public ShowIfAttribute(string condition)
         {
-            Condition = condition;
         }
-
-        public string Condition { get; }
     }
 
     [AttributeUsage(AttributeTargets.All)]
@@ -89,10 +67,7 @@ namespace Sirenix.OdinInspector
     {
         public OnValueChangedAttribute(string action)
         {
-            Action = action;
         }
-
-        public string Action { get; }
     }
 
     [AttributeUsage(AttributeTargets.All)]
@@ -100,10 +75,7 @@ namespace Sirenix.OdinInspector
     {
         public LabelWidthAttribute(float width)
         {
-            Width = width;
         }
-
-        public float Width { get; }
     }
 
     [AttributeUsage(AttributeTargets.All)]
@@ -111,10 +83,7 @@ namespace Sirenix.OdinInspector
     {
         public TitleAttribute(string title)
         {
-            Title = title;
         }
-
-        public string Title { get; }
     }
 
     [AttributeUsage(AttributeTargets.All)]
@@ -142,7 +111,7 @@ namespace Sirenix.OdinInspector
     {
     }
 
-    /// <summary>A ScriptableObject whose fields Odin serializes; here the engine's own serialization is enough.</summary>
+    /// <summary>A ScriptableObject whose fields Odin serializes: Resources reads its asset with Odin's rules.</summary>
     public class SerializedScriptableObject : ScriptableObject
     {
     }

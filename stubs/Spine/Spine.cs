@@ -1,5 +1,5 @@
-// Stand-in for the Spine runtime (namespace Spine): no skeleton is drawn; it only keeps state: the skin, and the
-// animation tracks with their queued entries, advanced by time, firing Complete when an animation's duration is over.
+// Stand-in for the Spine runtime (namespace Spine): no skeleton is drawn; it only keeps the animation tracks with their
+// queued entries, advanced by time, firing Complete when an animation's duration is over.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -37,8 +37,6 @@ namespace Spine
 
     public class Skeleton
     {
-        private string _skinName;
-
         internal Skeleton(SkeletonData data)
         {
             Data = data;
@@ -46,9 +44,9 @@ namespace Spine
 
         public SkeletonData Data { get; }
 
+        /// <summary>Changes the attachments' skin: the stand-in draws no attachments, so there is nothing to change.</summary>
         public void SetSkin(string skinName)
         {
-            _skinName = skinName;
         }
 
         /// <summary>Puts the slots back to the setup pose: the stand-in draws no slots, so there is nothing to reset.</summary>

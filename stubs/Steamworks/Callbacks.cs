@@ -3,6 +3,7 @@
 // created for its type.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Steamworks
 {
@@ -48,14 +49,14 @@ namespace Steamworks
 
         public static CallResult<T> Create(APIDispatchDelegate func) => new CallResult<T>(func);
 
-        public void Set(SteamAPICall_t hAPICall) => CallbackDispatcher.Bind(hAPICall, (result, ioFailure) => _func((T)result, ioFailure));
+        public void Set(SteamAPICall_t hAPICall) => CallbackDispatcher.Bind(hAPICall, result => _func((T)result, false));
     }
 
     /// <summary>The finished API calls waiting for RunCallbacks, and the CallResults set on them.</summary>
     internal static class CallbackDispatcher
     {
         private static readonly Dictionary<ulong, object> _results = new Dictionary<ulong, object>();
-        private static readonly Dictionary<ulong, Action<object, bool>> _handlers = new Dictionary<ulong, Action<object, bool>>();
+        private static readonly Dictionary<ulong, Action<object>> _handlers = new Dictionary<ulong, Action<object>>();
         private static ulong _lastCall;
 
         internal static SteamAPICall_t Complete(object result)
@@ -65,25 +66,15 @@ namespace Steamworks
             return call;
         }
 
-        internal static void Bind(SteamAPICall_t call, Action<object, bool> handler) => _handlers[call.m_SteamAPICall] = handler;
+        internal static void Bind(SteamAPICall_t call, Action<object> handler) => _handlers[call.m_SteamAPICall] = handler;
 
         internal static void Run()
         {
-            var ready = new List<ulong>();
-            foreach (ulong call in _results.Keys)
+            foreach (ulong call in _results.Keys.Where(_handlers.ContainsKey).ToList())
             {
-                if (_handlers.ContainsKey(call))
-                {
-                    ready.Add(call);
-                }
-            }
-            foreach (ulong call in ready)
-            {
-                object result = _results[call];
-                Action<object, bool> handler = _handlers[call];
-                _results.Remove(call);
-                _handlers.Remove(call);
-                handler(result, false);
+                _results.Remove(call, out object result);
+                _handlers.Remove(call, out Action<object> handler);
+                handler(result);
             }
         }
     }

@@ -9,9 +9,7 @@ namespace Steamworks
 {
     public struct AppId_t
     {
-        public static readonly AppId_t Invalid = new AppId_t { m_AppId = 0 };
-
-        public uint m_AppId;
+        public static readonly AppId_t Invalid;
     }
 
     public delegate void SteamAPIWarningMessageHook_t(int nSeverity, StringBuilder pchDebugText);
@@ -74,9 +72,10 @@ namespace Steamworks
 
     public static class SteamClient
     {
-        private static SteamAPIWarningMessageHook_t _warningMessageHook;
-
-        public static void SetWarningMessageHook(SteamAPIWarningMessageHook_t pFunction) => _warningMessageHook = pFunction;
+        /// <summary>There is no native library to warn: the hook is never called.</summary>
+        public static void SetWarningMessageHook(SteamAPIWarningMessageHook_t pFunction)
+        {
+        }
     }
 
     /// <summary>The struct packing check of the native library: there is no native library to differ.</summary>

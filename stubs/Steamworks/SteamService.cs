@@ -38,10 +38,6 @@ namespace Steamworks
         /// <summary>RunCallbacks: the events that arrived go to their callbacks (an invite accepted: a join request).</summary>
         internal static void Run()
         {
-            if (_connection == null)
-            {
-                return;
-            }
             while (_connection != null && _connection.TryReceive(out JObject message))
             {
                 if ((string)message["@class"] == "steamLobbyJoinRequested")

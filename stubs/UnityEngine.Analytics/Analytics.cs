@@ -15,10 +15,15 @@ namespace UnityEngine.Analytics
     {
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
-            string line = $"Analytics\tcustom event\t{customEventName}\t{JsonConvert.SerializeObject(eventData)}";
+            Append($"Analytics\tcustom event\t{customEventName}\t{JsonConvert.SerializeObject(eventData)}");
+            return AnalyticsResult.Ok;
+        }
+
+        /// <summary>Stand-in only: appends a line to analytics.log (GoogleAnalyticsV4 writes there too).</summary>
+        internal static void Append(string line)
+        {
             Directory.CreateDirectory(Application.persistentDataPath);
             File.AppendAllText(Path.Combine(Application.persistentDataPath, "analytics.log"), line + "\n");
-            return AnalyticsResult.Ok;
         }
     }
 }

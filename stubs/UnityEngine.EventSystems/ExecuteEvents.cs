@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.EventSystems.ExecuteEvents: sends an event to the active, enabled handlers on a GameObject.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine.EventSystems
@@ -22,15 +23,14 @@ namespace UnityEngine.EventSystems
 
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
 
-        /// <summary>Calls the functor on each handler of type T on the target; true when there was one.</summary>
-        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        /// <summary>Calls the functor on each handler of type T on the target.</summary>
+        public static void Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             if (target == null || !target.activeInHierarchy)
             {
-                return false;
+                return;
             }
-            var handlers = target.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToList();
-            foreach (var handler in handlers)
+            foreach (var handler in Handlers<T>(target))
             {
                 try
                 {
@@ -41,7 +41,10 @@ namespace UnityEngine.EventSystems
                     Debug.LogException(e);
                 }
             }
-            return handlers.Count > 0;
         }
+
+        /// <summary>The target's handlers of type T that are enabled (or are not behaviours).</summary>
+        internal static List<T> Handlers<T>(GameObject target) =>
+            target.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToList();
     }
 }

@@ -67,10 +67,8 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-
-        public float progress => isDone ? 1f : 0f;
     }
 }

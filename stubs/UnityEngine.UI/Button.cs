@@ -6,7 +6,7 @@ namespace UnityEngine.UI
 {
     public class Button : Selectable, IPointerClickHandler
     {
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {

@@ -10,7 +10,7 @@ namespace UnityEngine.UI
         private readonly List<OptionData> _options = new List<OptionData>();
         private int _value;
 
-        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+        public DropdownEvent onValueChanged { get; } = new DropdownEvent();
 
         public List<OptionData> options => _options;
 

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI's Slider and Scrollbar: a value in Unity's default range 0..1 that fires onValueChanged
-// when it changes.
+// when it changes (a Scrollbar is a Slider here: the game only listens to its value).
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -8,7 +8,7 @@ namespace UnityEngine.UI
     {
         private float _value;
 
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public SliderEvent onValueChanged { get; } = new SliderEvent();
 
         public float value
         {
@@ -30,29 +30,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Selectable
+    public class Scrollbar : Slider
     {
-        private float _value;
-
-        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
-
-        public float value
-        {
-            get => _value;
-            set
-            {
-                float clamped = Mathf.Clamp01(value);
-                if (_value == clamped)
-                {
-                    return;
-                }
-                _value = clamped;
-                onValueChanged.Invoke(clamped);
-            }
-        }
-
-        public class ScrollEvent : UnityEvent<float>
-        {
-        }
     }
 }

@@ -8,7 +8,7 @@ namespace UnityEngine.UI
     {
         private bool _isOn;
 
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public ToggleEvent onValueChanged { get; } = new ToggleEvent();
 
         public bool isOn
         {

@@ -25,9 +25,7 @@ namespace UnityEngine
 
     public sealed class CreateAssetMenuAttribute : Attribute
     {
-        public string fileName { get; set; }
         public string menuName { get; set; }
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

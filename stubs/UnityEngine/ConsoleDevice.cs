@@ -95,9 +95,6 @@ namespace UnityEngine
                     case Slider slider:
                         inputs.Add($"{slider.name}={slider.value.ToString(CultureInfo.InvariantCulture)}");
                         break;
-                    case Scrollbar scrollbar:
-                        inputs.Add($"{scrollbar.name}={scrollbar.value.ToString(CultureInfo.InvariantCulture)}");
-                        break;
                     case Dropdown dropdown:
                         string option = dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "";
                         inputs.Add($"{dropdown.name}={dropdown.value} \"{option}\" of [{string.Join(", ", dropdown.options.Select(o => o.text))}]");
@@ -163,7 +160,7 @@ namespace UnityEngine
                 string name = argument.Substring(0, split).Trim();
                 string value = argument.Substring(split + 1);
                 var input = ActiveObjects().Where(g => g.name == name).SelectMany(g => g.GetComponents<Selectable>())
-                    .FirstOrDefault(s => s is InputField || s is Slider || s is Scrollbar || s is Dropdown || s is Toggle);
+                    .FirstOrDefault(s => s is InputField || s is Slider || s is Dropdown || s is Toggle);
                 if (input != null)
                 {
                     return input.interactable ? SetValue(input, name, value) : $"\"{name}\" is not interactable";
@@ -181,9 +178,6 @@ namespace UnityEngine
                     return "";
                 case Slider slider when float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float number):
                     slider.value = number;
-                    return "";
-                case Scrollbar scrollbar when float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float number):
-                    scrollbar.value = number;
                     return "";
                 case Dropdown dropdown:
                     int index = dropdown.options.FindIndex(o => string.Equals(o.text, value.Trim(), StringComparison.OrdinalIgnoreCase));
@@ -258,7 +252,7 @@ namespace UnityEngine
             }
             foreach (var component in targets)
             {
-                var method = FindMethod(component.GetType(), methodName);
+                var method = Messages.Find(component.GetType(), methodName);
                 if (method == null)
                 {
                     continue;
@@ -276,49 +270,11 @@ namespace UnityEngine
             return $"\"{objectName}\" has no method {methodName}()";
         }
 
-        private static MethodInfo FindMethod(Type type, string name)
-        {
-            for (var t = type; t != null; t = t.BaseType)
-            {
-                var method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-                    null, Type.EmptyTypes, null);
-                if (method != null)
-                {
-                    return method;
-                }
-            }
-            return null;
-        }
-
-        private static bool HasHandler(GameObject go) =>
-            go.GetComponents<IEventSystemHandler>().Any(h => !(h is Behaviour b) || b.isActiveAndEnabled);
+        private static bool HasHandler(GameObject go) => ExecuteEvents.Handlers<IEventSystemHandler>(go).Count > 0;
 
         /// <summary>Every active object, walking each live root's hierarchy in order.</summary>
-        private static IEnumerable<GameObject> ActiveObjects()
-        {
-            foreach (var root in GameObject.All.Where(g => g.transform.parent == null).ToList())
-            {
-                foreach (var go in Walk(root))
-                {
-                    yield return go;
-                }
-            }
-        }
-
-        private static IEnumerable<GameObject> Walk(GameObject go)
-        {
-            if (!go.activeInHierarchy)
-            {
-                yield break;
-            }
-            yield return go;
-            foreach (Transform child in go.transform)
-            {
-                foreach (var descendant in Walk(child.gameObject))
-                {
-                    yield return descendant;
-                }
-            }
-        }
+        private static IEnumerable<GameObject> ActiveObjects() =>
+            GameObject.All.Where(g => g.transform.parent == null).ToList()
+                .SelectMany(root => root.GetComponentsInChildren<Transform>()).Select(t => t.gameObject);
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop: one frame loop on a simulated clock with a fixed step, run by the start and by
-// tests. Per frame: FixedUpdate, Start (before a behaviour's first Update), Update, coroutines, LateUpdate, tweens
-// (LateTick), end of frame (WaitForEndOfFrame, Destroy, scene loads).
+// tests. Per frame: FixedUpdate, Start (before a behaviour's first Update), Update, coroutines, LateTick (tweens,
+// Rewired's buttons), end of frame (WaitForEndOfFrame, Destroy, scene loads).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ namespace UnityEngine
         public const float FrameTime = 1f / 30f;
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
-        private static readonly List<(Object target, float time)> _destroys = new List<(Object, float)>();
+        private static readonly List<Object> _destroys = new List<Object>();
         private static readonly List<Action> _endOfFrame = new List<Action>();
 
         /// <summary>Start order by type, as Unity's script execution order settings (lower first).</summary>
@@ -32,7 +32,7 @@ namespace UnityEngine
             while (Time.unscaledTime < end && !Application.HasQuit);
         }
 
-        public static void Frame()
+        private static void Frame()
         {
             InFrame = true;
             Time.Advance(FrameTime);
@@ -77,12 +77,11 @@ namespace UnityEngine
 
         private static void EndOfFrame()
         {
-            foreach (var d in _destroys.Where(d => d.time <= Time.time).ToList())
-            {
-                _destroys.Remove(d);
-                if (d.target)
-                    d.target.DestroyNow();
-            }
+            var destroys = _destroys.ToList();
+            _destroys.Clear();
+            foreach (var target in destroys)
+                if (target)
+                    target.DestroyNow();
             while (_endOfFrame.Count > 0)
             {
                 var actions = _endOfFrame.ToList();
@@ -93,7 +92,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void ScheduleDestroy(Object target, float delay) => _destroys.Add((target, Time.time + delay));
+        internal static void ScheduleDestroy(Object target) => _destroys.Add(target);
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
@@ -191,7 +190,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
@@ -199,18 +197,13 @@ namespace UnityEngine
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
             unscaledTime += step;
             deltaTime = step * timeScale;
             time += deltaTime;
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour Owner;
         internal readonly Stack<IEnumerator> Routines = new Stack<IEnumerator>();
@@ -225,7 +218,7 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         private readonly float _seconds;
         private float _until;
@@ -237,11 +230,11 @@ namespace UnityEngine
         internal bool Due => Time.time >= _until - 0.0001f;
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public sealed class WaitForFixedUpdate
     {
     }
 }

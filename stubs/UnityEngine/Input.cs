@@ -10,7 +10,7 @@ namespace UnityEngine
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         KeypadPlus, KeypadMinus, LeftShift, Escape, Return, Space,
-        Mouse0, Mouse1, Mouse2
+        Mouse0
     }
 
     public static class Input
@@ -24,8 +24,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
 
         public static bool anyKeyDown => _down.Count > 0;
-
-        public static string inputString { get; private set; } = "";
 
         internal static GameObject Pointed { get; private set; }
 
@@ -49,12 +47,6 @@ namespace UnityEngine
         {
             _down.UnionWith(_pending);
             _pending.Clear();
-            inputString = "";
-            foreach (var key in _down)
-                if (key >= KeyCode.A && key <= KeyCode.Z)
-                    inputString += (char)('a' + (key - KeyCode.A));
-                else if (key >= KeyCode.Alpha0 && key <= KeyCode.Alpha9)
-                    inputString += (char)('0' + (key - KeyCode.Alpha0));
             if (_pressNext)
                 _down.Add(KeyCode.Mouse0);
             _pressNext = _pendingClick;

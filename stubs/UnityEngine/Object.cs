@@ -34,12 +34,10 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if (obj)
-                EngineLoop.ScheduleDestroy(obj, t);
+                EngineLoop.ScheduleDestroy(obj);
         }
 
         public static void DestroyImmediate(Object obj)
@@ -67,9 +65,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, false);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Instantiate(original, position, rotation, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
@@ -111,7 +106,7 @@ namespace UnityEngine
     {
         public static GameObject CopyHierarchy(GameObject source, Dictionary<object, object> map)
         {
-            var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+            var copy = new GameObject(source.name) { tag = source.tag };
             copy.ActiveSelfRaw = source.activeSelf;
             map[source] = copy;
             map[source.transform] = copy.transform;
@@ -197,8 +192,6 @@ namespace UnityEngine
         }
 
         public string tag { get; set; }
-
-        public int layer { get; set; }
 
         public Transform transform => (Transform)Components[0];
 
@@ -346,10 +339,6 @@ namespace UnityEngine
         public bool CompareTag(string t) => _gameObject.CompareTag(t);
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-
-        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
 
@@ -507,13 +496,19 @@ namespace UnityEngine
 
     internal static class Placeholders
     {
-        /// <summary>The scene's missing art: a blank for each unassigned engine-typed field the inspector showed.</summary>
+        /// <summary>What a scene gives each new component: empty serialized lists and arrays, and for the scene's
+        /// missing art a blank for each unassigned engine-typed field the inspector showed.</summary>
         public static void Fill(Component component)
         {
             var stubs = typeof(Object).Assembly;
             foreach (var field in Cloner.SerializedFields(component.GetType()))
             {
                 var type = field.FieldType;
+                if (field.GetValue(component) == null && (type.IsArray || typeof(IList).IsAssignableFrom(type) && !type.IsAbstract))
+                {
+                    field.SetValue(component, type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type));
+                    continue;
+                }
                 if (!typeof(Object).IsAssignableFrom(type) || type.Assembly != stubs || type.IsAbstract ||
                     field.IsDefined(typeof(HideInInspector), true) ||
                     typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(TextAsset) || field.GetValue(component) is Object)

@@ -189,14 +189,9 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace
         };
 
-        public static string ToJson(object obj) => ToJson(obj, false);
+        public static string ToJson(object obj) => JsonConvert.SerializeObject(obj, _settings);
 
-        public static string ToJson(object obj, bool prettyPrint) =>
-            JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, _settings);
-
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-
-        public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, _settings);
+        public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, _settings);
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
             JsonConvert.PopulateObject(json, objectToOverwrite, _settings);

@@ -39,8 +39,6 @@ namespace UnityEngine
             set => localRotation = Quaternion.Euler(value);
         }
 
-        public Vector3 forward => Vector3.forward;
-
         public Transform parent
         {
             get => _parent;

@@ -186,15 +186,7 @@ namespace Buildings
 
         private T GetMenu<T>() where T : Building
         {
-            foreach (Building menu in _buildingMenus)
-            {
-                if (menu is T typedMenu)
-                {
-                    return typedMenu;
-                }
-            }
-
-            return null;
+            return (T) _buildingMenus.Find(menu => menu is T);
         }
     }
 }

@@ -16,11 +16,6 @@ namespace Buildings
     {
         private readonly List<ItemButton> _itemButtons = new List<ItemButton>();
 
-        private void Awake()
-        {
-            base.Awake();
-        }
-
         private void Start()
         {
             _itemPos = new Dictionary<int, int>();

@@ -15,11 +15,6 @@ namespace Buildings
     {
         [SerializeField] private List<ItemButton> _foodItems;
 
-        private void Awake()
-        {
-            base.Awake();
-        }
-
         private void Start()
         {
             _exitButton.onClick.AddListener(Exit);

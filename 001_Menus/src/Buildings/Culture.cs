@@ -15,11 +15,6 @@ namespace Buildings
     {
         [SerializeField] private List<ItemButton> _cultureItems;
 
-        private void Awake()
-        {
-            base.Awake();
-        }
-
         private void Start()
         {
             _exitButton.onClick.AddListener(Exit);

@@ -38,10 +38,8 @@ namespace Clothes
             get { return _weeksNaked; }
         }
 
-        public PlayerClothes()
+        public PlayerClothes() : this(ClothesType.Naked, 0)
         {
-            _current = ClothesType.Naked;
-            _deterioration = 0;
         }
 
         public PlayerClothes(ClothesType current, int deterioration)

@@ -6,24 +6,15 @@ using GameSparks.Core;
 
 namespace GameSparks.Api.Messages
 {
-    public class MatchFoundMessage : GSTypedResponse
+    /// <summary>A message listing the match's participants; MatchFoundMessage and MatchUpdatedMessage share its _Participant.</summary>
+    public abstract class GSMatchMessage : GSTypedResponse
     {
-        internal MatchFoundMessage(GSData data) : base(data)
+        internal GSMatchMessage(GSData data) : base(data)
         {
         }
 
-        public static Action<MatchFoundMessage> Listener { get; set; }
-
-        public GSData MatchData => Data.GetGSData("matchData");
-
         public GSEnumerable<_Participant> Participants =>
             new GSEnumerable<_Participant>(Data.GetGSDataList("participants"), participant => new _Participant(participant));
-
-        public string Host => Data.GetString("host");
-
-        public int? Port => Data.GetInt("port");
-
-        public string AccessToken => Data.GetString("accessToken");
 
         public class _Participant
         {
@@ -40,6 +31,23 @@ namespace GameSparks.Api.Messages
 
             public int? PeerId => _data.GetInt("peerId");
         }
+    }
+
+    public class MatchFoundMessage : GSMatchMessage
+    {
+        internal MatchFoundMessage(GSData data) : base(data)
+        {
+        }
+
+        public static Action<MatchFoundMessage> Listener { get; set; }
+
+        public GSData MatchData => Data.GetGSData("matchData");
+
+        public string Host => Data.GetString("host");
+
+        public int? Port => Data.GetInt("port");
+
+        public string AccessToken => Data.GetString("accessToken");
     }
 
     public class MatchNotFoundMessage : GSTypedResponse
@@ -51,7 +59,7 @@ namespace GameSparks.Api.Messages
         public static Action<MatchNotFoundMessage> Listener { get; set; }
     }
 
-    public class MatchUpdatedMessage : GSTypedResponse
+    public class MatchUpdatedMessage : GSMatchMessage
     {
         internal MatchUpdatedMessage(GSData data) : base(data)
         {
@@ -62,24 +70,5 @@ namespace GameSparks.Api.Messages
         public List<string> AddedPlayers => Data.GetStringList("addedPlayers");
 
         public List<string> RemovedPlayers => Data.GetStringList("removedPlayers");
-
-        public GSEnumerable<_Participant> Participants =>
-            new GSEnumerable<_Participant>(Data.GetGSDataList("participants"), participant => new _Participant(participant));
-
-        public class _Participant
-        {
-            private readonly GSData _data;
-
-            internal _Participant(GSData data)
-            {
-                _data = data;
-            }
-
-            public string Id => _data.GetString("id");
-
-            public string DisplayName => _data.GetString("displayName");
-
-            public int? PeerId => _data.GetInt("peerId");
-        }
     }
 }

@@ -178,7 +178,7 @@ namespace GameSparks.Core
         }
 
         /// <summary>A callback that throws is logged, as Unity logs it, and the others still run.</summary>
-        private static void Run(Action action)
+        internal static void Run(Action action)
         {
             try
             {

@@ -118,7 +118,7 @@ namespace GameSparks.RT
                 {
                     break;
                 }
-                Run(() => Receive(message));
+                GSClient.Run(() => Receive(message));
             }
             if (connection != null && connection == _connection && (connection.IsClosed || _connecting))
             {
@@ -127,7 +127,7 @@ namespace GameSparks.RT
                 Disconnect();
                 if (wasReady)
                 {
-                    Run(() => _onReady?.Invoke(false));
+                    GSClient.Run(() => _onReady?.Invoke(false));
                 }
             }
         }
@@ -164,19 +164,6 @@ namespace GameSparks.RT
                 case "rtPacket":
                     _onPacket?.Invoke(new RTPacket((int)message["opCode"], (int)message["sender"], RTData.FromJson(message["data"] as JObject)));
                     break;
-            }
-        }
-
-        /// <summary>A callback that throws is logged, as Unity logs it, and the others still run.</summary>
-        private static void Run(Action action)
-        {
-            try
-            {
-                action();
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
             }
         }
     }
