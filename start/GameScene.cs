@@ -36,7 +36,7 @@ namespace Start
 {
     /// <summary>
     /// Names on screen: a building's square is its type's name ("click Bank" walks there; each square has a label of
-    /// its name); "PlayerWidget1" is the current player's widget (a click opens the information window);
+    /// its name); "PlayerWidget1"-"PlayerWidget4" are the players' widgets (a click opens the information window);
     /// "InGameMenuButton", "TutorialButton"; the tutorial's "ClickOverlay"; the in-game menu's "SettingsButton",
     /// "ExitToMainMenu", "ExitGame", "Continue", "Yes", "No"; the end screens' "ScoreContinue" and "MainMenu".
     /// </summary>
@@ -48,14 +48,15 @@ namespace Start
         private const int CardCount = 10;
 
         /// <summary>The map's ring road, in the order of MapManager.Nodes, on the border of a 5x4 grid: each building's
-        /// node with its exit (a corner of the road has none). The broker has its own square beside the bank.</summary>
+        /// node with its exit (a corner of the road has none): the 12 buildings of MapManager.BuildingCount. The broker has
+        /// no square: its menu opens from the bank's.</summary>
         private static readonly (BuildingType Type, string Name, int X, int Y)[] Ring =
         {
             (BuildingType.CheapHousing, "CheapHousing", 0, 0),
             (BuildingType.Market, "Market", 1, 0),
             (BuildingType.FastFood, "FastFood", 2, 0),
             (BuildingType.Bank, "Bank", 3, 0),
-            (BuildingType.Investments, "Investments", 4, 0),
+            (BuildingType.None, null, 4, 0),
             (BuildingType.University, "University", 4, 1),
             (BuildingType.GovernmentOffice, "GovernmentOffice", 4, 2),
             (BuildingType.None, null, 4, 3),
@@ -300,8 +301,11 @@ namespace Start
                 tokens[i] = Add<Image>(Node("Token" + (i + 1), hud));
                 Add<Image>(Node("TokenColor", tokens[i].transform));
             }
-            // The top widget is the current player's: a click on it opens the information window
-            widgets[0].tag = "AvatarWidget";
+            // A click on a player's widget opens the information window
+            foreach (var widget in widgets)
+            {
+                widget.tag = "AvatarWidget";
+            }
             Set(playerManager, "_playerWidgets", widgets);
             playerManager.Tokens = tokens;
             playerManager.AvatarColors = new[] { new Color(1f, 0.8f, 0.2f), new Color(0.3f, 0.7f, 1f), Color.green, new Color(0.8f, 0.4f, 1f), Color.red };

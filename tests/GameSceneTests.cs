@@ -70,6 +70,10 @@ namespace Tests
             Assert.Equal(_level.BuildingManager.GetBuilding(BuildingType.Bank).Exit.transform.position,
                 _level.MapManager.Avatars[Current.AvatarType].transform.position);
             Assert.Contains("event\tBuilding\tBank", Analytics);
+            // The shorter way round the ring of 12, past CheapHousing's neighbour Culture
+            Session.Do("click Exit");
+            Walk("Culture");
+            Assert.Equal(240 - 3 * 5 - 4 * 5, Current.TimePiece.TimeLeft);
         }
 
         [Fact]
@@ -115,8 +119,8 @@ namespace Tests
             Session.Do("click Rent", "click Exit");
             Walk("FancyHousing");
             Session.Do("click Relax", "click Exit");
-            Walk("Investments");
-            Session.Do("click Invest_gold", "click Exit");
+            Walk("Bank");
+            Session.Do("click SeeBroker", "click Invest_gold", "click Exit");
             Walk("Gym");
             Session.Do("click BuyItem_gym_workout");
 
@@ -137,11 +141,11 @@ namespace Tests
         }
 
         [Fact]
-        public void TheCurrentPlayersWidgetOpensTheInformationWindow()
+        public void APlayersWidgetOpensTheInformationWindow()
         {
             Begin(2);
 
-            Assert.Contains("k_menu_player 1", Session.Do("click PlayerWidget1", "show"));
+            Assert.Contains("k_menu_player 1", Session.Do("click PlayerWidget2", "show"));
             Assert.Equal(InputGameMode.PlayerInformation, _level.InputOverlord.GetGameMode());
             Session.Do("press Log");
             Assert.Equal(InputGameMode.Board, _level.InputOverlord.GetGameMode());
