@@ -156,6 +156,9 @@ namespace Tests
             Assert.DoesNotContain("k_tutorial_bank", Session.Do("click ClickOverlay", "show"));
             Assert.Contains("k_tutorial_market", Session.Do("click Exit", "click Market", "wait 2", "show"));
             Assert.DoesNotContain("k_tutorial", Session.Do("press Choose", "click Exit", "click Bank", "wait 2", "show"));
+            // The overlay closes the tutorial shown, the map's off a building's square
+            Assert.Contains("k_tutorial_map", Session.Do("click Exit", "click TutorialButton", "show"));
+            Assert.DoesNotContain("k_tutorial", Session.Do("click ClickOverlay", "show"));
         }
     }
 }

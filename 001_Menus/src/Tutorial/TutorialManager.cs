@@ -62,7 +62,8 @@ namespace Tutorial
         public void OverlayClicked()
         {
             _levelManager.InputOverlord.RevertToPreviousGameMode();
-            ToggleTutorial(_levelManager.PlayerManager.CurrentPlayer.CurrentLocation, false);
+            var building = _levelManager.BuildingManager.CurrentOpenBuildingMenu;
+            ToggleTutorial(building == null ? BuildingType.InformationBooth : building.Type, false);
         }
 
         public static void ShowTutorial(BuildingType type)
