@@ -139,7 +139,7 @@ namespace Start
             Set(aiDirector, "MarathonBrainCount", BrainCount(DifficultyType.Marathon));
 
             Set(level.GetComponent<BuildingManager>(), "_apartments", Apartments);
-            Set(level.GetComponent<CheatManager>(), "_job", Jobs.Jobs.OrderBy(job => job.GetInflatedSalary()).Last());
+            Set(level.GetComponent<CheatManager>(), "_job", Jobs.Jobs.OrderBy(job => Get<int>(job, "_salary")).Last());
         }
 
         /// <summary>The references between assets that the asset database kept: a culture item's card, an appliance card's item.</summary>

@@ -30,7 +30,7 @@ namespace Tests
         private static void Type(string code) => Session.Do(code.Select(c => "key " + c).ToArray());
 
         [Fact]
-        public void TypedCheatsAddCashAndEndTheTurn()
+        public void TypedCheatsAddCashGiveTheBestPaidJobAndEndTheTurn()
         {
             Play(2, "--cheats");
             var first = Level.PlayerManager.CurrentPlayer;
@@ -38,6 +38,8 @@ namespace Tests
 
             Type("PFCASH");
             Assert.Equal(funds + 10000, first.Wallet.Funds);
+            Type("IDDQD");
+            Assert.Equal("k_job_startup_cto", first.CurrentJob.Name);
             Type("PFEND");
             Session.Do("wait 2");
             Assert.NotSame(first, Level.PlayerManager.CurrentPlayer);
