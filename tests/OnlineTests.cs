@@ -83,7 +83,8 @@ namespace Tests
             alice.TimePiece.SpendTime(alice.TimePiece.TimeLeft - 20);
             Play(bob, "click Work", "wait 2");
             bob.Do("wait 2", "click CheapHousing", "wait 2");
-            Here("wait 1");
+            // His turn: her game's widget names him, the tween from her longer name done
+            Assert.Contains("  Bob\n", Here("wait 1", "show"));
             bob.Do(Enumerable.Repeat("click Relax", 10).Append("wait 2").ToArray());
             Assert.Contains("k_ui_week 2", Play(bob, "wait 5"));
             Assert.Equal(2, level.WeekManager.WeekCount);

@@ -103,6 +103,10 @@ namespace DG.Tweening.Plugins
         // Writes the end text over the start text from left to right.
         public static string LerpText(string start, string end, float position)
         {
+            if (position >= 1f)
+            {
+                return end;
+            }
             int written = (int)Math.Round(Mathf.Clamp01(position) * end.Length);
             return end.Substring(0, written) + (start.Length > written ? start.Substring(written) : "");
         }
