@@ -97,7 +97,8 @@ namespace Tests
             Assert.Equal(1, Current.FoodStorage.GetFoodCount());
             Assert.Equal(1, Current.LotteryTickets);
             var log = Analytics;
-            foreach (var expected in new[] { "Job\t", "Work\tRestaurant", "Study\t", "Item\tk_item_food_for_one_week", "Item\tk_item_lottery_tickets" })
+            foreach (var expected in new[] { "Job\tFastfoodCook (Jobs.Job)\tShort\t1", "Work\tRestaurant", "Study\t",
+                         "Item\tk_item_food_for_one_week", "Item\tk_item_lottery_tickets" })
             {
                 Assert.Contains("event\t" + expected, log);
             }
@@ -133,7 +134,7 @@ namespace Tests
             Assert.Equal(1, Current.WorkoutCount);
             var log = Analytics;
             foreach (var expected in new[] { "Bank Account\tDeposit", "Bank Account\tWithdraw", "Bank Loan\tApply", "Bank Loan\tPay", "Rent\t",
-                         "Apartment\tFancyHousing", "Relax\t", "Investment\t", "Item\tk_item_gym_workout" })
+                         "Apartment\tFancyHousing", "Relax\t", "Investment\tInvestGold (Items.InvestmentItem)", "Item\tk_item_gym_workout" })
             {
                 Assert.Contains("event\t" + expected, log);
             }

@@ -16,7 +16,7 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
 
-        public override string ToString() => name;
+        public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !this;
 

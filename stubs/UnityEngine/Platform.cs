@@ -223,10 +223,14 @@ namespace UnityEngine
 
             public UnityContractResolver(bool odin = false) => _odin = odin;
 
+            /// <summary>Odin's nested assets carry their asset's name, as each was an asset file of its own.</summary>
             protected override List<MemberInfo> GetSerializableMembers(Type objectType) =>
                 Cloner.SerializedFields(objectType).Reverse()
                     .Where(f => _odin || !typeof(Object).IsAssignableFrom(f.FieldType) && !IsDictionary(f.FieldType))
-                    .Cast<MemberInfo>().ToList();
+                    .Cast<MemberInfo>()
+                    .Concat(_odin && typeof(ScriptableObject).IsAssignableFrom(objectType)
+                        ? new[] { typeof(Object).GetProperty("name") } : new MemberInfo[0])
+                    .ToList();
 
             /// <summary>Like Unity, builds an object whose class has no parameterless constructor without running one.</summary>
             protected override JsonObjectContract CreateObjectContract(Type objectType)
