@@ -85,9 +85,11 @@ namespace Tests
                 Assert.Equal((saved.FoodStorage.GetFoodCount(), saved.FoodStorage.HasFridge, saved.EatenItems.Count),
                     (loaded.FoodStorage.GetFoodCount(), loaded.FoodStorage.HasFridge, loaded.EatenItems.Count));
                 Assert.Equal(saved.BuildingExperience.Xp, loaded.BuildingExperience.Xp);
+                Assert.Equal((saved.JobExperience.Xp, saved.JobExperience.HasExperience(1)),
+                    (loaded.JobExperience.Xp, loaded.JobExperience.HasExperience(1)));
             }
-            Assert.Equal(("k_job_fastfood_cook", Types.ClothesType.Tier2, 2), (players[0].CurrentJob.Name, players[0].Clothes.Current,
-                players[0].Educations.GetDegrees().Count));
+            Assert.Equal(("k_job_fastfood_cook", Types.ClothesType.Tier2, 2, 4), (players[0].CurrentJob.Name, players[0].Clothes.Current,
+                players[0].Educations.GetDegrees().Count, players[0].JobExperience.Xp));
             Assert.Equal((Types.BuildingType.FancyHousing, 1, 1), (players[1].CurrentApartment.BuildingType, players[1].Appliances.GetAll().Count,
                 players[1].EatenItems.Count));
         }

@@ -21,6 +21,8 @@ namespace Experiences
 
         public JobExperience(int xp)
         {
+            _xp = xp;
+            UpdateLevel();
         }
 
         /// <summary>
@@ -54,7 +56,14 @@ namespace Experiences
             }
 
             _xp = Mathf.Min(_xp + xp, MaxXp);
+            UpdateLevel();
+        }
 
+        /// <summary>
+        /// The level that the experience reaches.
+        /// </summary>
+        private void UpdateLevel()
+        {
             if (_xp < 100)
             {
                 _level = 1;
