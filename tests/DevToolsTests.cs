@@ -63,7 +63,7 @@ namespace Tests
             Play(1);
             var human = Level.PlayerManager.CurrentPlayer;
             Session.Do("call Level ToggleRecording", "click GovernmentOffice", "wait 2", "click ApplyJob_fastfood_cook", "click Exit",
-                "click FastFood", "wait 2");
+                "click Bank", "wait 2", "click SeeBroker", "click Invest_gold", "click GoToBank", "click Exit", "click FastFood", "wait 2");
             for (int i = 0; i < 15 && Level.WeekManager.WeekCount == 1; i++)
             {
                 Session.Do("click Work");
@@ -83,6 +83,7 @@ namespace Tests
             Assert.False(cpu.IsHuman);
             Assert.Equal(2, Level.WeekManager.WeekCount);
             Assert.Equal("k_job_fastfood_cook", cpu.CurrentJob.Name);
+            Assert.Equal(human.PlayerInvestments.HasInvestment(50), cpu.PlayerInvestments.HasInvestment(50));
             Assert.Equal(wealth, cpu.Wealth);
         }
     }

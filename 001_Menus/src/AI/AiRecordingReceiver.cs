@@ -69,6 +69,10 @@ namespace AI {
 		}
 
 		public void PlayerSwappingTab(int tabIndex, BuildingType building) {
+			// The bank's SeeBroker and the broker's GoToBank come here too (Building.OnSwitchBuildingClicked)
+			if (building == BuildingType.Bank || building == BuildingType.Investments) {
+				_recorder.RecordAction(ActionType.SwitchBuilding, tabIndex);
+			}
 			_next.PlayerSwappingTab(tabIndex, building);
 		}
 
