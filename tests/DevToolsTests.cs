@@ -86,5 +86,23 @@ namespace Tests
             Assert.Equal(human.PlayerInvestments.HasInvestment(50), cpu.PlayerInvestments.HasInvestment(50));
             Assert.Equal(wealth, cpu.Wealth);
         }
+
+        [Fact]
+        public void TheAiTesterPlaysEveryShippedBrainToItsEndAsItWasRecorded()
+        {
+            var log = new List<string>();
+            Session.Start("Bootstrap", "--ai-tester");
+            Debug.Output = log.Add;
+            Session.Do("call AiTester StartAllPlaybacks");
+            string results = Path.Combine(Application.persistentDataPath, "Recording-Log.txt");
+            for (int i = 0; i < 1000 && !File.Exists(results); i++)
+            {
+                EngineLoop.Run(10f);
+            }
+
+            Assert.Equal(new[] { "Brain-S-0 Finished!", "Brain-M-0 Finished!", "Brain-L-0 Finished!", "Brain-Marathon-0 Finished!" },
+                File.ReadAllLines(results));
+            Assert.DoesNotContain(log, line => line.Contains(" is wrong: ") || line.StartsWith("Exception"));
+        }
     }
 }
