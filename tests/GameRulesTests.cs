@@ -43,6 +43,22 @@ namespace Tests
         }
 
         [Fact]
+        public void DegreesSortFinishedFirstWhicheverOrderTheyComeIn()
+        {
+            var finished = PlayerWith(0, 0, 0, 10).Educations.GetDegrees()[0];
+            finished.Finished = true;
+            var unfinished = PlayerWith(0, 0, 0, 3).Educations.GetDegrees()[0];
+            var degrees = new List<Degree> { finished, unfinished };
+            var reversed = new List<Degree> { unfinished, finished };
+
+            degrees.Sort();
+            reversed.Sort();
+
+            Assert.Equal(new[] { finished, unfinished }, degrees);
+            Assert.Equal(degrees, reversed);
+        }
+
+        [Fact]
         public void ClothesWornOutToNakedBringTheBuyClothesCardAtTheWeekEnd()
         {
             Session.Start();

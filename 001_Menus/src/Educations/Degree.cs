@@ -21,6 +21,11 @@ namespace Educations
                 return Finished ? 0 : 1;
             }
 
+            if (Finished)
+            {
+                return -1;
+            }
+
             if (Progress > other.Progress)
             {
                 return 1;
