@@ -4,6 +4,7 @@ using Activities;
 using Activities.Types;
 using Level;
 using Educations;
+using Experiences;
 using Game;
 using Investments;
 using Items;
@@ -56,6 +57,16 @@ namespace Tests
 
             Assert.Equal(new[] { finished, unfinished }, degrees);
             Assert.Equal(degrees, reversed);
+        }
+
+        [Fact]
+        public void JobExperienceSetFromAPeersDataHasTheLevelOfThatExperience()
+        {
+            var player = new Player();
+
+            player.JobExperience.SetXp(JobExperience.XpForLevel(3));
+
+            Assert.True(player.JobExperience.HasExperience(3));
         }
 
         [Fact]

@@ -138,6 +138,7 @@ namespace Experiences
         public void SetXp(int xp)
         {
             _xp = xp;
+            UpdateLevel();
         }
     }
 }
