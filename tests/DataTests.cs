@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using Activities.Types;
 using AI;
+using Data;
 using Data.Prices;
 using Items;
 using Start;
@@ -45,6 +47,23 @@ namespace Tests
                 var game = JsonUtility.FromJson<AiGame>(Utils.Wolfenstein3D.Blazkowicz(brain.text));
                 Assert.Equal((int)length, game.GameLength);
             }
+        }
+
+        [Fact]
+        public void OverwritingTheActivitiesAgainHoldsEachStoryCardOnce()
+        {
+            var chapter = ScriptableObject.CreateInstance<Activity>();
+            chapter.Id = 900;
+            chapter.Story = 1;
+            chapter.Chapter = 1;
+            var activities = new List<Activity>(GameData.Activities.Activities) { chapter };
+            var storage = ScriptableObject.CreateInstance<ActivityStorage>();
+
+            storage.Overwrite(activities);
+            storage.Overwrite(activities);
+
+            Assert.Equal(new[] { chapter }, storage.Stories);
+            Assert.Equal(GameData.Activities.Activities, storage.Activities);
         }
     }
 }

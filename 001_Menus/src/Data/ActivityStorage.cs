@@ -92,7 +92,7 @@ namespace Data
         public List<Activity> RemoveMissingItems(List<Activity> newItems)
         {
             var missingItems = new List<Activity>(4);
-            foreach (var activity in _activities)
+            foreach (var activity in Activities)
             {
                 var missing = true;
                 foreach (var newItem in newItems)
@@ -154,6 +154,7 @@ namespace Data
         {
             _activities = new List<Activity>();
             _activityDictionary = new Dictionary<int, Activity>(); 
+            _storyActivities = new List<Activity>();
             foreach (var activity in activities)
             {
                 if (_activityDictionary.ContainsKey(activity.Id))
