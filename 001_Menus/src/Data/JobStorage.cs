@@ -49,7 +49,7 @@ namespace Data
         public List<Jobs.Job> RemoveMissingJobs(List<Jobs.Job> newJobs)
         {
             var missingJobs = new List<Jobs.Job>();
-            foreach (var job in _jobs)
+            foreach (var job in Jobs)
             {
                 var missing = true;
                 foreach (var newJob in newJobs)
