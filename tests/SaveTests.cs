@@ -63,7 +63,7 @@ namespace Tests
             Assert.Equal(2, _level.WeekManager.WeekCount);
 
             var players = _level.Game.PlayerShepherd.GetPlayers();
-            _level.SaveGameManager.SaveGame("week", players, _level.WeekManager.WeekCount);
+            _level.SaveGameManager.SaveGame("week", players, _level.WeekManager.WeekCount, _level.Game.Difficulty, _level.Game.IsAiGame);
             var data = _level.SaveGameManager.LoadGame("week");
             Assert.True(File.Exists(Path.Combine(_games, "week")));
 
@@ -92,6 +92,23 @@ namespace Tests
                 players[0].Educations.GetDegrees().Count, players[0].JobExperience.Xp));
             Assert.Equal((Types.BuildingType.FancyHousing, 1, 1), (players[1].CurrentApartment.BuildingType, players[1].Appliances.GetAll().Count,
                 players[1].EatenItems.Count));
+        }
+
+        [Fact]
+        public void APlayerSavedMidWeekLoadsWithItsStressAndStoriesAndTheGameWithItsLengthAndCpu()
+        {
+            Current.Stress.Level = 3;
+            Session.Do("click CheapHousing", "wait 2", "click Relax", "click Exit");
+            Assert.True(Current.Stress.Relaxed);
+
+            _level.SaveGameManager.SaveGame("mid", _level.Game.PlayerShepherd.GetPlayers(), 1, Types.DifficultyType.Long, true);
+            var data = _level.SaveGameManager.LoadGame("mid");
+            var loaded = new Player(data.Players[0], _level);
+
+            Assert.Equal((Types.DifficultyType.Long, true), (data.DifficultyType, data.IsAiGame));
+            Assert.Equal((3, true), (loaded.Stress.Level, loaded.Stress.Relaxed));
+            loaded.ActivityStory.AddStory(7, 2);
+            Assert.Equal(2, loaded.ActivityStory.GetStory(7).Chapter);
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace Activities {
 				newStory = MyStory[story];
 				newStory.Chapter = chapter;
 			} else {
-				newStory = new Fable(story);
+				newStory = new Fable(story) { Chapter = chapter };
 				MyStory.Add(story, newStory);
 			}
 		}

@@ -106,6 +106,12 @@ namespace Players
 
             BuildingExperience = new BuildingExperience(saveGameData.BuildingXpKeys, saveGameData.BuildingXpValues);
             JobExperience = new JobExperience(saveGameData.JobXp);
+            Stress = new Stress(saveGameData.StressLevel) {GotBoostBenefitThisRound = saveGameData.GotBoostBenefitThisRound};
+            if (saveGameData.StressRelaxed) Stress.SetRelaxed();
+            if (saveGameData.StressExercised) Stress.SetExercised();
+            if (saveGameData.StressCultured) Stress.SetCultured();
+            if (saveGameData.StressMedicated) Stress.SetMedicated();
+            ActivityStory = new ActivityStory();
 
             EatenItems = new List<FoodStorage.EdibleItem>();
             for (int i = 0; i < saveGameData.EatenItemsId.Length; i++)

@@ -17,7 +17,7 @@ namespace Saves
 
         private readonly string _path;
 
-        public void SaveGame(string name, System.Collections.Generic.List<Players.Player> players, int weekCount)
+        public void SaveGame(string name, System.Collections.Generic.List<Players.Player> players, int weekCount, Types.DifficultyType difficultyType, bool isAiGame)
         {
             if (!Directory.Exists(_path))
             {
@@ -40,6 +40,8 @@ namespace Saves
                 Version = CurrentVersion,
                 CurrentWeek = weekCount,
                 PlayerCount = players.Count,
+                IsAiGame = isAiGame,
+                DifficultyType = difficultyType,
                 Players = playerSaveGameDatas
             };
             BinarySerialization.WriteToBinaryFile(fullPath, saveGameData);
