@@ -196,6 +196,29 @@ namespace Tests
         }
 
         [Fact]
+        public void AnEarlierPlayerWhoLeavesSkipsNoOneAndTheRestAreSetOnce()
+        {
+            Begin(3);
+            var players = _level.Game.PlayerShepherd.GetPlayers();
+            for (int i = 0; i < 2; i++)
+            {
+                if (i == 1)
+                {
+                    _level.PlayerManager.RemovePlayer(players[0].Id);
+                }
+                Walk("CheapHousing");
+                Current.TimePiece.SpendTime(215);
+                Session.Do("click Relax", "wait 4");
+            }
+
+            Assert.Same(players[2], Current);
+            Assert.Equal(1, _level.WeekManager.WeekCount);
+            _level.Game.PlayerShepherd.SetPlayers(_level.Game.PlayerShepherd.GetPlayers());
+            Assert.Equal(new[] { players[1], players[2] }, _level.Game.PlayerShepherd.GetPlayers());
+            Assert.Empty(Exceptions);
+        }
+
+        [Fact]
         public void TheCpuPlaysItsBrainForAWholeWeek()
         {
             Begin(1, cpu: true);

@@ -918,6 +918,8 @@ namespace Players {
                 if (_currentPlayerNum < _levelManager.Game.PlayerCount) {
                     _currentPlayerNum--;
                 }
+            } else if (_levelManager.Game.PlayerShepherd.GetPlayers().FindIndex(player => player.Id == playerId) < _currentPlayerNum) {
+                _currentPlayerNum--;
             }
 
             _levelManager.Game.PlayerShepherd.RemovePlayer(playerId);

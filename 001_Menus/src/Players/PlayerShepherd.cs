@@ -20,6 +20,7 @@ namespace Players
 
         public void SetPlayers(List<Player> players)
         {
+            Clear();
             _players.AddRange(players);
             foreach (var player in players)
             {
