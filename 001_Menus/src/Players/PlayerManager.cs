@@ -858,7 +858,7 @@ namespace Players {
                 return;
             }
 
-            DirectionType direction = _levelManager.MapManager.GetPathToBuilding(player.CurrentLocation, target);
+            DirectionType direction = _levelManager.MapManager.GetPathToBuilding(origin, target);
             Journey journey = _levelManager.MapManager.CreateJourney(player.AvatarType, origin, target, direction);
             _levelManager.MapManager.AnimateAvatarToBuilding(journey, player, timeCost);
             float duration = journey.TotalDistance * MapManager.AvatarMapSpeed;
