@@ -88,7 +88,7 @@ namespace Activities.Types {
 				max = temp;
 			}
 			
-			return Random.Range(min, max);
+			return Random.Range(min, max + 1);
         }
     }
 }
