@@ -28,5 +28,25 @@ namespace Tests
             Assert.Contains("To: Game Studio <feedback@studio.example>", mail);
             Assert.EndsWith("\n\n" + Feedback + "\n", mail);
         }
+
+        [Fact]
+        public void AnErrorFromTheMailServiceIsReportedAndTheTextKept()
+        {
+            LoopbackServices.Start();
+            string host = System.Environment.GetEnvironmentVariable("SENDGRID_HOST");
+            // the mail API answers 404 Not Found under any other path
+            System.Environment.SetEnvironmentVariable("SENDGRID_HOST", host + "/nowhere");
+            Session.Start();
+            Session.Do("click FeedbackButton", "set FeedbackText " + Feedback, "click SendButton");
+            System.Environment.SetEnvironmentVariable("SENDGRID_HOST", host);
+            string screen = "";
+            for (int i = 0; i < 20 && !(screen = Session.Do("show")).Contains("k_message_f"); i++)
+            {
+                Thread.Sleep(100);
+            }
+
+            Assert.Contains("k_message_failed_to_send_feedback", screen);
+            Assert.Contains("FeedbackText=\"" + Feedback, screen);
+        }
     }
 }

@@ -109,6 +109,13 @@ namespace Menus
                     yield break;
                 }
             }
+
+            if (!response.Result.IsSuccessStatusCode)
+            {
+                MessageQueue.Instance.AddMessage("k_message_failed_to_send_feedback", false);
+                Loading(false);
+                yield break;
+            }
             
             _spamTimeout = Time.realtimeSinceStartup + SpamTimeout;
             InputField.text = "";
