@@ -215,7 +215,7 @@ namespace Menus
             _characterAnimationToggle.isOn = true;
             _buildingAnimationToggle.isOn = true;
             _fpsDropdown.value = 1;
-            Screen.SetResolution(Screen.width, Screen.height, Screen.fullScreen, _fpsDropdown.value);
+            Screen.SetResolution(Screen.width, Screen.height, Screen.fullScreen);
             _qualityDropdown.value = 1;
         }
 
@@ -539,7 +539,7 @@ namespace Menus
             }
             else
             {
-                _oldResolution = Screen.currentResolution;
+                _oldResolution = new Resolution { width = Screen.width, height = Screen.height };
 
                 int val = _resolutionDropdown.value;
 
@@ -622,6 +622,7 @@ namespace Menus
                 }
             }
 
+            _cancelingResolutionChange = false;
             _resolutionChangeCoroutine = null;
             EventSystem.current.SetSelectedGameObject(_resolutionDropdown.gameObject);
         }
