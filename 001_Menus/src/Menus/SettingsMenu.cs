@@ -803,6 +803,7 @@ namespace Menus
 
             }
 
+            _justPressedMasterMute = false;
             PlayerPrefs.SetInt("0", val ? 1 : 0);
         }
 
@@ -847,6 +848,7 @@ namespace Menus
                 }
             }
 
+            _justPressedMusicMute = false;
             PlayerPrefs.SetInt("1", val ? 1 : 0);
         }
 
@@ -893,6 +895,7 @@ namespace Menus
                 }
             }
 
+            _justPressedAmbienceMute = false;
             PlayerPrefs.SetInt("2", val ? 1 : 0);
         }
 
@@ -936,6 +939,7 @@ namespace Menus
                 }
             }
 
+            _justPressedSfxMute = false;
             PlayerPrefs.SetInt("3", val ? 1 : 0);
         }
 
