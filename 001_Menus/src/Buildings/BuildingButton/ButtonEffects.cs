@@ -22,6 +22,7 @@ namespace Buildings.BuildingButton {
 		private Text[] _texts;
 		private bool _pointerOver;
 		private ColorBlock _defaultColorBlock;
+		private bool _clickEffectRunning;
 
 		private void Awake() {
 			_button = GetComponent<Button>();
@@ -50,7 +51,10 @@ namespace Buildings.BuildingButton {
 		/// Shows a color effect by toggling the colors on the button shortly.
 		/// </summary>
 		private System.Collections.IEnumerator ButtonEffect() {
-			_defaultColorBlock = _button.colors;
+			if (!_clickEffectRunning) {
+				_defaultColorBlock = _button.colors;
+			}
+			_clickEffectRunning = true;
 
 			var clickedColor = new ColorBlock {
 				normalColor = _defaultColorBlock.highlightedColor,
@@ -68,6 +72,7 @@ namespace Buildings.BuildingButton {
 			yield return new WaitForSeconds(0.2f);
 
 			_button.colors = _defaultColorBlock;
+			_clickEffectRunning = false;
 
 			ButtonUp();
 		}
@@ -184,7 +189,7 @@ namespace Buildings.BuildingButton {
 		}
 
 		/// <summary>
-		/// Resets the original color of the text and the button, and sets the _pointerOver variable to false.
+		/// Resets the original color of the text and the button and its scale, and sets the _pointerOver variable to false.
 		/// </summary>
 		private void OnDisable() {
 			if (_textColorOnHover) {
@@ -192,7 +197,9 @@ namespace Buildings.BuildingButton {
 			}
 
 			_pointerOver = false;
+			_clickEffectRunning = false;
 			_button.colors = _defaultColorBlock;
+			ButtonUp();
 		}
 
 		/// <summary>
