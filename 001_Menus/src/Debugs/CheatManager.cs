@@ -130,6 +130,7 @@ namespace Debugs
                         return;
                     }
 
+                    _waitingForTimeTravelDestination = false;
                     _levelManager.PlayerManager.JumpToNextWeekForDebugging();
                 }
             }
