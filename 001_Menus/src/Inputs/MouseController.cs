@@ -25,6 +25,7 @@ namespace Inputs
         [SerializeField] private GraphicRaycaster _nonPlayerOverlayRaycaster;
 
         private bool _mouseTimer = true;
+        private Coroutine _hideMouseCoroutine;
 
         private PointerEventData _pointerEventData;
 
@@ -99,6 +100,12 @@ namespace Inputs
                 Cursor.visible = true;
                 InputOverlord.MouseEnabled = true;
                 EmojiCanvas.Instance.SetCurrentSelected(null);
+            }
+
+            if (!_mouseTimer && _lastMousePosition != _currentMousePosition)
+            {
+                StopCoroutine(_hideMouseCoroutine);
+                _mouseTimer = true;
             }
 
             _lastMousePosition = _currentMousePosition;
@@ -232,7 +239,7 @@ namespace Inputs
                 _lastObject = tObject;
 
                 if (_lastMousePosition == _currentMousePosition && _mouseTimer)
-                    StartCoroutine(HideMouse());
+                    _hideMouseCoroutine = StartCoroutine(HideMouse());
             }
         }
 
