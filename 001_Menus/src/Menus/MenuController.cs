@@ -93,7 +93,7 @@ namespace Menus
                     }
                     else
                     {
-                        ((GameMenu)_menuStack.Peek()).SetFirstSelectedItem();
+                        (_menuStack.Peek() as GameMenu)?.SetFirstSelectedItem();
                     }
                 }
             }
