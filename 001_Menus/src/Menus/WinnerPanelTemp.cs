@@ -56,7 +56,7 @@ namespace Menus
         var edu = LevelManager.Difficulty.GetEducationScoreForPlayer(player, LevelManager.Game.Difficulty);
 
         var cross = wealth + health + happy + edu;
-        if (cross > highestCross)
+        if (cross > highestCross || winner == null)
         {
           highestCross = cross;
           winner = player;
