@@ -13,6 +13,8 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => _listeners.Add(call);
 
+        public void RemoveAllListeners() => _listeners.Clear();
+
         public void Invoke()
         {
             foreach (var call in _listeners.ToArray())

@@ -128,6 +128,7 @@ namespace Menus
 			{
 				ScoreScreenElements[i].gameObject.SetActive(false);
 			}
+			ContinueButton.onClick.RemoveAllListeners();
 			ContinueButton.onClick.AddListener(() =>
 			{
 				ScoreScreenGameObject.SetActive(false);
