@@ -113,7 +113,15 @@ namespace Tests
             using var host = new GameProcess("Carol");
             host.Do("click OnlineGameButton", "wait 1", "click HostButton", "click CreateButton", "wait 1");
             Session.Start();
-            Here("click OnlineGameButton", "wait 1", "click BrowseButton", "wait 1", "click Button", "wait 1");
+            Here("click OnlineGameButton", "wait 1");
+            // A second copy of the online prefab, made in a frame, drops itself and leaves the connected one as it was
+            IEnumerator Copy()
+            {
+                yield return null;
+                UnityEngine.Object.Instantiate(Game.GamesparksPrefab, Game.transform);
+            }
+            Game.StartCoroutine(Copy());
+            Here("wait 1", "click BrowseButton", "wait 1", "click Button", "wait 1");
 
             host.Do("click LeaveButton", "wait 1");
             string screen = Here("wait 1", "show");

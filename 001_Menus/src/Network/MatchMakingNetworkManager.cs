@@ -215,6 +215,12 @@ namespace Network
 
         private void OnDestroy()
         {
+            // A copy dropped in its Awake leaves the live manager's listeners
+            if (NetworkManager.Instance != null && NetworkManager.Instance != NetworkManager)
+            {
+                return;
+            }
+
             // Remove listeners
             MatchNotFoundMessage.Listener = null;
             MatchFoundMessage.Listener = null;

@@ -106,6 +106,10 @@ namespace Network
 
     private void OnDestroy()
     {
+      if(Instance != this)
+      {
+        return;
+      }
       Instance = null;
       OnDisconnect();
     }
