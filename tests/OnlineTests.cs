@@ -122,6 +122,9 @@ namespace Tests
             }
             Game.StartCoroutine(Copy());
             Here("wait 1", "click BrowseButton", "wait 1", "click Button", "wait 1");
+            // The match is found again while in the lobby: the lobby still shows both
+            GameSparks.Api.Messages.MatchFoundMessage.Listener(Network.NetworkManager.Instance.SessionInfo);
+            Assert.Contains("Carol\n  1\n", Here("wait 1", "show"));
 
             host.Do("click LeaveButton", "wait 1");
             string screen = Here("wait 1", "show");

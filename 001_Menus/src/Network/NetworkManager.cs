@@ -474,7 +474,7 @@ namespace Network
                             };
         
         players.Add(networkPlayer);
-        _players.Add(networkPlayer.Id, networkPlayer);
+        _players[networkPlayer.Id] = networkPlayer;
       }
       
       players.Sort();
