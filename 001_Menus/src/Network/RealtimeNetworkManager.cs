@@ -470,6 +470,12 @@ namespace Network
 			if (NetworkManager.IsHost)
 			{
 				SyncTable.OnSync(MyPeerId, player.PeerId);
+
+				_isSyncedForNextWeek = SyncTable.IsSynced();
+				if (_isSyncedForNextWeek && _isWaitingAtEndOfWeek)
+				{
+					StartNewWeekOnline();
+				}
 			}
 			else
 			{
