@@ -1040,8 +1040,16 @@ namespace Network
 		{
 			_isRtSession = isReady;
 			
-			if(isReady)
-				NetworkManager.MenuSystem.LobbyMenu.OnRealtimeReady();
+			if(!isReady)
+				return;
+
+			NetworkManager.MenuSystem.LobbyMenu.OnRealtimeReady();
+
+			if(_heartBeatRoutine != null)
+				StopCoroutine(_heartBeatRoutine);
+			
+			if(_checkHeartBeats != null)
+				StopCoroutine(_checkHeartBeats);
 
 			_heartBeatRoutine = StartCoroutine(HeartBeat());
 			_checkHeartBeats = StartCoroutine(CheckHeartBeats());
