@@ -311,7 +311,7 @@ namespace Steamworks.NET
 			var rawData = new byte[messageSize];
 			System.Text.Encoding.UTF8.GetBytes(message, 0, message.Length, rawData, 0);
 
-			return !SteamRemoteStorage.FileWrite(filename, rawData, rawData.Length);
+			return SteamRemoteStorage.FileWrite(filename, rawData, rawData.Length);
 		}
 
 		public static string FileRead(string filename)
