@@ -220,7 +220,7 @@ namespace Steamworks.NET
 			if (CancelLobbyCreation)
 			{
 				CancelLobbyCreation = false;
-				LeaveLobby();
+				SteamMatchmaking.LeaveLobby(new CSteamID { m_SteamID = callRes.m_ulSteamIDLobby });
 				return;
 			}
 
