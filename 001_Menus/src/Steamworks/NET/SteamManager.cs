@@ -125,6 +125,10 @@ namespace Steamworks.NET
 				return;
 			}
 			
+			// A copy dropped in its Awake, or a second enable, registers no callbacks of its own
+			if (Instance != this || _gameLobbyJoined != null) {
+				return;
+			}
 
 			_gameLobbyJoined = Callback<GameLobbyJoinRequested_t>.Create(OnGameLobbyJoined);
 			_lobbyCreatedCallResult = CallResult<LobbyCreated_t>.Create(OnLobbyCreated);
