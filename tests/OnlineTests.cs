@@ -132,6 +132,24 @@ namespace Tests
             Assert.Contains("k_mp_host_left", screen);
             Assert.Contains("buttons: FeedbackButton, HostButton, BrowseButton, BackButton", screen);
         }
+
+        [Fact]
+        public void AnInviteJoinsTheHostsLobbyWithNoWordOfAnotherPlayersPendingMatch()
+        {
+            LoopbackServices.Start();
+            using var host = new GameProcess("Dave");
+            using var browser = new GameProcess("Erin");
+            Session.Start();
+            // Her pending match (a browser's) comes before his in the service's list
+            browser.Do("click OnlineGameButton", "wait 1", "click BrowseButton", "wait 1");
+            host.Do("click OnlineGameButton", "wait 1", "click HostButton", "click CreateButton", "wait 1");
+
+            host.Do("click InviteButton");
+            string screen = Here("wait 1", "show");
+
+            Assert.Contains("Dave\n  1\n", screen);
+            Assert.DoesNotContain("k_mp_game_is_full", screen);
+        }
     }
 
     /// <summary>The loopback services (stubs/Services), built and started once for the test run, on ports of their own.</summary>

@@ -133,11 +133,6 @@ namespace Network
                         int maxPlayerCount = data.GetInt("player_count") ?? -1;
                         int currentPlayerCount = pendingMatch.MatchedPlayers.Count();
 
-                        if (currentPlayerCount >= maxPlayerCount)
-                        {
-                            MessageQueue.Instance.AddMessage("k_mp_game_is_full", false);
-                        }
-                        
                         string lobbyId = data.GetString("lobby_id");
                         
                         if (lobbyId == null)
@@ -147,6 +142,12 @@ namespace Network
                         
                         ulong parsedLobbyId;
                         if (!ulong.TryParse(lobbyId, out parsedLobbyId) || parsedLobbyId != extId) continue;
+                        
+                        if (currentPlayerCount >= maxPlayerCount)
+                        {
+                            MessageQueue.Instance.AddMessage("k_mp_game_is_full", false);
+                            break;
+                        }
                         
                         pendingMatchId = pendingMatch.Id;
                         break;
