@@ -36,6 +36,11 @@ namespace Network
                     {
                         FindPendingMatches(shortCode);
                     }
+                    else
+                    {
+                        Debug.LogError("GSM | MatchMaking Error \n" + response.Errors.JSON);
+                        MessageQueue.Instance.AddMessage("k_message_error", false);
+                    }
                 });
         }
 
@@ -107,6 +112,11 @@ namespace Network
                     if (!response.HasErrors)
                     {
                         FindMatchByExternalId(extId, shortCode);
+                    }
+                    else
+                    {
+                        Debug.LogError("GSM | MatchMaking Error \n" + response.Errors.JSON);
+                        MessageQueue.Instance.AddMessage("k_message_error", false);
                     }
                 });
         }
