@@ -302,6 +302,9 @@ namespace Network
       if(response.HasErrors)
       {
         Debug.LogError($"GSM | MatchMaking Error \n{response.Errors.JSON}");
+        Game.MessageQueue.Instance.AddMessage("k_message_error", false);
+        MenuSystem.DisplayStatusMenu.Hide();
+        MenuSystem.HostJoinMenu.Show();
       }
       else
       {
@@ -533,6 +536,10 @@ namespace Network
           return;
         }
       }
+      
+      Game.MessageQueue.Instance.AddMessage("k_message_error", false);
+      MenuSystem.DisplayStatusMenu.Hide();
+      MenuSystem.GameBrowserMenu.Show();
     }
   }
   
