@@ -333,7 +333,7 @@ namespace Network.Menus
         {
             var second = new WaitForSeconds(1f);
 
-            for (int count = CountdownSeconds; count > 0; count--)
+            for (int count = CountdownSeconds; count >= 0; count--)
             {
                 // A player left: back to waiting
                 if (!CanStart())
@@ -342,6 +342,11 @@ namespace Network.Menus
                     _countdown = null;
                     Refresh();
                     yield break;
+                }
+
+                if (count == 0)
+                {
+                    break;
                 }
 
                 SendCountdown(count);
