@@ -145,7 +145,8 @@ namespace Tests
             host.Do("click OnlineGameButton", "wait 1", "click HostButton", "click CreateButton", "wait 1");
 
             host.Do("click InviteButton");
-            string screen = Here("wait 1", "show");
+            // Two looks, so that a message shown meanwhile is still on one of them
+            string screen = Here("wait 1", "show") + Here("wait 1", "show");
 
             Assert.Contains("Dave\n  1\n", screen);
             Assert.DoesNotContain("k_mp_game_is_full", screen);
