@@ -139,14 +139,15 @@ namespace Tests
             LoopbackServices.Start();
             using var host = new GameProcess("Dave");
             using var browser = new GameProcess("Erin");
-            Session.Start();
+            using var guest = new GameProcess("Fred");
+            guest.Do("show");
             // Her pending match (a browser's) comes before his in the service's list
             browser.Do("click OnlineGameButton", "wait 1", "click BrowseButton", "wait 1");
             host.Do("click OnlineGameButton", "wait 1", "click HostButton", "click CreateButton", "wait 1");
 
             host.Do("click InviteButton");
             // Two looks, so that a message shown meanwhile is still on one of them
-            string screen = Here("wait 1", "show") + Here("wait 1", "show");
+            string screen = guest.Do("wait 1", "show") + guest.Do("wait 1", "show");
 
             Assert.Contains("Dave\n  1\n", screen);
             Assert.DoesNotContain("k_mp_game_is_full", screen);
