@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Sirenix.OdinInspector;
+using static Menus.SettingsConstants;
 
 namespace Menus
 {
@@ -212,32 +213,32 @@ namespace Menus
 
         private void SetDefaultVideo()
         {
-            _characterAnimationToggle.isOn = true;
-            _buildingAnimationToggle.isOn = true;
-            _fpsDropdown.value = 1;
+            _characterAnimationToggle.isOn = DefaultCharacterAnimation;
+            _buildingAnimationToggle.isOn = DefaultBuildingAnimation;
+            _fpsDropdown.value = Fps60;
             Screen.SetResolution(Screen.width, Screen.height, Screen.fullScreen);
-            _qualityDropdown.value = 1;
+            _qualityDropdown.value = HighQuality;
         }
 
         private void SetDefaultGamePlay()
         {
-            _enableTutorialToggle.isOn = true;
-            _enableOnlineEmojisToggle.isOn = true;
+            _enableTutorialToggle.isOn = DefaultTutorial;
+            _enableOnlineEmojisToggle.isOn = DefaultOnlineEmojis;
             Settings.CurrentSettings.Instance.EnabledOnlineEmojis = _enableOnlineEmojisToggle.isOn;
-            _languageDropdown.value = 0;
+            _languageDropdown.value = English;
         }
 
         private void SetDefaultAudio()
         {
-            _masterVolumeToggle.isOn = false;
-            _musicVolumeToggle.isOn = false;
-            _ambienceVolumeToggle.isOn = false;
-            _sfxVolumeToggle.isOn = false;
+            _masterVolumeToggle.isOn = DefaultVolumeToggle;
+            _musicVolumeToggle.isOn = DefaultVolumeToggle;
+            _ambienceVolumeToggle.isOn = DefaultVolumeToggle;
+            _sfxVolumeToggle.isOn = DefaultVolumeToggle;
 
-            _masterVolumeSlider.value = 1f;
-            _musicVolumeSlider.value = 0.8f;
-            _ambienceVolumeSlider.value = 0.8f;
-            _sfxVolumeSlider.value = 0.8f;
+            _masterVolumeSlider.value = DefaultMasterVolume;
+            _musicVolumeSlider.value = DefaultVolume;
+            _ambienceVolumeSlider.value = DefaultVolume;
+            _sfxVolumeSlider.value = DefaultVolume;
         }
 
         private void ChangeSettingPanel(Button button, SettingsMenuPanel newPanel)
@@ -317,108 +318,108 @@ namespace Menus
 
         private void PreSetup()
         {
-            int languageKey = 100; //English
-            if (PlayerPrefs.HasKey("14"))
+            int language = DefaultLanguage; //English
+            if (PlayerPrefs.HasKey(LanguageKey))
             {
-                languageKey = PlayerPrefs.GetInt("14");
+                language = PlayerPrefs.GetInt(LanguageKey);
             }
 
-            switch (languageKey)
+            switch (language)
             {
-                case 100:
-                    _languageDropdown.value = 0;
+                case EnglishValue:
+                    _languageDropdown.value = English;
                     break;
 
-                case 200:
-                    _languageDropdown.value = 1;
+                case IcelandicValue:
+                    _languageDropdown.value = Icelandic;
                     break;
 
                 default:
-                    _languageDropdown.value = 0;
+                    _languageDropdown.value = English;
                     break;
             }
 
-            PreSetupToggle(_enableTutorialToggle, true, "13");
-            PreSetupToggle(_enableOnlineEmojisToggle, true, "16");
-            PreSetupToggle(_largeCursorToggle, false, "15");
+            PreSetupToggle(_enableTutorialToggle, DefaultTutorial, TutorialKey);
+            PreSetupToggle(_enableOnlineEmojisToggle, DefaultOnlineEmojis, OnlineEmojisKey);
+            PreSetupToggle(_largeCursorToggle, false, LargeCursorKey);
 
-            PreSetupVolume(_masterVolumeSlider, _masterVolumeToggle, "4", "0", 1);
-            PreSetupVolume(_musicVolumeSlider, _musicVolumeToggle, "5", "1", 0.8f);
-            PreSetupVolume(_ambienceVolumeSlider, _ambienceVolumeToggle, "6", "2", 0.8f);
-            PreSetupVolume(_sfxVolumeSlider, _sfxVolumeToggle, "7", "3", 0.8f);
+            PreSetupVolume(_masterVolumeSlider, _masterVolumeToggle, MasterVolumeKey, MasterVolumeMutedKey, DefaultMasterVolume);
+            PreSetupVolume(_musicVolumeSlider, _musicVolumeToggle, MusicVolumeKey, MusicVolumeMutedKey, DefaultVolume);
+            PreSetupVolume(_ambienceVolumeSlider, _ambienceVolumeToggle, AmbienceVolumeKey, AmbienceVolumeMutedKey, DefaultVolume);
+            PreSetupVolume(_sfxVolumeSlider, _sfxVolumeToggle, SfxVolumeKey, SfxVolumeMutedKey, DefaultVolume);
 
-            bool buildingAnimationDefaultVal = true;
-            if (PlayerPrefs.HasKey("12"))
+            bool buildingAnimationDefaultVal = DefaultBuildingAnimation;
+            if (PlayerPrefs.HasKey(BuildingAnimationKey))
             {
-                buildingAnimationDefaultVal = PlayerPrefs.GetInt("12") == 1 ? true : false;
+                buildingAnimationDefaultVal = PlayerPrefs.GetInt(BuildingAnimationKey) == 1 ? true : false;
             }
             _buildingAnimationToggle.isOn = buildingAnimationDefaultVal;
 
-            bool characterAnimationDefaultVal = true;
-            if (PlayerPrefs.HasKey("11"))
+            bool characterAnimationDefaultVal = DefaultCharacterAnimation;
+            if (PlayerPrefs.HasKey(CharacterAnimationKey))
             {
-                characterAnimationDefaultVal = PlayerPrefs.GetInt("11") == 1 ? true : false;
+                characterAnimationDefaultVal = PlayerPrefs.GetInt(CharacterAnimationKey) == 1 ? true : false;
             }
             _characterAnimationToggle.isOn = characterAnimationDefaultVal;
 
-            int qualityDefaultVal = 200; //HIGH
-            if (PlayerPrefs.HasKey("10"))
+            int qualityDefaultVal = DefaultGraphicsQuality; //HIGH
+            if (PlayerPrefs.HasKey(GraphicsQualityKey))
             {
-                qualityDefaultVal = PlayerPrefs.GetInt("10");
+                qualityDefaultVal = PlayerPrefs.GetInt(GraphicsQualityKey);
             }
 
             switch (qualityDefaultVal)
             {
-                case 100:
-                    _qualityDropdown.value = 0; //LOW
+                case LowQualityValue:
+                    _qualityDropdown.value = LowQuality; //LOW
                     break;
-                case 200:
+                case HighQualityValue:
                 default:
-                    _qualityDropdown.value = 1; //HIGH
+                    _qualityDropdown.value = HighQuality; //HIGH
                     break;
             }
 
-            int resolutionType = 100;
-            if (PlayerPrefs.HasKey("9"))
+            int resolutionType = DefaultScreen;
+            if (PlayerPrefs.HasKey(ScreenStateKey))
             {
-                resolutionType = PlayerPrefs.GetInt("9");
+                resolutionType = PlayerPrefs.GetInt(ScreenStateKey);
             }
 
             switch (resolutionType)
             {
-                case 100:
+                case FullScreenValue:
                 default:
-                    _screenDropdown.value = 0;
+                    _screenDropdown.value = Fullscreen;
                     break;
-                case 200:
-                    _screenDropdown.value = 1;
+                case WindowedValue:
+                    _screenDropdown.value = Windowed;
                     break;
             }
 
-            int fps = 60;
-            if (PlayerPrefs.HasKey("8"))
+            int fps = DefaultFps;
+            if (PlayerPrefs.HasKey(FpsValueKey))
             {
-                fps = PlayerPrefs.GetInt("8");
+                fps = PlayerPrefs.GetInt(FpsValueKey);
             }
 
             switch (fps)
             {
 
-                case -1:
-                    _fpsDropdown.value = 2;
+                case FpsUnlimitedValue:
+                    _fpsDropdown.value = FpsUnlimited;
                     break;
 
-                case 30:
-                    _fpsDropdown.value = 0;
+                case Fps30Value:
+                    _fpsDropdown.value = Fps30;
                     break;
 
-                case 60:
-                    _fpsDropdown.value = 1;
+                case Fps60Value:
+                    _fpsDropdown.value = Fps60;
                     break;
 
                 default:
-                    _fpsDropdown.value = 0;
-                    fps = 30;
+                    _fpsDropdown.value = Fps30;
+                    fps = Fps30Value;
                     break;
             }
 
@@ -496,30 +497,30 @@ namespace Menus
             int finalVal;
             switch (val)
             {
-                case 0:
-                    finalVal = 100;
-                    LocalizationManager.CurrentLanguage = "English";
+                case English:
+                    finalVal = EnglishValue;
+                    LocalizationManager.CurrentLanguage = EnglishName;
                     break;
 
-                case 1:
-                    finalVal = 200;
-                    LocalizationManager.CurrentLanguage = "Icelandic";
+                case Icelandic:
+                    finalVal = IcelandicValue;
+                    LocalizationManager.CurrentLanguage = IcelandicName;
                     break;
 
                 default:
-                    finalVal = 100;
-                    LocalizationManager.CurrentLanguage = "English";
+                    finalVal = EnglishValue;
+                    LocalizationManager.CurrentLanguage = EnglishName;
                     break;
             }
 
-            PlayerPrefs.SetInt("14", finalVal);
+            PlayerPrefs.SetInt(LanguageKey, finalVal);
             ChangeDropdownsTranslations();
         }
 
         private void OnTutorialToggleChanged()
         {
             bool val = _enableTutorialToggle.isOn;
-            PlayerPrefs.SetInt("13", val ? 1 : 0);
+            PlayerPrefs.SetInt(TutorialKey, val ? 1 : 0);
             Settings.CurrentSettings.Instance.EnableTutorial = val;
             global::Tutorial.TutorialManager.ShowTutorials = val;
         }
@@ -527,7 +528,7 @@ namespace Menus
         private void OnOnlineEmojisChanged()
         {
             bool val = _enableOnlineEmojisToggle.isOn;
-            PlayerPrefs.SetInt("16", val ? 1 : 0);
+            PlayerPrefs.SetInt(OnlineEmojisKey, val ? 1 : 0);
             Settings.CurrentSettings.Instance.EnabledOnlineEmojis = val;
         }
 
@@ -634,23 +635,23 @@ namespace Menus
             int finalVal;
             switch (val)
             {
-                case 0:
+                case LowQuality:
                     Settings.CurrentSettings.Instance.EnableHighQualityGraphics = false;
-                    finalVal = 100;
+                    finalVal = LowQualityValue;
                     break;
 
-                case 1:
+                case HighQuality:
                     Settings.CurrentSettings.Instance.EnableHighQualityGraphics = true;
-                    finalVal = 200;
+                    finalVal = HighQualityValue;
                     break;
 
                 default:
                     Settings.CurrentSettings.Instance.EnableHighQualityGraphics = true;
-                    finalVal = 200;
+                    finalVal = HighQualityValue;
                     break;
             }
 
-            PlayerPrefs.SetInt("10", finalVal);
+            PlayerPrefs.SetInt(GraphicsQualityKey, finalVal);
         }
 
         private void OnFpsChanged()
@@ -660,25 +661,25 @@ namespace Menus
             int finalVal;
             switch (val)
             {
-                case 0:
-                    finalVal = 30;
+                case Fps30:
+                    finalVal = Fps30Value;
                     break;
 
-                case 1:
-                    finalVal = 60;
+                case Fps60:
+                    finalVal = Fps60Value;
                     break;
 
-                case 2:
-                    finalVal = -1;
+                case FpsUnlimited:
+                    finalVal = FpsUnlimitedValue;
                     break;
 
                 default:
-                    finalVal = 30;
+                    finalVal = Fps30Value;
                     break;
             }
 
             Application.targetFrameRate = finalVal;
-            PlayerPrefs.SetInt("8", finalVal);
+            PlayerPrefs.SetInt(FpsValueKey, finalVal);
         }
 
         private void OnScreenTypeChanged()
@@ -689,23 +690,23 @@ namespace Menus
             Vector2Int res = _availableMenuResolutions[_resolutionDropdown.value];
             switch (val)
             {
-                case 0:
+                case Fullscreen:
                     Screen.SetResolution(res.x, res.y, true);
-                    finalVal = 100;
+                    finalVal = FullScreenValue;
                     break;
 
-                case 1:
+                case Windowed:
                     Screen.SetResolution(res.x, res.y, false);
-                    finalVal = 200;
+                    finalVal = WindowedValue;
                     break;
 
                 default:
                     Screen.SetResolution(res.x, res.y, true);
-                    finalVal = 100;
+                    finalVal = FullScreenValue;
                     break;
             }
 
-            PlayerPrefs.SetInt("9", finalVal);
+            PlayerPrefs.SetInt(ScreenStateKey, finalVal);
             StartCoroutine(ForceResolutionLate());
         }
 
@@ -719,21 +720,21 @@ namespace Menus
         {
             bool val = _largeCursorToggle.isOn;
 
-            PlayerPrefs.SetInt("15", val ? 1 : 0);
+            PlayerPrefs.SetInt(LargeCursorKey, val ? 1 : 0);
         }
 
         private void OnCharacterAnimationToggleChanged()
         {
             bool val = _characterAnimationToggle.isOn;
 
-            PlayerPrefs.SetInt("11", val ? 1 : 0);
+            PlayerPrefs.SetInt(CharacterAnimationKey, val ? 1 : 0);
         }
 
         private void OnBuildingAnimationToggleChanged()
         {
             bool val = _buildingAnimationToggle.isOn;
 
-            PlayerPrefs.SetInt("12", val ? 1 : 0);
+            PlayerPrefs.SetInt(BuildingAnimationKey, val ? 1 : 0);
         }
 
         private void CheckTogglers()
@@ -791,20 +792,20 @@ namespace Menus
                     MasterAudio.UnmuteEverything();
                     CheckTogglers();
 
-                    if (PlayerPrefs.HasKey("4"))
+                    if (PlayerPrefs.HasKey(MasterVolumeKey))
                     {
-                        _masterVolumeSlider.value = PlayerPrefs.GetFloat("4");
+                        _masterVolumeSlider.value = PlayerPrefs.GetFloat(MasterVolumeKey);
                     }
                     else
                     {
-                        _masterVolumeSlider.value = 1;
+                        _masterVolumeSlider.value = DefaultMasterVolume;
                     }
                 }
 
             }
 
             _justPressedMasterMute = false;
-            PlayerPrefs.SetInt("0", val ? 1 : 0);
+            PlayerPrefs.SetInt(MasterVolumeMutedKey, val ? 1 : 0);
         }
 
         private void OnMusicToggleChanged()
@@ -837,19 +838,19 @@ namespace Menus
                     }
 
 
-                    if (PlayerPrefs.HasKey("5"))
+                    if (PlayerPrefs.HasKey(MusicVolumeKey))
                     {
-                        _musicVolumeSlider.value = PlayerPrefs.GetFloat("5");
+                        _musicVolumeSlider.value = PlayerPrefs.GetFloat(MusicVolumeKey);
                     }
                     else
                     {
-                        _musicVolumeSlider.value = 0.8f;
+                        _musicVolumeSlider.value = DefaultVolume;
                     }
                 }
             }
 
             _justPressedMusicMute = false;
-            PlayerPrefs.SetInt("1", val ? 1 : 0);
+            PlayerPrefs.SetInt(MusicVolumeMutedKey, val ? 1 : 0);
         }
 
         private void OnAmbienceToggleChanged()
@@ -884,19 +885,19 @@ namespace Menus
                         MasterAudio.UnmutePlaylist("Playlist Ambience Outside");
                     }
 
-                    if (PlayerPrefs.HasKey("6"))
+                    if (PlayerPrefs.HasKey(AmbienceVolumeKey))
                     {
-                        _ambienceVolumeSlider.value = PlayerPrefs.GetFloat("6");
+                        _ambienceVolumeSlider.value = PlayerPrefs.GetFloat(AmbienceVolumeKey);
                     }
                     else
                     {
-                        _ambienceVolumeSlider.value = 0.8f;
+                        _ambienceVolumeSlider.value = DefaultVolume;
                     }
                 }
             }
 
             _justPressedAmbienceMute = false;
-            PlayerPrefs.SetInt("2", val ? 1 : 0);
+            PlayerPrefs.SetInt(AmbienceVolumeMutedKey, val ? 1 : 0);
         }
 
         private void OnSfxToggleChanged()
@@ -928,19 +929,19 @@ namespace Menus
                         MasterAudio.UnmuteBus("SFX");
                     }
 
-                    if (PlayerPrefs.HasKey("7"))
+                    if (PlayerPrefs.HasKey(SfxVolumeKey))
                     {
-                        _sfxVolumeSlider.value = PlayerPrefs.GetFloat("7");
+                        _sfxVolumeSlider.value = PlayerPrefs.GetFloat(SfxVolumeKey);
                     }
                     else
                     {
-                        _sfxVolumeSlider.value = 0.8f;
+                        _sfxVolumeSlider.value = DefaultVolume;
                     }
                 }
             }
 
             _justPressedSfxMute = false;
-            PlayerPrefs.SetInt("3", val ? 1 : 0);
+            PlayerPrefs.SetInt(SfxVolumeMutedKey, val ? 1 : 0);
         }
 
         private void OnMasterVolumeChanged()
@@ -964,17 +965,17 @@ namespace Menus
 
             if (_musicVolumeToggle.isOn)
             {
-                musicVolume = PlayerPrefs.GetFloat("5", 0.8f);
+                musicVolume = PlayerPrefs.GetFloat(MusicVolumeKey, DefaultVolume);
             }
 
             if (_ambienceVolumeToggle.isOn)
             {
-                ambienceVolume = PlayerPrefs.GetFloat("6", 0.8f);
+                ambienceVolume = PlayerPrefs.GetFloat(AmbienceVolumeKey, DefaultVolume);
             }
 
             if (_sfxVolumeToggle.isOn)
             {
-                sfxVolume = PlayerPrefs.GetFloat("7", 0.8f);
+                sfxVolume = PlayerPrefs.GetFloat(SfxVolumeKey, DefaultVolume);
             }
 
             musicVolume *= masterVolume;
@@ -986,7 +987,7 @@ namespace Menus
             MasterAudio.FadePlaylistToVolume("Playlist Ambience Outside", ambienceVolume, 0);
             MasterAudio.MasterVolumeLevel = sfxVolume;
 
-            PlayerPrefs.SetFloat("4", masterVolume);
+            PlayerPrefs.SetFloat(MasterVolumeKey, masterVolume);
         }
 
         private void OnMusicVolumeChanged()
@@ -1008,12 +1009,12 @@ namespace Menus
 
             if (_masterVolumeToggle.isOn)
             {
-                masterVolume = PlayerPrefs.GetFloat("4", 1);
+                masterVolume = PlayerPrefs.GetFloat(MasterVolumeKey, DefaultMasterVolume);
             }
 
             MasterAudio.FadePlaylistToVolume("Playlist Music", musicVolume * masterVolume, 0);
 
-            PlayerPrefs.SetFloat("5", musicVolume);
+            PlayerPrefs.SetFloat(MusicVolumeKey, musicVolume);
         }
 
         private void OnAmbienceVolumeChanged()
@@ -1035,13 +1036,13 @@ namespace Menus
 
             if (_masterVolumeToggle.isOn)
             {
-                masterVolume = PlayerPrefs.GetFloat("4", 1);
+                masterVolume = PlayerPrefs.GetFloat(MasterVolumeKey, DefaultMasterVolume);
             }
 
             MasterAudio.FadePlaylistToVolume("Playlist Ambience Inside", ambienceVolume * masterVolume, 0);
             MasterAudio.FadePlaylistToVolume("Playlist Ambience Outside", ambienceVolume * masterVolume, 0);
 
-            PlayerPrefs.SetFloat("6", ambienceVolume);
+            PlayerPrefs.SetFloat(AmbienceVolumeKey, ambienceVolume);
         }
 
         private void OnSfxVolumeChanged()
@@ -1063,12 +1064,12 @@ namespace Menus
 
             if (_masterVolumeToggle.isOn)
             {
-                masterVolume = PlayerPrefs.GetFloat("4", 1);
+                masterVolume = PlayerPrefs.GetFloat(MasterVolumeKey, DefaultMasterVolume);
             }
 
             MasterAudio.MasterVolumeLevel = sfxVolume * masterVolume;
 
-            PlayerPrefs.SetFloat("7", sfxVolume);
+            PlayerPrefs.SetFloat(SfxVolumeKey, sfxVolume);
         }
 
         private void PrintSoundState()

@@ -1,6 +1,7 @@
 using DarkTonic.MasterAudio;
 using I2.Loc;
 using UnityEngine;
+using static Menus.SettingsConstants;
 
 namespace Settings
 {
@@ -27,13 +28,13 @@ namespace Settings
 
         public static void LoadAudioSettings()
         {
-            PreSetupVolume("4", "0", out var musicVolume,
-                out var isMusicMuted);
+            PreSetupVolume(MasterVolumeKey, MasterVolumeMutedKey, out var masterVolume,
+                out var isMasterMuted);
 
-            PreSetupVolume("6", "2", out var ambiVolume,
+            PreSetupVolume(AmbienceVolumeKey, AmbienceVolumeMutedKey, out var ambiVolume,
                 out var isAmbiMuted);
-            MasterAudio.FadePlaylistToVolume("Playlist Ambience Inside", ambiVolume * musicVolume, 0);
-            MasterAudio.FadePlaylistToVolume("Playlist Ambience Outside", ambiVolume * musicVolume, 0);
+            MasterAudio.FadePlaylistToVolume("Playlist Ambience Inside", ambiVolume * masterVolume, 0);
+            MasterAudio.FadePlaylistToVolume("Playlist Ambience Outside", ambiVolume * masterVolume, 0);
 
             if (isAmbiMuted)
             {
@@ -46,11 +47,11 @@ namespace Settings
                 MasterAudio.UnmutePlaylist("Playlist Ambience Outside");
             }
 
-            PreSetupVolume("5", "1", out var effectsVolume,
-                out var isEffectsMuted);
-            MasterAudio.FadePlaylistToVolume("Playlist Music", effectsVolume * musicVolume, 0);
+            PreSetupVolume(MusicVolumeKey, MusicVolumeMutedKey, out var musicVolume,
+                out var isMusicMuted);
+            MasterAudio.FadePlaylistToVolume("Playlist Music", musicVolume * masterVolume, 0);
 
-            if (isEffectsMuted)
+            if (isMusicMuted)
             {
                 MasterAudio.MutePlaylist("Playlist Music");
             }
@@ -59,9 +60,9 @@ namespace Settings
                 MasterAudio.UnmutePlaylist("Playlist Music");
             }
 
-            PreSetupVolume("7", "3", out var sfxVolume,
+            PreSetupVolume(SfxVolumeKey, SfxVolumeMutedKey, out var sfxVolume,
                 out var isSfxMuted);
-            MasterAudio.MasterVolumeLevel = sfxVolume * musicVolume;
+            MasterAudio.MasterVolumeLevel = sfxVolume * masterVolume;
 
             if (isSfxMuted)
             {
@@ -72,7 +73,7 @@ namespace Settings
                 MasterAudio.UnmuteBus("SFX", true);
             }
 
-            if (isMusicMuted)
+            if (isMasterMuted)
             {
                 MasterAudio.MuteEverything();
             }
@@ -86,7 +87,7 @@ namespace Settings
             }
             else
             {
-                volume = 0.8f;
+                volume = DefaultVolume;
             }
 
             if (PlayerPrefs.HasKey(toggleKey))
@@ -125,68 +126,68 @@ namespace Settings
             ForceResolution();
             LoadAudioSettings();
         
-            if (PlayerPrefs.HasKey("11"))
+            if (PlayerPrefs.HasKey(CharacterAnimationKey))
             {
-                EnableCharacterAnimations = PlayerPrefs.GetInt("11") == 1;
+                EnableCharacterAnimations = PlayerPrefs.GetInt(CharacterAnimationKey) == 1;
             }
             else
             {
-                EnableCharacterAnimations = true;
+                EnableCharacterAnimations = DefaultCharacterAnimation;
             }
 
-            if (PlayerPrefs.HasKey("12"))
+            if (PlayerPrefs.HasKey(BuildingAnimationKey))
             {
-                EnableBuildingAnimations = PlayerPrefs.GetInt("12") == 1;
+                EnableBuildingAnimations = PlayerPrefs.GetInt(BuildingAnimationKey) == 1;
             }
             else
             {
-                EnableBuildingAnimations = true;
+                EnableBuildingAnimations = DefaultBuildingAnimation;
             }
 
-            if (PlayerPrefs.HasKey("13"))
+            if (PlayerPrefs.HasKey(TutorialKey))
             {
-                EnableTutorial = PlayerPrefs.GetInt("13") == 1;
+                EnableTutorial = PlayerPrefs.GetInt(TutorialKey) == 1;
             }
             else
             {
-                EnableTutorial = true;
+                EnableTutorial = DefaultTutorial;
             }
 
-            if (PlayerPrefs.HasKey("16"))
+            if (PlayerPrefs.HasKey(OnlineEmojisKey))
             {
-                EnabledOnlineEmojis = PlayerPrefs.GetInt("16") == 1;
+                EnabledOnlineEmojis = PlayerPrefs.GetInt(OnlineEmojisKey) == 1;
             }
             else
             {
-                EnabledOnlineEmojis = true;
+                EnabledOnlineEmojis = DefaultOnlineEmojis;
             }
 
             int frameRate;
-            if (PlayerPrefs.HasKey("8"))
+            if (PlayerPrefs.HasKey(FpsValueKey))
             {
-                frameRate = PlayerPrefs.GetInt("8");
+                frameRate = PlayerPrefs.GetInt(FpsValueKey);
 
-                if (frameRate != -1 && frameRate != 30 && frameRate != 60)
+                if (frameRate != FpsUnlimitedValue && frameRate != Fps30Value && frameRate != Fps60Value)
                 {
-                    frameRate = 60;
+                    frameRate = DefaultFps;
                 }
             }
             else
             {
-                frameRate = 60;
+                frameRate = DefaultFps;
             }
 
 
             Application.targetFrameRate = frameRate;
 
-            if (PlayerPrefs.HasKey("10"))
+            if (PlayerPrefs.HasKey(GraphicsQualityKey))
             {
-                switch (PlayerPrefs.GetInt("10"))
+                switch (PlayerPrefs.GetInt(GraphicsQualityKey))
                 {
-                    case 100:
+                    case LowQualityValue:
                         EnableHighQualityGraphics = false;
                         break;
-                    case 200:
+                    case HighQualityValue:
                     default:
                         EnableHighQualityGraphics = true;
                         break;
@@ -197,16 +198,15 @@ namespace Settings
                 EnableHighQualityGraphics = true;
             }
 
-            if (PlayerPrefs.HasKey("14"))
+            if (PlayerPrefs.HasKey(LanguageKey))
             {
-                var language = PlayerPrefs.GetInt("14");
-                switch (language)
+                switch (PlayerPrefs.GetInt(LanguageKey))
                 {
-                    case 200:
-                        LocalizationManager.CurrentLanguage = "Icelandic";
+                    case IcelandicValue:
+                        LocalizationManager.CurrentLanguage = IcelandicName;
                         break;
                     default:
-                        LocalizationManager.CurrentLanguage = "English";
+                        LocalizationManager.CurrentLanguage = EnglishName;
                         break;
                 }
             }
