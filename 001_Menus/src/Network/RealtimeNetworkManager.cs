@@ -13,6 +13,7 @@ using GameSparks.RT;
 using Investments;
 using Jobs;
 using Level;
+using Network.Menus;
 using Network.NetworkData;
 using Players;
 using Sirenix.Utilities;
@@ -72,7 +73,7 @@ namespace Network
 					case Types.OpCodesMenu.Request:
 						break;
 					case Types.OpCodesMenu.PlayerDataSentOut:
-						string json = packet.Data.GetString(1) ?? string.Empty;
+						string json = packet.Data.GetString(RtDataIndex.GameReady) ?? string.Empty;
 						NetworkPlayerContainer container = JsonUtility.FromJson<NetworkPlayerContainer>(json);
 
 						List<NetworkPlayer> networkPlayers = container.NetworkPlayers;
@@ -93,12 +94,12 @@ namespace Network
 						CheckMatchReadiness();
 						break;
 					case Types.OpCodesMenu.AvatarChange:
-						bool isInitialAssignments = (packet.Data.GetInt(1) ?? 0) == 1;
-						int avatarType = packet.Data.GetInt(2) ?? 4;
+						bool isInitialAssignments = (packet.Data.GetInt(RtDataIndex.IsHost) ?? 0) == 1;
+						int avatarType = packet.Data.GetInt(RtDataIndex.AvatarIndex) ?? 4;
 						if (isInitialAssignments)
 						{
-							int playerPeerId = packet.Data.GetInt(3) ?? -1;
-							bool allowed = (packet.Data.GetInt(4) ?? 0) == 1;//This is used when letting the client choose as otherwise it can't trust the data on its own.
+							int playerPeerId = packet.Data.GetInt(RtDataIndex.PeerId) ?? -1;
+							bool allowed = (packet.Data.GetInt(RtDataIndex.Allow) ?? 0) == 1;//This is used when letting the client choose as otherwise it can't trust the data on its own.
 							Console.PC.l("Update Player: " + playerPeerId + " - Avatar: " + (Types.AvatarType)avatarType);
 							NetworkManager.MenuSystem.LobbyMenu.UpdateAvatarForPlayer(playerPeerId, (Types.AvatarType)avatarType);
 						}
@@ -109,7 +110,7 @@ namespace Network
 						}
 						break;
 					case Types.OpCodesMenu.AvatarInfo:
-						string avatarJson = packet.Data.GetString(1) ?? string.Empty;
+						string avatarJson = packet.Data.GetString(RtDataIndex.AvatarInfo) ?? string.Empty;
 						AvatarInfoContainer avatarContainer = JsonUtility.FromJson<AvatarInfoContainer>(avatarJson);
 
 						List<AvatarInfo> avatarInfo = avatarContainer.AvatarInfo;
@@ -119,7 +120,7 @@ namespace Network
 					
 					// Used to update the countdown timer in the matchmaking lobby
 					case Types.OpCodesMenu.PlayerUpdateMatchmakingCountdown:
-						int currentCount = packet.Data.GetInt(5) ?? -1;
+						int currentCount = packet.Data.GetInt(RtDataIndex.Countdown) ?? -1;
 						NetworkManager.MenuSystem.LobbyMenu.UpdateCountdown(currentCount);
 						break;
 					case Types.OpCodesMenu.StartGameFinal:
@@ -256,8 +257,8 @@ namespace Network
 					JobSelected(packet);
 					break;
 				case Types.OpCode.UseEmoji:
-					int emojiType = packet.Data.GetInt(28) ?? -1;
-					int emojiId = packet.Data.GetInt(29) ?? -1;
+					int emojiType = packet.Data.GetInt(DataIndex.Type) ?? -1;
+					int emojiId = packet.Data.GetInt(DataIndex.Number) ?? -1;
 					if (emojiType != -1 && emojiId != -1)
 					{
 						if (LevelManager.Game.PlayerShepherd.HasPlayerWithPeerId(packet.Sender) && Settings.CurrentSettings.Instance.EnabledOnlineEmojis)
@@ -304,14 +305,14 @@ namespace Network
 
 		private void HighlightBuilding(RTPacket packet)
 		{
-			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(4) ?? 9);
+			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(DataIndex.TargetBuilding) ?? 9);
 			LevelManager.BuildingManager.HighlightBuilding(LevelManager.BuildingManager.GetBuilding(buildingType));
 			FinishedAction();
 		}
 
 		private void InvestmentSelected(RTPacket packet)
 		{
-			int id = packet.Data.GetInt(6) ?? 0;
+			int id = packet.Data.GetInt(DataIndex.ItemId) ?? 0;
 			Buildings.Investments investmentMenu = (Buildings.Investments)LevelManager.BuildingManager.GetBuildingMenu(Types.BuildingType.InvestmentStore);
 			investmentMenu.OnInvestmentSelect(id);
 			FinishedAction();
@@ -319,7 +320,7 @@ namespace Network
 		
 		private void JobSelected(RTPacket packet)
 		{
-			int id = packet.Data.GetInt(2) ?? 0;
+			int id = packet.Data.GetInt(DataIndex.JobId) ?? 0;
 			Job job = LevelManager.JobManager.GetJob(id);
 			GovernmentBuilding govBuilding = (GovernmentBuilding)LevelManager.BuildingManager.GetBuildingMenu(Types.BuildingType.GovernmentOffice);
 			if (LevelManager.InputOverlord.GetMenuMode() == Types.InputMenuMode.RealPlayerControl)
@@ -341,7 +342,7 @@ namespace Network
 		{
 			if (NetworkManager.IsHost)
 			{
-				int playerPeerId = packet.Data.GetInt(27) ?? -1;
+				int playerPeerId = packet.Data.GetInt(DataIndex.TargetPlayer) ?? -1;
 				var sender = packet.Sender;
 				SyncTable.OnSync(sender, playerPeerId);
 
@@ -366,17 +367,17 @@ namespace Network
 
 		private void SyncPlayer(RTPacket packet)
 		{
-			string playerData = packet.Data.GetString(24) ?? string.Empty;
+			string playerData = packet.Data.GetString(DataIndex.PlayerInfo) ?? string.Empty;
 			PlayerWeekData data = JsonUtility.FromJson<PlayerWeekData>(playerData);
 			Player player = LevelManager.Game.PlayerShepherd.GetPlayer(data.Id);
 			if (player.IsHost)
 			{
 				Console.PC.l("Host Information Synced");
 
-				float inflationForNextWeek = packet.Data.GetFloat(19) ?? -1;
+				float inflationForNextWeek = packet.Data.GetFloat(DataIndex.InflationValue) ?? -1;
 				InflationState.InflationNextWeek = inflationForNextWeek;
 
-				int crimeId = packet.Data.GetInt(25) ?? -1;
+				int crimeId = packet.Data.GetInt(DataIndex.CrimeDuration) ?? -1;
 				if (crimeId > 0)
 				{
 					LevelManager.CrimeManager.SetCrimeOnline(crimeId);
@@ -481,8 +482,8 @@ namespace Network
 			{
 				Player myPlayer = LevelManager.Game.PlayerShepherd.GetPlayerByPeerId(MyPeerId);
 				RTData responseData = RTData.Get();
-				responseData.SetInt(27, player.PeerId);
-				responseData.SetInt(26, myPlayer.PeerId);
+				responseData.SetInt(DataIndex.TargetPlayer, player.PeerId);
+				responseData.SetInt(DataIndex.OriginPlayer, myPlayer.PeerId);
 
 				SendData(Types.OpCode.PlayerHasSynced, responseData);
 			}
@@ -490,10 +491,10 @@ namespace Network
 
 		private void Investing(RTPacket packet)
 		{
-			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(1) ?? 0);
+			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
-			int price = packet.Data.GetInt(11) ?? 0;
-			int investedId = packet.Data.GetInt(6) ?? -1;
+			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
+			int investedId = packet.Data.GetInt(DataIndex.ItemId) ?? -1;
 			Building openedInvestmentBanknMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
 			if (openedInvestmentBanknMenu != null && openedInvestmentBanknMenu.Type == Types.BuildingType.InvestmentStore)
@@ -504,10 +505,10 @@ namespace Network
 		}
 		private void PayLoan(RTPacket packet)
 		{
-			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(1) ?? 0);
+			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
-			int price = packet.Data.GetInt(11) ?? 0;
-			int amountPayed = packet.Data.GetInt(5) ?? 5;
+			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
+			int amountPayed = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
 			Building openedBanknMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
 			if (openedBanknMenu != null && openedBanknMenu.Type == Types.BuildingType.Bank)
@@ -517,11 +518,11 @@ namespace Network
 		}
 		private void ApplyForLoan(RTPacket packet)
 		{
-			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(1) ?? 0);
+			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
-			int price = packet.Data.GetInt(11) ?? 0;
-			int interest = packet.Data.GetInt(12) ?? 0;
-			int weeks = packet.Data.GetInt(5) ?? 5;
+			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
+			int interest = packet.Data.GetInt(DataIndex.Interest) ?? 0;
+			int weeks = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
 			Building openedBanknMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
 			if (openedBanknMenu != null && openedBanknMenu.Type == Types.BuildingType.Bank)
@@ -532,10 +533,10 @@ namespace Network
 		
 		private void BankDeposit(RTPacket packet)
 		{
-			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(1) ?? 0);
+			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
-			int price = packet.Data.GetInt(11) ?? 0;
-			int deposit = packet.Data.GetInt(5) ?? 5;
+			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
+			int deposit = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
 			Building openedBanknMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
 			if (openedBanknMenu != null && openedBanknMenu.Type == Types.BuildingType.Bank)
@@ -545,10 +546,10 @@ namespace Network
 		}
 		private void BankWithdraw(RTPacket packet)
 		{
-			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(1) ?? 0);
+			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
-			int price = packet.Data.GetInt(11) ?? 0;
-			int deposit = packet.Data.GetInt(5) ?? 5;
+			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
+			int deposit = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
 			Building openedBanknMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
 			if (openedBanknMenu != null && openedBanknMenu.Type == Types.BuildingType.Bank)
@@ -559,10 +560,10 @@ namespace Network
 
 		private void PayRent(RTPacket packet)
 		{
-			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(1) ?? 0);
+			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
-			int price = packet.Data.GetInt(11) ?? 0;
-			int minutes = packet.Data.GetInt(5) ?? 5;
+			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
+			int minutes = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
 
 			Building building = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
@@ -574,12 +575,12 @@ namespace Network
 
 		private void RentApartment(RTPacket packet)
 		{
-			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(1) ?? 0);
-			Types.BuildingType apartmentType = (Types.BuildingType)(packet.Data.GetInt(4) ?? 10);
+			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
+			Types.BuildingType apartmentType = (Types.BuildingType)(packet.Data.GetInt(DataIndex.TargetBuilding) ?? 10);
 			Console.PC.l("Player renting apartment: " + apartmentType);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
-			int price = packet.Data.GetInt(11) ?? 0;
-			int minutes = packet.Data.GetInt(5) ?? 25;
+			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
+			int minutes = packet.Data.GetInt(DataIndex.TimeCost) ?? 25;
 
 			Building building = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
@@ -591,11 +592,11 @@ namespace Network
 		
 		private void Study(RTPacket packet)
 		{
-			Types.EducationType educationType = (Types.EducationType) (packet.Data.GetInt(8) ?? 2);
-			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(1) ?? 0);
+			Types.EducationType educationType = (Types.EducationType) (packet.Data.GetInt(DataIndex.Education) ?? 2);
+			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
-			int minutes = packet.Data.GetInt(5) ?? 25;
-			int lessonAmount = packet.Data.GetInt(9) ?? 1;
+			int minutes = packet.Data.GetInt(DataIndex.TimeCost) ?? 25;
+			int lessonAmount = packet.Data.GetInt(DataIndex.EducationLevel) ?? 1;
 			Building buildingWithOpenMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
 			if (buildingWithOpenMenu != null && buildingWithOpenMenu.Type == Types.BuildingType.University)
@@ -606,7 +607,7 @@ namespace Network
 		
 		private void Enroll(RTPacket packet)
 		{
-			bool isCancel = (packet.Data.GetInt(10) ?? 0) == 1;
+			bool isCancel = (packet.Data.GetInt(DataIndex.Cancelled) ?? 0) == 1;
 			Building buildingWithOpenMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 			if (isCancel)
 			{
@@ -617,11 +618,11 @@ namespace Network
 			}
 			else
 			{
-				Types.EducationType educationType = (Types.EducationType) (packet.Data.GetInt(8) ?? 2);
-				Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(1) ?? 0);
+				Types.EducationType educationType = (Types.EducationType) (packet.Data.GetInt(DataIndex.Education) ?? 2);
+				Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 				bool isActive = gEvent == Types.GameEventType.Delivery;
-				int price = packet.Data.GetInt(11) ?? 0;
-				int minutes = packet.Data.GetInt(5) ?? 25;
+				int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
+				int minutes = packet.Data.GetInt(DataIndex.TimeCost) ?? 25;
 
 				if (buildingWithOpenMenu != null)
 				{
@@ -633,8 +634,8 @@ namespace Network
 		
 		private void OpenedEnrollmentWindow(RTPacket packet)
 		{
-			Types.EducationType educationType = (Types.EducationType)(packet.Data.GetInt(8) ?? 2);
-			int lessonCount = packet.Data.GetInt(11) ?? 0;
+			Types.EducationType educationType = (Types.EducationType)(packet.Data.GetInt(DataIndex.Education) ?? 2);
+			int lessonCount = packet.Data.GetInt(DataIndex.Cash) ?? 0;
 			
 			Building buildingWithOpenMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 			if (buildingWithOpenMenu != null)
@@ -645,9 +646,9 @@ namespace Network
 		
 		private void Relax(RTPacket packet)
 		{
-			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(1) ?? 0);
+			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery; //im sorry
-			int minutes = packet.Data.GetInt(5) ?? 25;
+			int minutes = packet.Data.GetInt(DataIndex.TimeCost) ?? 25;
 			Building openedApartmentMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
 			if (openedApartmentMenu != null)
@@ -658,11 +659,11 @@ namespace Network
 
 		private void PerformWork(RTPacket packet)
 		{
-			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(1) ?? 0);
-			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(4) ?? 3);
+			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
+			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(DataIndex.TargetBuilding) ?? 3);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
-			int price = packet.Data.GetInt(11) ?? 0;
-			int minutes = packet.Data.GetInt(5) ?? 20;
+			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
+			int minutes = packet.Data.GetInt(DataIndex.TimeCost) ?? 20;
 
 			Building openedBuilding = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 			if (openedBuilding != null && openedBuilding.Type == buildingType)
@@ -673,7 +674,7 @@ namespace Network
 
 		private void ChangeTab(RTPacket packet)
 		{
-			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(4) ?? 3);
+			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(DataIndex.TargetBuilding) ?? 3);
 			Building openedBuilding = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 			if (openedBuilding != null && openedBuilding.Type == buildingType)
 			{
@@ -687,7 +688,7 @@ namespace Network
 				}
 				else
 				{
-					int selectedTab = packet.Data.GetInt(23) ?? 0;
+					int selectedTab = packet.Data.GetInt(DataIndex.Index) ?? 0;
 					((WorkBuildingTabs) openedBuilding).OnTabClicked(selectedTab);
 				}
 				FinishedAction();
@@ -696,26 +697,26 @@ namespace Network
 		
 		private void BuyItem(RTPacket packet)
 		{
-			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(1) ?? 0);
+			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
-			int price = packet.Data.GetInt(5) ?? 10;
-			int itemId = packet.Data.GetInt(6) ?? -1;
-			int minutes = packet.Data.GetInt(11) ?? 0;
-			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(4) ?? 3);
+			int price = packet.Data.GetInt(DataIndex.TimeCost) ?? 10;
+			int itemId = packet.Data.GetInt(DataIndex.ItemId) ?? -1;
+			int minutes = packet.Data.GetInt(DataIndex.Cash) ?? 0;
+			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(DataIndex.TargetBuilding) ?? 3);
 			Building shopWithOpenMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 			if(shopWithOpenMenu != null && shopWithOpenMenu.Type == buildingType)
 			{
 				if (buildingType == Types.BuildingType.FastFood)
 				{
-					int health = packet.Data.GetInt(21) ?? 0;
-					int happiness = packet.Data.GetInt(20) ?? 0;
+					int health = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
+					int happiness = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
 					Items.FoodItem item = LevelManager.ItemManager.GetFoodItem(itemId);
 					LevelManager.BuildingManager.FastFoodMenu.BuyingItemOnline(item, price, minutes, health, happiness, isActive, gEvent);
 				} 
 				else if (buildingType == Types.BuildingType.FitnessMembership)
 				{
-					int health = packet.Data.GetInt(21) ?? 0;
-					int happiness = packet.Data.GetInt(20) ?? 0;
+					int health = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
+					int happiness = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
 					Items.GymItem item = LevelManager.ItemManager.GetGymItem(itemId);
 					LevelManager.BuildingManager.GymMenu.GymActionOnline(item, price, minutes, health, happiness, isActive, gEvent);
 				} 
@@ -735,8 +736,8 @@ namespace Network
 				} 
 				else if (buildingType == Types.BuildingType.Culture)
 				{
-					int health = packet.Data.GetInt(21) ?? 0;
-					int happiness = packet.Data.GetInt(20) ?? 0;
+					int health = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
+					int happiness = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
 					Items.CultureItem item = LevelManager.ItemManager.GetCultureItem(itemId);
 					LevelManager.BuildingManager.CultureMenu.BuyingCultureOnline(item, price, minutes, health, happiness, isActive, gEvent);
 				}
@@ -749,16 +750,16 @@ namespace Network
 					}
 					else
 					{
-						int health = packet.Data.GetInt(21) ?? 0;
-						int happiness = packet.Data.GetInt(20) ?? 0;
+						int health = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
+						int happiness = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
 						Items.ApartmentItem item = LevelManager.ItemManager.GetFurnitureItem(itemId);
 						LevelManager.BuildingManager.ClothingMenu.BuyingApplianceOnline(item, minutes, health, happiness, price, isActive, gEvent);
 					}
 				} 
 				else if (buildingType == Types.BuildingType.ApplianceStore)
 				{
-					int health = packet.Data.GetInt(21) ?? 0;
-					int happiness = packet.Data.GetInt(20) ?? 0;
+					int health = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
+					int happiness = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
 					Items.ApartmentItem item = LevelManager.ItemManager.GetApartmentItem(itemId);
 					LevelManager.BuildingManager.ApplianceStoreMenu.ApplianceActionOnline(item, minutes, health, happiness, price, isActive, gEvent);
 				}
@@ -767,10 +768,10 @@ namespace Network
 		
 		private void ApplyForJob(RTPacket packet)
 		{
-			int gEventInt = packet.Data.GetInt(1) ?? 0;
+			int gEventInt = packet.Data.GetInt(DataIndex.Success) ?? 0;
 			bool isActive = gEventInt == 0; //im sorry
-			int minutes = packet.Data.GetInt(5) ?? 20;
-			int jobId = packet.Data.GetInt(2) ?? 0;
+			int minutes = packet.Data.GetInt(DataIndex.TimeCost) ?? 20;
+			int jobId = packet.Data.GetInt(DataIndex.JobId) ?? 0;
 			Job job = LevelManager.JobManager.GetJob(jobId);
 			Building buildingWithOpenMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 			if(buildingWithOpenMenu != null && buildingWithOpenMenu.Type == Types.BuildingType.GovernmentOffice)
@@ -781,7 +782,7 @@ namespace Network
 
 		private void CloseBuilding(RTPacket packet)
 		{
-			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(4) ?? 0);
+			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(DataIndex.TargetBuilding) ?? 0);
 			Building building = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 			if (building != null && building.Type == buildingType)
 			{
@@ -792,7 +793,7 @@ namespace Network
 
 		private void OpenBuilding(RTPacket packet)
 		{
-			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(4) ?? 0);
+			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(DataIndex.TargetBuilding) ?? 0);
 			Building currentlyOpenBuilding = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 			if (currentlyOpenBuilding == null)
 			{
@@ -808,9 +809,9 @@ namespace Network
 		private void MoveToBuilding(RTPacket packet)
 		{
 			Player playerToMove = LevelManager.Game.PlayerShepherd.GetPlayerByPeerId(packet.Sender);
-			Types.BuildingType buildingTypeTo = (Types.BuildingType)(packet.Data.GetInt(4) ?? 7);
-			Types.BuildingType buildingTypeFrom = (Types.BuildingType)(packet.Data.GetInt(3) ?? 7);
-			int minutesTo = packet.Data.GetInt(5) ?? 10;
+			Types.BuildingType buildingTypeTo = (Types.BuildingType)(packet.Data.GetInt(DataIndex.TargetBuilding) ?? 7);
+			Types.BuildingType buildingTypeFrom = (Types.BuildingType)(packet.Data.GetInt(DataIndex.OriginBuilding) ?? 7);
+			int minutesTo = packet.Data.GetInt(DataIndex.TimeCost) ?? 10;
 			LevelManager.PlayerManager.AnimateToBuildingOnline(playerToMove, buildingTypeFrom, buildingTypeTo, minutesTo);
 		}
 
@@ -840,7 +841,7 @@ namespace Network
 
 		private void HostIsReady(RTPacket packet)
 		{
-			Inflation = packet.Data.GetFloat(19) ?? 1.0f;
+			Inflation = packet.Data.GetFloat(DataIndex.InflationValue) ?? 1.0f;
 			Investments = new Dictionary<int, int>(6);
 			Investments.Add(50, packet.Data.GetInt(16) ?? -1);
 			Investments.Add(51, packet.Data.GetInt(17) ?? -1);
@@ -938,7 +939,7 @@ namespace Network
 
 			RTData data = RTData.Get();
 			
-			data.SetString(1, playerData);
+			data.SetString(RtDataIndex.GameReady, playerData);
 			
 			SendData(Types.OpCodesMenu.PlayerDataSentOut, data);
 		}
@@ -950,7 +951,7 @@ namespace Network
 
 			RTData rtData = RTData.Get();
 			
-			rtData.SetString(1, data);
+			rtData.SetString(RtDataIndex.AvatarInfo, data);
 			
 			SendData(Types.OpCodesMenu.AvatarInfo, rtData, targetPeerIds);
 		}
@@ -1095,19 +1096,19 @@ namespace Network
 		public void PlayerChoseAvatar(int index, bool isHost)
 		{
 			RTData data = RTData.Get();
-			data.SetInt(3, _gameSparksRtUnity.PeerId ?? -1);
-			data.SetInt(1, isHost ? 1 : 0);
-			data.SetInt(2, index);
+			data.SetInt(RtDataIndex.PeerId, _gameSparksRtUnity.PeerId ?? -1);
+			data.SetInt(RtDataIndex.IsHost, isHost ? 1 : 0);
+			data.SetInt(RtDataIndex.AvatarIndex, index);
 			
 			SendData(Types.OpCodesMenu.AvatarChange, data); // sends the choice to the host to decide if it's allowed and then send it out again.
 		}
 		public void AvatarChange(int peerId, int avatar, bool allowed)
 		{
 			RTData data = RTData.Get();
-			data.SetInt(3, peerId);
-			data.SetInt(4, allowed ? 1 : 0);
-			data.SetInt(1, 1);
-			data.SetInt(2, avatar);
+			data.SetInt(RtDataIndex.PeerId, peerId);
+			data.SetInt(RtDataIndex.Allow, allowed ? 1 : 0);
+			data.SetInt(RtDataIndex.IsHost, 1);
+			data.SetInt(RtDataIndex.AvatarIndex, avatar);
 			
 			SendData(Types.OpCodesMenu.AvatarChange, data); // send out an avatar change to all players (host only)
 		}
@@ -1115,7 +1116,7 @@ namespace Network
 		public void SendHostGameIsReady(float inflation, Dictionary<int, int> investments)
 		{
 			RTData data = RTData.Get();
-			data.SetFloat(19, inflation);
+			data.SetFloat(DataIndex.InflationValue, inflation);
 			data.SetInt(16, investments[50]);
 			data.SetInt(17, investments[51]);
 			data.SetInt(15, investments[52]);
