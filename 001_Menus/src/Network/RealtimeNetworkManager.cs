@@ -377,10 +377,10 @@ namespace Network
 				float inflationForNextWeek = packet.Data.GetFloat(DataIndex.InflationValue) ?? -1;
 				InflationState.InflationNextWeek = inflationForNextWeek;
 
-				int crimeId = packet.Data.GetInt(DataIndex.CrimeDuration) ?? -1;
-				if (crimeId > 0)
+				int crimeDuration = packet.Data.GetInt(DataIndex.CrimeDuration) ?? -1;
+				if (crimeDuration > 0)
 				{
-					LevelManager.CrimeManager.SetCrimeOnline(crimeId);
+					LevelManager.CrimeManager.SetCrimeOnline(crimeDuration);
 				}
 			}
 
@@ -508,12 +508,12 @@ namespace Network
 			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
 			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
-			int amountPayed = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
+			int minutes = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
 			Building openedBanknMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
 			if (openedBanknMenu != null && openedBanknMenu.Type == Types.BuildingType.Bank)
 			{
-				((Bank) openedBanknMenu).PayLoanOnline(price, amountPayed, isActive, gEvent);
+				((Bank) openedBanknMenu).PayLoanOnline(price, minutes, isActive, gEvent);
 			}
 		}
 		private void ApplyForLoan(RTPacket packet)
@@ -522,12 +522,12 @@ namespace Network
 			bool isActive = gEvent == Types.GameEventType.Delivery;
 			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
 			int interest = packet.Data.GetInt(DataIndex.Interest) ?? 0;
-			int weeks = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
+			int minutes = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
 			Building openedBanknMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
 			if (openedBanknMenu != null && openedBanknMenu.Type == Types.BuildingType.Bank)
 			{
-				((Bank) openedBanknMenu).GetLoanOnline(price, interest, weeks, isActive, gEvent);
+				((Bank) openedBanknMenu).GetLoanOnline(price, interest, minutes, isActive, gEvent);
 			}
 		}
 		
@@ -536,12 +536,12 @@ namespace Network
 			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
 			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
-			int deposit = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
+			int minutes = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
 			Building openedBanknMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
 			if (openedBanknMenu != null && openedBanknMenu.Type == Types.BuildingType.Bank)
 			{
-				((Bank) openedBanknMenu).DepositOnline(price, deposit, isActive, gEvent);
+				((Bank) openedBanknMenu).DepositOnline(price, minutes, isActive, gEvent);
 			}
 		}
 		private void BankWithdraw(RTPacket packet)
@@ -549,12 +549,12 @@ namespace Network
 			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
 			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
-			int deposit = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
+			int minutes = packet.Data.GetInt(DataIndex.TimeCost) ?? 5;
 			Building openedBanknMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 
 			if (openedBanknMenu != null && openedBanknMenu.Type == Types.BuildingType.Bank)
 			{
-				((Bank) openedBanknMenu).WithdrawOnline(price, deposit, isActive, gEvent);
+				((Bank) openedBanknMenu).WithdrawOnline(price, minutes, isActive, gEvent);
 			}
 		}
 
@@ -635,12 +635,12 @@ namespace Network
 		private void OpenedEnrollmentWindow(RTPacket packet)
 		{
 			Types.EducationType educationType = (Types.EducationType)(packet.Data.GetInt(DataIndex.Education) ?? 2);
-			int lessonCount = packet.Data.GetInt(DataIndex.Cash) ?? 0;
+			int cost = packet.Data.GetInt(DataIndex.Cash) ?? 0;
 			
 			Building buildingWithOpenMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 			if (buildingWithOpenMenu != null)
 			{
-				((Uni) buildingWithOpenMenu).ShowEnrollmentMenuOnline(educationType, lessonCount);
+				((Uni) buildingWithOpenMenu).ShowEnrollmentMenuOnline(educationType, cost);
 			}
 		}
 		
@@ -699,26 +699,26 @@ namespace Network
 		{
 			Types.GameEventType gEvent = (Types.GameEventType)(packet.Data.GetInt(DataIndex.Success) ?? 0);
 			bool isActive = gEvent == Types.GameEventType.Delivery;
-			int price = packet.Data.GetInt(DataIndex.TimeCost) ?? 10;
+			int minutes = packet.Data.GetInt(DataIndex.TimeCost) ?? 10;
 			int itemId = packet.Data.GetInt(DataIndex.ItemId) ?? -1;
-			int minutes = packet.Data.GetInt(DataIndex.Cash) ?? 0;
+			int price = packet.Data.GetInt(DataIndex.Cash) ?? 0;
 			Types.BuildingType buildingType = (Types.BuildingType)(packet.Data.GetInt(DataIndex.TargetBuilding) ?? 3);
 			Building shopWithOpenMenu = LevelManager.BuildingManager.CurrentOpenBuildingMenu;
 			if(shopWithOpenMenu != null && shopWithOpenMenu.Type == buildingType)
 			{
 				if (buildingType == Types.BuildingType.FastFood)
 				{
-					int health = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
-					int happiness = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
+					int happiness = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
+					int health = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
 					Items.FoodItem item = LevelManager.ItemManager.GetFoodItem(itemId);
-					LevelManager.BuildingManager.FastFoodMenu.BuyingItemOnline(item, price, minutes, health, happiness, isActive, gEvent);
+					LevelManager.BuildingManager.FastFoodMenu.BuyingItemOnline(item, minutes, price, happiness, health, isActive, gEvent);
 				} 
 				else if (buildingType == Types.BuildingType.FitnessMembership)
 				{
-					int health = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
-					int happiness = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
+					int happiness = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
+					int health = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
 					Items.GymItem item = LevelManager.ItemManager.GetGymItem(itemId);
-					LevelManager.BuildingManager.GymMenu.GymActionOnline(item, price, minutes, health, happiness, isActive, gEvent);
+					LevelManager.BuildingManager.GymMenu.GymActionOnline(item, minutes, price, happiness, health, isActive, gEvent);
 				} 
 				else if (buildingType == Types.BuildingType.Supermarket)
 				{
@@ -732,36 +732,36 @@ namespace Network
 						item = LevelManager.ItemManager.GetRefrigeratorFoodItem(itemId);
 					}
 					
-					LevelManager.BuildingManager.MarketMenu.MarketActionOnline(item, price, minutes, isActive, gEvent);
+					LevelManager.BuildingManager.MarketMenu.MarketActionOnline(item, minutes, price, isActive, gEvent);
 				} 
 				else if (buildingType == Types.BuildingType.Culture)
 				{
-					int health = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
-					int happiness = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
+					int happiness = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
+					int health = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
 					Items.CultureItem item = LevelManager.ItemManager.GetCultureItem(itemId);
-					LevelManager.BuildingManager.CultureMenu.BuyingCultureOnline(item, price, minutes, health, happiness, isActive, gEvent);
+					LevelManager.BuildingManager.CultureMenu.BuyingCultureOnline(item, minutes, price, happiness, health, isActive, gEvent);
 				}
 				else if (buildingType == Types.BuildingType.ClothingStore)
 				{
 					if (itemId > 60 && itemId < 65)
 					{
 						Items.ClothesItem item = LevelManager.ItemManager.GetClothesItem(itemId);
-						LevelManager.BuildingManager.ClothingMenu.BuyingClothesOnline(item, price, minutes, isActive, gEvent);
+						LevelManager.BuildingManager.ClothingMenu.BuyingClothesOnline(item, minutes, price, isActive, gEvent);
 					}
 					else
 					{
-						int health = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
-						int happiness = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
+						int happiness = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
+						int health = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
 						Items.ApartmentItem item = LevelManager.ItemManager.GetFurnitureItem(itemId);
-						LevelManager.BuildingManager.ClothingMenu.BuyingApplianceOnline(item, minutes, health, happiness, price, isActive, gEvent);
+						LevelManager.BuildingManager.ClothingMenu.BuyingApplianceOnline(item, price, happiness, health, minutes, isActive, gEvent);
 					}
 				} 
 				else if (buildingType == Types.BuildingType.ApplianceStore)
 				{
-					int health = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
-					int happiness = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
+					int happiness = packet.Data.GetInt(DataIndex.HappinessEffect) ?? 0;
+					int health = packet.Data.GetInt(DataIndex.HealthEffect) ?? 0;
 					Items.ApartmentItem item = LevelManager.ItemManager.GetApartmentItem(itemId);
-					LevelManager.BuildingManager.ApplianceStoreMenu.ApplianceActionOnline(item, minutes, health, happiness, price, isActive, gEvent);
+					LevelManager.BuildingManager.ApplianceStoreMenu.ApplianceActionOnline(item, price, happiness, health, minutes, isActive, gEvent);
 				}
 			}
 		}
