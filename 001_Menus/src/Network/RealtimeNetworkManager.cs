@@ -723,7 +723,7 @@ namespace Network
 				else if (buildingType == Types.BuildingType.Supermarket)
 				{
 					Items.Item item;
-					if (itemId == 59)
+					if (itemId == Market.LotteryTicketId)
 					{
 						item = LevelManager.ItemManager.GetMarketItem(itemId);
 					}

@@ -28,7 +28,7 @@ namespace Network.Menus
         }
 
         private void Update() {
-            Vector2 axis = _playerControls.GetAxis2D(4, 1);
+            Vector2 axis = _playerControls.GetAxis2D(InputKeyTypes.SelectHorizontal, InputKeyTypes.SelectVertical);
             if (axis.x == 0f && axis.y == 0f) return;
 
             if (EventSystem.current.currentSelectedGameObject == null) {
