@@ -174,7 +174,7 @@ namespace Network
         {          
             new MatchDetailsRequest()
                 .SetMatchId(matchId)
-                .Send((response2) =>
+                .Send((response) =>
                 {
 
                 });

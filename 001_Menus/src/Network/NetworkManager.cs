@@ -375,8 +375,8 @@ namespace Network
       {
         MenuSystem.DisplayStatusMenu.Hide();
         MenuSystem.LobbyMenu.Show();
-        var action = CreateNetworkPlayers(message.Participants);
-        MenuSystem.LobbyMenu.InitializeForPlayer(action);
+        var networkPlayers = CreateNetworkPlayers(message.Participants);
+        MenuSystem.LobbyMenu.InitializeForPlayer(networkPlayers);
       }
       else if(MenuSystem.CurrentMenu == NetworkMenuType.Lobby)
       {
@@ -395,17 +395,17 @@ namespace Network
       {
         if(message.RemovedPlayers != null)
         {
-          HashSet<string> print = new HashSet<string>(message.RemovedPlayers);
+          HashSet<string> removedPlayerIds = new HashSet<string>(message.RemovedPlayers);
           foreach(var player in message.RemovedPlayers)
           {
-            print.Add(player);
+            removedPlayerIds.Add(player);
           }
           
           if(message.AddedPlayers != null)
           {
             foreach(var added in message.AddedPlayers)
             {
-              if(print.Contains(added))
+              if(removedPlayerIds.Contains(added))
               {
                 Debug.LogError($"Same player added and removed in OnMatchUpdated with id: {added}");
               }

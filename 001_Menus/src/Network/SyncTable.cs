@@ -37,10 +37,10 @@ namespace Network
 
         // Returns true if all players can see each other
         public bool IsSynced() {
-            foreach (int set in _peerIds) {
-                HashSet<int> peers = _sets[set];
-                foreach (int targetPeers in _peerIds)
-                    if (!peers.Contains(targetPeers) && set != targetPeers)
+            foreach (int peerId in _peerIds) {
+                HashSet<int> peers = _sets[peerId];
+                foreach (int targetPeerId in _peerIds)
+                    if (!peers.Contains(targetPeerId) && peerId != targetPeerId)
                         return false;
             }
 
@@ -50,11 +50,11 @@ namespace Network
         // Returns a list of peerIds that need syncing
         public List<int> GetUnsyncedPeerIds() {
             var list = new List<int>();
-            foreach (int set in _peerIds) {
-                HashSet<int> peers = _sets[set];
-                foreach (int targetPeers in _peerIds)
-                    if (!peers.Contains(targetPeers) && set != targetPeers && !list.Contains(targetPeers))
-                        list.Add(targetPeers);
+            foreach (int peerId in _peerIds) {
+                HashSet<int> peers = _sets[peerId];
+                foreach (int targetPeerId in _peerIds)
+                    if (!peers.Contains(targetPeerId) && peerId != targetPeerId && !list.Contains(targetPeerId))
+                        list.Add(targetPeerId);
             }
 
             return list;
