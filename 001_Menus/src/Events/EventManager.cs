@@ -65,7 +65,7 @@ namespace Events
             var distanceToTarget = _levelManager.MapManager.GetDistanceToBuilding(currentLocation, target);
 
             // Travel 5 minutes per step
-            var time = distanceToTarget * 5;
+            var time = distanceToTarget * TimeCost.Walk;
 
             time = time == 0 ? 2 : time;
 
@@ -140,7 +140,7 @@ namespace Events
                 return outcome;
             }
 
-            const int timeCost = 10;
+            const int timeCost = TimeCost.Eat;
             PlayerBuyingFoodItem(item.Id, timeCost, item.Price, item.Happiness, item.HealthEffect, item.StopsHunger);
             _actionReceiver.PlayerBuyingItem(item, item.Price, item.Happiness, item.HealthEffect, timeCost,  BuildingType.Restaurant,(int)outcome.Type);
             return outcome;
@@ -179,7 +179,7 @@ namespace Events
             
             _actionReceiver.PlayerAppliedForJob(job, 0);
 
-            const int timeCost = 20;
+            const int timeCost = TimeCost.JobApplication;
             PlayerApplyingForJob(job, timeCost);
             return outcome;
         }
@@ -218,14 +218,14 @@ namespace Events
             
             _actionReceiver.PlayerApplyingForEducation(education, education.Cost, (int)outcome.Type, false);
 
-            const int timeCost = 25;
+            const int timeCost = TimeCost.Education;
             PlayerApplyingForEducation(education, education.Cost, timeCost);
             return outcome;
         }
 
         public void PlayerApplyingForEducation(Education education, int cost, int timeCost)
         {
-            _levelManager.PlayerManager.SpendTimeOnEvent(25);
+            _levelManager.PlayerManager.SpendTimeOnEvent(TimeCost.Education);
             _levelManager.PlayerManager.AddEducation(education);
             _levelManager.PlayerManager.PayForItem(education.Cost);
         }
@@ -257,7 +257,7 @@ namespace Events
             }
             _actionReceiver.PlayerStudying(education, -1, (int)outcome.Type);
 
-            const int timeCost = 25;
+            const int timeCost = TimeCost.Education;
             PlayerStudying(education, timeCost);
             return outcome;
         }
@@ -293,7 +293,7 @@ namespace Events
             var totalIncome = _levelManager.PlayerManager.CurrentPlayer.CurrentJob.Salary * SalaryMultiplier;
             _actionReceiver.PlayerWorking(buildingType, totalIncome, (int)outcome.Type);
             
-            const int timeCost = 20;
+            const int timeCost = TimeCost.Work;
             PlayerPerformingWork(totalIncome, timeCost);
             return outcome;
         }
@@ -366,10 +366,10 @@ namespace Events
                 return outcome;
             }
             
-            _actionReceiver.PlayerBuyingItem(apartmentItem, price, apartmentItem.Happiness, apartmentItem.HealthEffect, 5, buildingType,(int)outcome.Type);
+            _actionReceiver.PlayerBuyingItem(apartmentItem, price, apartmentItem.Happiness, apartmentItem.HealthEffect, TimeCost.BuyAppliance, buildingType,(int)outcome.Type);
 
             
-            const int timeCost = 5;
+            const int timeCost = TimeCost.BuyAppliance;
             PlayerBuyingAppliance(apartmentItem, price, timeCost);
             return outcome;
         }
@@ -403,7 +403,7 @@ namespace Events
            
             _actionReceiver.PlayerBuyingItem(clothes, BuildingType.ClothingStore, (int)outcome.Type);
 
-            const int timeCost = 10; 
+            const int timeCost = TimeCost.Buy; 
             PlayerBuyingClothes(clothes, timeCost, clothes.Price);
             return outcome;
         }
@@ -437,7 +437,7 @@ namespace Events
             
             _actionReceiver.PlayerBankDeposit(price, (int)outcome.Type);
 
-            const int timeCost = 5; 
+            const int timeCost = TimeCost.Banking; 
             PlayerBankDeposit(price, timeCost);
             return outcome;
         }
@@ -472,7 +472,7 @@ namespace Events
             
             _actionReceiver.PlayerBankWithdraw(price, (int)outcome.Type);
 
-            const int timeCost = 5; 
+            const int timeCost = TimeCost.Banking; 
             PlayerBankWithdraw(price, timeCost);
             return outcome;
         }
@@ -506,7 +506,7 @@ namespace Events
             }
             _actionReceiver.PlayerApplyingForLoan(amount, amountWithInterest, (int)outcome.Type);
 
-            const int timeCost = 5; 
+            const int timeCost = TimeCost.Banking; 
             PlayerApplyingForLoan(amount, amountWithInterest, timeCost);
             return outcome;
         }
@@ -542,7 +542,7 @@ namespace Events
             }
             _actionReceiver.PlayerPayingLoan(amount, (int)outcome.Type);
 
-            const int timeCost = 5;
+            const int timeCost = TimeCost.Banking;
             PlayerPayingLoan(amount, timeCost);
             return outcome;
         }
@@ -605,7 +605,7 @@ namespace Events
 
             _actionReceiver.PlayerRelaxing((int)outcome.Type);
             
-            const int timeCost = 25;
+            const int timeCost = TimeCost.Relaxing;
             PlayerRelaxing(timeCost);
             return outcome;
         }
@@ -645,7 +645,7 @@ namespace Events
             
             _actionReceiver.PlayerBuyingItem(item, BuildingType.House, (int)outcome.Type);
            
-            const int timeCost = 10;
+            const int timeCost = TimeCost.Buy;
             PlayerBuyingStorageFood(item.Id, timeCost, item.Quantity, item.Price, item.HealthEffect);
             return outcome;
         }
@@ -678,7 +678,7 @@ namespace Events
 
             _actionReceiver.PlayerBuyingItem(item, BuildingType.House, (int)outcome.Type);
            
-            const int timeCost = 10;
+            const int timeCost = TimeCost.Buy;
             PlayerBuyingLotteryTickets(item.Price, timeCost);
             return outcome;
         }
@@ -708,7 +708,7 @@ namespace Events
                 return outcome;
             }
 
-            _levelManager.PlayerManager.SpendTimeOnEvent(10);
+            _levelManager.PlayerManager.SpendTimeOnEvent(TimeCost.Buy);
             _levelManager.PlayerManager.PayForItem(price);
             _levelManager.PlayerManager.OpenNewspaper();
             return outcome;
@@ -737,7 +737,7 @@ namespace Events
             int healthBoost = item.HealthEffect;
             Player currentPlayer = _levelManager.PlayerManager.CurrentPlayer;
 
-            if (!currentPlayer.Stress.GotBoostBenefitThisRound && item.Id == 47 && currentPlayer.Stress.Exercised)
+            if (!currentPlayer.Stress.GotBoostBenefitThisRound && item.Id == Buildings.Gym.ProteinShakeId && currentPlayer.Stress.Exercised)
             {
                 healthBoost *= 10;
                 currentPlayer.Stress.GotBoostBenefitThisRound = true;
@@ -746,7 +746,7 @@ namespace Events
             float workoutInImpact = Mathf.Clamp(currentPlayer.WorkoutCount * 0.25f, 0, 0.75f);
             healthBoost -= Mathf.RoundToInt(workoutInImpact * healthBoost);
             
-            const int timeCost = 20;
+            const int timeCost = TimeCost.Workout;
             PlayerBuyingGymItem(item.Id, timeCost, item.Price, item.HappinessEffect, healthBoost);
             _actionReceiver.PlayerBuyingGymItem(item, item.HappinessEffect, healthBoost, BuildingType.Gym, (int)outcome.Type);
 
@@ -762,7 +762,7 @@ namespace Events
             PC.l($"Gym TimeCost: {timeCost}, health: {healthEffect}");
             
             // Always add Stress exercise except it's a massage
-            if (itemId != 47)
+            if (itemId != Buildings.Gym.ProteinShakeId)
                 _levelManager.PlayerManager.CurrentPlayer.Stress.SetExercised();
 
             if (healthEffect != 0)
@@ -797,7 +797,7 @@ namespace Events
             
             _actionReceiver.PlayerPaidRent(amount, _levelManager.WeekManager.WeekCount, (int)outcome.Type);
 
-            const int timeCost = 5;
+            const int timeCost = TimeCost.Banking;
             PlayerPayingRent(amount, timeCost);
             return outcome;
         }
@@ -835,10 +835,10 @@ namespace Events
                 return outcome;
             }
 
-            _actionReceiver.PlayerBuyingItem(item, item.Price, item.Happiness, item.Health, 10, BuildingType.Culture,
+            _actionReceiver.PlayerBuyingItem(item, item.Price, item.Happiness, item.Health, TimeCost.Buy, BuildingType.Culture,
                 (int)outcome.Type);
 
-            const int timeCost = 10;
+            const int timeCost = TimeCost.Buy;
             PlayerBuyingCultural(item, timeCost, item.Price, item.Happiness, item.Health);
             return outcome;
         }
