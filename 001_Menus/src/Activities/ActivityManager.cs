@@ -412,48 +412,48 @@ namespace Activities
             List<PlayerWeekData.CardData> cards = player.WeekendStack;
             switch (activityType)
             {
-                case 0:
+                case ActivityType.FoodSpoiled:
                     cards.Add(_foodSpoiled.GetCardData(player));
                     break;
-                case 1:
+                case ActivityType.ForgotToEat:
                     cards.Add(_forgotToEat.GetCardData(player));
                     break;
-                case 3:
+                case ActivityType.IsSick:
                     cards.Add(_isSick.GetCardData(player));
                     break;
-                case 4:
+                case ActivityType.NeedNewClothes:
                     cards.Add(_needNewClothes.GetCardData(player));
                     break;
-                case 5:
+                case ActivityType.Random:
                     GetActivityForPlayer(player);
                     break;
-                case 6:
+                case ActivityType.RentIsDue:
                     cards.Add(_rentIsDue.GetCardData(player));
                     break;
-                case 7:
+                case ActivityType.WonTheLottery:
                     cards.Add(_wonLottery.GetCardData(player));
                     break;
-                case 8:
+                case ActivityType.LoanDeptIncreased:
                     cards.Add(_loanDept.GetCardData(player));
                     break;
-                case 9:
+                case ActivityType.WonTheGame:
                     break;
-                case 10:
+                case ActivityType.TooManyFries:
                     cards.Add(_tooManyFries.GetCardData(player));
                     break;
-                case 11:
+                case ActivityType.StressLevelLow:
                     cards.Add(_stressActivities[0].GetCardData(player));
                     break;
-                case 12:
+                case ActivityType.StressLevelMedium:
                     cards.Add(_stressActivities[1].GetCardData(player));
                     break;
-                case 13:
+                case ActivityType.StressLevelHigh:
                     cards.Add(_stressActivities[2].GetCardData(player));
                     break;
-                case 14:
+                case ActivityType.Mugged:
                     cards.Add(_muggedActivity.GetCardData(player));
                     break;
-                case 15:
+                case ActivityType.Burglarized:
                     List<ApartmentItem> activeAppliances = player.Appliances.GetAll();
                     if (activeAppliances.Count > 0)
                     {
@@ -477,19 +477,19 @@ namespace Activities
                     }
 
                     break;
-                case 16:
+                case ActivityType.CrimeWaveStarted:
                     cards.Add(_crimeWaveStartedActivity.GetCardData(player));
                     break;
-                case 17:
+                case ActivityType.CrimeWaveEnded:
                     cards.Add(_crimeWaveEndedActivity.GetCardData(player));
                     break;
-                case 18:
+                case ActivityType.LostJob:
                     cards.Add(_lostJobActivity.GetCardData(player));
                     break;
-                case 19:
+                case ActivityType.AteHealthyFood:
                     cards.Add(_healthyFoodActivity.GetCardData(player));
                     break;
-                case 20:
+                case ActivityType.ApplianceBonus:
                     Stats bonus = player.Appliances.CalculateApplianceRoundBonuses();
                     if (bonus.Happiness > 0 || bonus.Health > 0)
                     {

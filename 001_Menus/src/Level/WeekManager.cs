@@ -272,8 +272,8 @@ namespace Level
             _levelManager.PlayerManager.CheckForWork(player);
             _levelManager.PlayerManager.CheckApplianceSales(player);
 
-            _levelManager.ActivityManager.PushActivity(player, 20);
-            _levelManager.ActivityManager.PushActivity(player, 5);
+            _levelManager.ActivityManager.PushActivity(player, ActivityType.ApplianceBonus);
+            _levelManager.ActivityManager.PushActivity(player, ActivityType.Random);
             _levelManager.InvestmentManager.GetReturnOnInvestments(player);
             _levelManager.PlayerManager.CheckForCrime(player);
 
