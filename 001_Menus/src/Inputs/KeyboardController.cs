@@ -45,7 +45,7 @@ namespace Inputs
 
         private void Update()
         {
-            Vector2 leftAxis = _playerControls.GetAxis2D(4, 1);
+            Vector2 leftAxis = _playerControls.GetAxis2D(Types.InputKeyTypes.SelectHorizontal, Types.InputKeyTypes.SelectVertical);
             _anyAxis = leftAxis.x > 0f || leftAxis.x < 0f || leftAxis.y < 0f || leftAxis.y > 0f;
 
             switch (_currentMenuMode)
@@ -111,7 +111,7 @@ namespace Inputs
 
         private void EmojiUpdate()
         {
-            var axis = _playerControls.GetAxis2DRaw(4, 1);
+            var axis = _playerControls.GetAxis2DRaw(Types.InputKeyTypes.SelectHorizontal, Types.InputKeyTypes.SelectVertical);
 
             axis.x = axis.x <= 0f ? Mathf.Floor(axis.x) : Mathf.Ceil(axis.x);
             axis.y = axis.y <= 0f ? Mathf.Floor(axis.y) : Mathf.Ceil(axis.y);
@@ -253,14 +253,14 @@ namespace Inputs
 
         private void SelectBuildingsUpdate()
         {
-            var leftAxis = _playerControls.GetAxis2DRaw(4, 1);
+            var leftAxis = _playerControls.GetAxis2DRaw(Types.InputKeyTypes.SelectHorizontal, Types.InputKeyTypes.SelectVertical);
 
             leftAxis.x = leftAxis.x <= 0f ? Mathf.Floor(leftAxis.x) : Mathf.Ceil(leftAxis.x);
             leftAxis.y = leftAxis.y <= 0f ? Mathf.Floor(leftAxis.y) : Mathf.Ceil(leftAxis.y);
 
             if (leftAxis.y > 0f || leftAxis.y < 0f || leftAxis.x > 0f || leftAxis.x < 0f)
             {
-                var prevAxis = _playerControls.GetAxis2DRawPrev(4, 1);
+                var prevAxis = _playerControls.GetAxis2DRawPrev(Types.InputKeyTypes.SelectHorizontal, Types.InputKeyTypes.SelectVertical);
 
                 prevAxis.x = prevAxis.x <= 0f ? Mathf.Floor(prevAxis.x) : Mathf.Ceil(prevAxis.x);
                 prevAxis.y = prevAxis.y <= 0f ? Mathf.Floor(prevAxis.y) : Mathf.Ceil(prevAxis.y);

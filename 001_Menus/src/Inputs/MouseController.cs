@@ -114,7 +114,7 @@ namespace Inputs
         private void MouseWeekendClickUpdate()
         {
             if (_playerControls.GetButtonDown(PlayerAction.HoverEvent) ||
-                _playerControls.GetButtonDown(9))
+                _playerControls.GetButtonDown(Types.InputKeyTypes.CancelMouseAction))
                 _levelManager.ActivityManager.OnActionDown();
         }
 
@@ -160,7 +160,7 @@ namespace Inputs
                     }
                 }
             }
-            else if (_playerControls.GetButtonDown(9))
+            else if (_playerControls.GetButtonDown(Types.InputKeyTypes.CancelMouseAction))
             {
                 _levelManager.BuildingManager.CurrentOpenBuildingMenu.Exit();
             }
@@ -250,7 +250,7 @@ namespace Inputs
         private void MouseInformationClickUpdate()
         {
             if (!_playerControls.GetButtonDown(PlayerAction.HoverEvent) &&
-                !_playerControls.GetButtonDown(9))
+                !_playerControls.GetButtonDown(Types.InputKeyTypes.CancelMouseAction))
                 return;
 
             _levelManager.PlayerManager.HideInformationWindow();

@@ -44,9 +44,9 @@ namespace Menus
         private GameManager _gameManager;
         private Rewired.Player _playerControls;
 
-        private const int CancelAction = 7;
-        private const int HorizontalAction = 4;
-        private const int VerticalAction = 1;
+        private const int CancelAction = InputKeyTypes.CancelAction;
+        private const int HorizontalAction = InputKeyTypes.SelectHorizontal;
+        private const int VerticalAction = InputKeyTypes.SelectVertical;
 
         public GameManager Game { get { return _gameManager; } }
         public MainMenu MainMenu { get { return _mainMenu; } }
