@@ -148,8 +148,8 @@ namespace AI {
 			HashSet<int> ids = new HashSet<int>();
 			
 			for (int i = 0; i < allFollowingNumbers.Length; i++) {
-				string[] len = allFollowingNumbers[i].Split('/');
-				allFollowingNumbers[i] = len[len.Length - 1]; // only get the name (no folder)
+				string[] pathParts = allFollowingNumbers[i].Split('/');
+				allFollowingNumbers[i] = pathParts[pathParts.Length - 1]; // only get the name (no folder)
 				allFollowingNumbers[i] = allFollowingNumbers[i]
 					.Replace("Brain-", "")
 					.Replace(".bytes", "")

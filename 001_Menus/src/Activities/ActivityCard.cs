@@ -126,15 +126,15 @@ namespace Activities
             }
             else if (activity is InvestmentActivity)
             {
-                int loss = cardData.Special2;
+                int netReturn = cardData.Special2;
                 _bodyParams.SetParameterValue("CASH", cardData.Special.ToString(), true);
                 _bodyParams.SetParameterValue("CASH2", cardData.Cash.ToString(), true);
-                _bodyParams.SetParameterValue("CASH3", loss.ToString(), true);
-                if (loss > 0)
+                _bodyParams.SetParameterValue("CASH3", netReturn.ToString(), true);
+                if (netReturn > 0)
                 {
                     activity.Type = ActivityCardType.Pos;
                 }
-                else if (loss < 0)
+                else if (netReturn < 0)
                 {
                     activity.Type = ActivityCardType.Neg;
                 }

@@ -565,36 +565,36 @@ namespace Activities
         {
             List<Types.Activity> availableActivities = new List<Types.Activity>();
 
-            for (int i1 = 0; i1 < _workActivities.Count; i1++)
+            for (int i = 0; i < _workActivities.Count; i++)
             {
-                WorkActivity work = _workActivities[i1];
+                WorkActivity work = _workActivities[i];
                 if (player.CurrentJob.Location == work.WorkType && CheckActivityForStory(player, work, availableActivities))
                 {
                     availableActivities.Add(work);
                 }
             }
 
-            for (int i1 = 0; i1 < _foodActivities.Count; i1++)
+            for (int i = 0; i < _foodActivities.Count; i++)
             {
-                FoodActivity food = _foodActivities[i1];
+                FoodActivity food = _foodActivities[i];
                 if (player.CurrentFood == food.ItemId && CheckActivityForStory(player, food, availableActivities))
                 {
                     availableActivities.Add(food);
                 }
             }
 
-            for (int i1 = 0; i1 < _applianceActivities.Count; i1++)
+            for (int i = 0; i < _applianceActivities.Count; i++)
             {
-                ApplianceActivity appliance = _applianceActivities[i1];
+                ApplianceActivity appliance = _applianceActivities[i];
                 if (player.Appliances.HasAppliance(appliance.ApartmentItem) != appliance.TriggerIfItemIsMissing && CheckActivityForStory(player, appliance, availableActivities))
                 {
                     availableActivities.Add(appliance);
                 }
             }
 
-            for (int i1 = 0; i1 < _educationActivities.Count; i1++)
+            for (int i = 0; i < _educationActivities.Count; i++)
             {
-                EducationActivity education = _educationActivities[i1];
+                EducationActivity education = _educationActivities[i];
                 if (player.Educations.HasDegree(education.EducationType) && CheckActivityForStory(player, education, availableActivities))
                 {
                     availableActivities.Add(education);

@@ -53,18 +53,18 @@ namespace Debugs
             var recordingsShort = Resources.LoadAll<TextAsset>("CPU Brains/Short");
             var recordingsMedium = Resources.LoadAll<TextAsset>("CPU Brains/Medium");
             var recordingsLong = Resources.LoadAll<TextAsset>("CPU Brains/Long");
-            var recordingsLongMedium = Resources.LoadAll<TextAsset>("CPU Brains/Marathon");
+            var recordingsMarathon = Resources.LoadAll<TextAsset>("CPU Brains/Marathon");
 
             if (recordingsShort == null) recordingsShort = new TextAsset[0];
             if (recordingsMedium == null) recordingsMedium = new TextAsset[0];
             if (recordingsLong == null) recordingsLong = new TextAsset[0];
-            if (recordingsLongMedium == null) recordingsLongMedium = new TextAsset[0];
+            if (recordingsMarathon == null) recordingsMarathon = new TextAsset[0];
 
             Recordings = new List<TextAsset>();
             Recordings.AddRange(recordingsShort);
             Recordings.AddRange(recordingsMedium);
             Recordings.AddRange(recordingsLong);
-            Recordings.AddRange(recordingsLongMedium);
+            Recordings.AddRange(recordingsMarathon);
 
             LoadNextRecording();
         }

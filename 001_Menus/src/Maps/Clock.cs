@@ -29,7 +29,7 @@ namespace Maps
       if (_currentSlice > TimeSlices)
         _currentSlice = TimeSlices;
 
-      var fill = (float)_currentSlice * _sliceSize;
+      var fill = _currentSlice * _sliceSize;
 
       if (time > 0f)
       {

@@ -199,7 +199,7 @@ namespace Maps
       }
 
       var list = new List<JourneyPath>();
-      var success = true;
+      var notFound = true;
 
       for (var iterations = 0; iterations < 100; iterations++)
       {
@@ -217,14 +217,14 @@ namespace Maps
             path = new JourneyPath(curNode.BuildingExit, distance);
             list.Add(path);
             totalDistance += distance;
-            success = false;
+            notFound = false;
             break;
           }
         }
       }
 
       // Fail safe
-      if (success)
+      if (notFound)
         throw new Exception();
 
       return new Journey(list, totalDistance, avatar);
