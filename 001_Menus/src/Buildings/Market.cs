@@ -56,7 +56,7 @@ namespace Buildings
             {
                 if (itemButton.Item is RefrigeratorFoodItem foodItem)
                 {
-                    if (foodItem.Quantity + _player.FoodStorage.GetFoodCount() > 4)
+                    if (foodItem.Quantity + _player.FoodStorage.GetFoodCount() > Players.FoodStorage.MaxStorage)
                     {
                         itemButton.Button.colors = _itemInvalidColorBlock;
                     }

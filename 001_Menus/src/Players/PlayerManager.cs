@@ -756,7 +756,7 @@ namespace Players {
         }
 
         public GameEvent CanStoreFood(RefrigeratorFoodItem item) {
-            if (CurrentPlayer.FoodStorage.GetFoodCount() + item.Quantity > 4) {
+            if (CurrentPlayer.FoodStorage.GetFoodCount() + item.Quantity > FoodStorage.MaxStorage) {
                 return new GameEvent(false, null, GameEventType.FridgeFull);
             }
             return new GameEvent(true);
