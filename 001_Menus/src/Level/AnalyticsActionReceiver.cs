@@ -90,7 +90,7 @@ namespace Level
         {
         }
 
-        public void PlayerApplyingForEducation(Education education, int cost, int success, bool cancelled)
+        public void PlayerApplyingForEducation(Education education, int cost, int blunder, bool cancelled)
         {
         }
 

@@ -45,7 +45,7 @@ namespace Level
             var rtData = RTData.Get();
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.JobId, job.Id);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, 20);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, TimeCost.JobApplication);
             _network.SendData(OpCode.PLAYER_APPLIED_FOR_JOB, rtData);
         }
 
@@ -55,7 +55,7 @@ namespace Level
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.ItemId, item.Id);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Currency, item.Price);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Target, (int)building);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, 10);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, TimeCost.Buy);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
             _network.SendData(OpCode.PLAYER_BUYING_ITEM, rtData);
         }
@@ -83,7 +83,7 @@ namespace Level
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.BoundHealth, healthEffect);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Currency, item.Price);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Target, (int)building);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, 20);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, TimeCost.Workout);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
             _network.SendData(OpCode.PLAYER_BUYING_ITEM, rtData);
         }
@@ -104,108 +104,108 @@ namespace Level
             _network.SendData(OpCode.PLAYER_OPEN_ENROLLMENT_WINDOW, rtData);
         }
         
-        public void PlayerApplyingForEducation(Educations.Education education, int cost, int success, bool cancelled)
+        public void PlayerApplyingForEducation(Educations.Education education, int cost, int blunder, bool cancelled)
         {
             var rtData = RTData.Get();
             if (education != null)
             {
                 rtData.SetInt((uint)Network.NetworkManager.ExtraCode.EducationType, (int)education.Type);
-                rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, 25);
+                rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, TimeCost.Education);
                 rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Currency, cost);
-                rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, success);
+                rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
             }
             
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Cancelled, cancelled ? 1 : 0);
             _network.SendData(OpCode.PLAYER_APPLIED_FOR_EDUCATION, rtData);
         }
 
-        public void PlayerStudying(Educations.Education education, int level, int success)
+        public void PlayerStudying(Educations.Education education, int level, int blunder)
         {
             var rtData = RTData.Get();
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.EducationType, (int)education.Type);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.EducationLevel, level);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, success);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, 25);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, TimeCost.Education);
             _network.SendData(OpCode.PLAYER_STUDYING, rtData);
         }
 
-        public void PlayerWorking(BuildingType building, int cash, int success)
+        public void PlayerWorking(BuildingType building, int cash, int blunder)
         {
             var rtData = RTData.Get();
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Currency, cash);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Target, (int)building);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, success);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
             _network.SendData(OpCode.PLAYER_WORK, rtData);
         }
 
-        public void PlayerRelaxing(int success)
+        public void PlayerRelaxing(int blunder)
         {
             var rtData = RTData.Get();
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, success);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, 25);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, TimeCost.Relaxing);
             _network.SendData(OpCode.PLAYER_RELAX, rtData);
         }
 
-        public void PlayerRentedApartment(BuildingType buildingType, int cash, int success)
+        public void PlayerRentedApartment(BuildingType buildingType, int cash, int blunder)
         {
             var rtData = RTData.Get();
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Currency, cash);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Target, (int)buildingType);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, success);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, 10);
             _network.SendData(OpCode.PLAYER_RENT_APPARTMENT, rtData);
         }
 
-        public void PlayerPaidRent(int cash, int week, int success)
+        public void PlayerPaidRent(int cash, int week, int blunder)
         {
             var rtData = RTData.Get();
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Currency, cash);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, success);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, 5);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, TimeCost.Banking);
             _network.SendData(OpCode.PLAYER_PAID_RENT, rtData);
         }
 
-        public void PlayerBankDeposit(int cash, int success)
+        public void PlayerBankDeposit(int cash, int blunder)
         {
             var rtData = RTData.Get();
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Currency, cash);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, success);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, 5);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, TimeCost.Banking);
             _network.SendData(OpCode.PLAYER_BANK_DESPOSIT, rtData);
         }
 
-        public void PlayerBankWithdraw(int cash, int success)
+        public void PlayerBankWithdraw(int cash, int blunder)
         {
             var rtData = RTData.Get();
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Currency, cash);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, success);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, 5);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.TimeCost, TimeCost.Banking);
             _network.SendData(OpCode.PLAYER_BANK_WITHDRAW, rtData);
         }
 
-        public void PlayerApplyingForLoan(int cash, int amountWithInterest, int success)
+        public void PlayerApplyingForLoan(int cash, int amountWithInterest, int blunder)
         {
             var rtData = RTData.Get();
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Currency, cash);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.AmountWithInterest, amountWithInterest);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, success);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
             _network.SendData(OpCode.PLAYER_APPLY_FOR_LOAN, rtData);
         }
 
-        public void PlayerPayingLoan(int cash, int success)
+        public void PlayerPayingLoan(int cash, int blunder)
         {
             var rtData = RTData.Get();
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Currency, cash);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, success);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
             _network.SendData(OpCode.PLAYER_PAY_LOAN, rtData);
         }
 
-        public void PlayerAddingInvestment(InvestmentItem investment, int price, int success)
+        public void PlayerAddingInvestment(InvestmentItem investment, int price, int blunder)
         {
             var rtData = RTData.Get();
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.ItemId, investment.Id);
             rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Currency, price);
-            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, success);
+            rtData.SetInt((uint)Network.NetworkManager.ExtraCode.Blunder, blunder);
             _network.SendData(OpCode.PLAYER_ADD_INVESTMENT, rtData);
         }
 
