@@ -89,18 +89,18 @@ namespace Level
         {
             if (Game.IsAiGame && !IsTestingAi)
             {
-                Player p = null;
+                Player cpuPlayer = null;
                 foreach (var player in Game.PlayerShepherd.GetPlayers())
                 {
                     if (!player.IsHuman)
                     {
-                        p = player;
+                        cpuPlayer = player;
                         break;
                     }
                 }
 
                 AiDirector.enabled = true;
-                AiDirector.LoadRecordingAndPlay(p, Game.Difficulty);
+                AiDirector.LoadRecordingAndPlay(cpuPlayer, Game.Difficulty);
             }
             
             if (GameManager.IsOnline)

@@ -27,7 +27,7 @@ namespace Level
                     if (_levelManager.BuildingManager.CurrentSelectedBuilding)
                     {
                         var building = _levelManager.BuildingManager.CurrentSelectedBuilding;
-                        var eventResult = EventManager.Instance.PlayerMoving(building.Type);
+                        EventManager.Instance.PlayerMoving(building.Type);
                     }
         }
 

@@ -282,7 +282,7 @@ namespace Level
             
             // Kingsgard pass should always be the last card to show
             var dataCard =
-                player.WeekendStack.Find(data => data.Id == 38);
+                player.WeekendStack.Find(data => data.Id == ActivityManager.MuggedActivityId);
             if (dataCard != null)
             {
                 player.WeekendStack.Remove(dataCard);

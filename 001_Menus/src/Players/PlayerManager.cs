@@ -86,8 +86,7 @@ namespace Players {
                     continue;
                 }
 
-                int num = (int)players[i].AvatarType;
-                Tokens[i].GetComponentsInChildren<Image>()[1].color = AvatarColors[num];
+                Tokens[i].GetComponentsInChildren<Image>()[1].color = AvatarColors[(int)players[i].AvatarType];
             }
         }
 
@@ -231,8 +230,8 @@ namespace Players {
             }
 
             CurrentPlayer = players[_currentPlayerNum];
-            if (!GameManager.IsOnline && EventManager.Instance.ActionReceiver is AnalyticsActionReceiver aa) {
-                aa.IsCpu = !CurrentPlayer.IsHuman;
+            if (!GameManager.IsOnline && EventManager.Instance.ActionReceiver is AnalyticsActionReceiver analyticsReceiver) {
+                analyticsReceiver.IsCpu = !CurrentPlayer.IsHuman;
             }
 
             PairPlayersWithWidgets();
@@ -647,8 +646,8 @@ namespace Players {
 
         public void AddAppliance(Player player, ApartmentItem apartmentItem) {
             player.Appliances.Add(apartmentItem);
-            AddToHappiness(player, (int)(apartmentItem.Happiness * 0.05f));
-            AddToHealth(player, (int)(apartmentItem.HealthEffect * 0.05f));
+            AddToHappiness(player, (int)(apartmentItem.Happiness * ItemManager.InitialItemBonusPercentage));
+            AddToHealth(player, (int)(apartmentItem.HealthEffect * ItemManager.InitialItemBonusPercentage));
             if (apartmentItem.Id == ItemManager.RefrigeratorId) {
                 player.FoodStorage.HasFridge = true;
             }

@@ -83,7 +83,7 @@ namespace Players
         private Color _circleLineColorBottom;
 
         private LevelManager _levelManager;
-        private Condition _difficulty;
+        private Condition _victoryCondition;
         
         private float _animationHappyLength;
         private float _animationSadLength;
@@ -124,7 +124,7 @@ namespace Players
         
         private void Start()
         {
-            _difficulty = _levelManager.Difficulty.GetVictoryCondition(_levelManager.Game.Difficulty);
+            _victoryCondition = _levelManager.Difficulty.GetVictoryCondition(_levelManager.Game.Difficulty);
             
             _animationHappyLength = _playerAvatar.SkeletonData.FindAnimation("Happy").Duration;
             _animationSadLength   = _playerAvatar.SkeletonData.FindAnimation("Sad").Duration;
@@ -145,22 +145,22 @@ namespace Players
             var cash      = _player.Wallet.Funds;
             var health    = _player.Health.Score;
             var happiness = _player.Happiness.Score;
-            var education = _levelManager.Difficulty.GetEducationProgressForPlayer(_player, _difficulty.Type);
+            var education = _levelManager.Difficulty.GetEducationProgressForPlayer(_player, _victoryCondition.Type);
 
             if (_lastWealth != wealth)
-                RotateLine(wealth, _difficulty.Wealth, Axis.Left);
+                RotateLine(wealth, _victoryCondition.Wealth, Axis.Left);
             
             if (_lastCash != cash)
                 _cashUiText.text = "$ " + _player.Wallet.Funds;
 
             if (_lastHealth != health)
-                RotateLine(health, _difficulty.Health, Axis.Top);
+                RotateLine(health, _victoryCondition.Health, Axis.Top);
 
             if (_lastHappy != happiness)
-                RotateLine(happiness, _difficulty.Happiness, Axis.Bottom);
+                RotateLine(happiness, _victoryCondition.Happiness, Axis.Bottom);
 
             if (_lastEducationCount != education)
-                RotateLine(education, _difficulty.Education, Axis.Right);
+                RotateLine(education, _victoryCondition.Education, Axis.Right);
 
             _lastWealth = wealth;
             _lastCash = cash;
@@ -218,8 +218,8 @@ namespace Players
         {
             var percentage = Mathf.Clamp((float) currentValue / victoryValue, 0f, 1f);
             var zeroRotation = ZeroRotationTop;
-            var circle = _circleLineTop;
-            var circleLine = _circleTop;
+            var circleLine = _circleLineTop;
+            var circle = _circleTop;
             var lineColor = _circleLineColorTop;
             var color = _circleColorTop;
             
@@ -227,22 +227,22 @@ namespace Players
             {
                 case Axis.Left:
                     zeroRotation = ZeroRotationLeft;
-                    circle = _circleLineLeft;
-                    circleLine = _circleLeft;
+                    circleLine = _circleLineLeft;
+                    circle = _circleLeft;
                     lineColor = _circleLineColorLeft;
                     color = _circleColorLeft;
                     break;
                 case Axis.Right:
                     zeroRotation = ZeroRotationRight;
-                    circle = _circleLineRight;
-                    circleLine = _circleRight;
+                    circleLine = _circleLineRight;
+                    circle = _circleRight;
                     lineColor = _circleLineColorRight;
                     color = _circleColorRight;
                     break;
                 case Axis.Bottom:
                     zeroRotation = ZeroRotationBottom;
-                    circle = _circleLineBottom;
-                    circleLine = _circleBottom;
+                    circleLine = _circleLineBottom;
+                    circle = _circleBottom;
                     lineColor = _circleLineColorBottom;
                     color = _circleColorBottom;
                     break;
@@ -251,19 +251,19 @@ namespace Players
             var endValue = zeroRotation - percentage * RotationMax;
 
             if (useTweener)
-                circle.rectTransform.DORotate(new Vector3(0f, 0f, endValue), 1f);
+                circleLine.rectTransform.DORotate(new Vector3(0f, 0f, endValue), 1f);
             else
-                circle.rectTransform.eulerAngles = new Vector3(0f, 0f, endValue);
+                circleLine.rectTransform.eulerAngles = new Vector3(0f, 0f, endValue);
 
             if (percentage >= 1f)
             {
-                circle.color = _finishedColor;
                 circleLine.color = _finishedColor;
+                circle.color = _finishedColor;
             }
             else
             {
-                circle.color = lineColor;
-                circleLine.color = color;
+                circleLine.color = lineColor;
+                circle.color = color;
             }
         }
 
