@@ -30,7 +30,7 @@ namespace Menus
 
         protected void Start()
         {
-            _labels = new Localize[4];
+            _labels = new Localize[AvatarCount];
             
             for (var i = 0; i < AvatarCount; i++)
             {
@@ -43,7 +43,7 @@ namespace Menus
             UpdateHeader();
             
                         
-            for (var i = 0; i < 4; i++)
+            for (var i = 0; i < AvatarCount; i++)
             {
                 _labels[i] = _menuButtons[i].GetComponentInChildren<Localize>();
             }

@@ -55,16 +55,16 @@ namespace Menus
 			switch (_winningCondition.Type)
 			{
 				case DifficultyType.Easy:
-					_educationHighestScore += 1000;
+					_educationHighestScore += ShortValue;
 					break;
 				case DifficultyType.Normal:
-					_educationHighestScore += 2000;
+					_educationHighestScore += MediumValue;
 					break;
 				case DifficultyType.Hard:
-					_educationHighestScore += 3000;
+					_educationHighestScore += LongValue;
 					break;
 				case DifficultyType.Extreme:
-					_educationHighestScore += 5000;
+					_educationHighestScore += MarathonValue;
 					break;
 				default:
 					throw new ArgumentOutOfRangeException();
