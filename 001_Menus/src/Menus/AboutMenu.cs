@@ -24,8 +24,7 @@ namespace Menus
                 Debug.Log(backersArray[i]);
             }
 
-            var result = string.Join("\n", backersArray);
-            BackersLabel.text = result;
+            BackersLabel.text = string.Join("\n", backersArray);
         }
     }
 }

@@ -24,8 +24,7 @@ namespace Saves
                 Directory.CreateDirectory(_path);
             }
             
-            var filename = name;
-            var fullPath = Path.Combine(_path, filename);
+            var fullPath = Path.Combine(_path, name);
 
             var playerCount = players.Count;
             var playerSaveGameDatas = new PlayerSaveGameData[playerCount];
