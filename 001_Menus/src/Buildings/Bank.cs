@@ -217,8 +217,8 @@ namespace Buildings
         {
             if (_player.LoanDept > 0) return 0;
 
-            int rentDifference = _player.Rent.OwedRent + _player.Rent.DueRent;
-            int balance = _player.Wallet.Funds + _player.BankDeposit - rentDifference;
+            int unpaidRent = _player.Rent.OwedRent + _player.Rent.DueRent;
+            int balance = _player.Wallet.Funds + _player.BankDeposit - unpaidRent;
 
             if (balance < 500)
             {

@@ -136,9 +136,9 @@ namespace Buildings
                 else
                 {
                     bool expCheck = _player.JobExperience.HasExperience(job.JobRequirementField.Level);
-                    bool check = _player.Educations.HasFinished(job.RequiredEducation) &&
+                    bool isQualified = _player.Educations.HasFinished(job.RequiredEducation) &&
                                  expCheck && !_player.UnavailableJobIds.Contains(job.Id);
-                    _buttons[job.Id].SetJob(job, check ? 1 : 0);
+                    _buttons[job.Id].SetJob(job, isQualified ? 1 : 0);
                 }
             }
         }

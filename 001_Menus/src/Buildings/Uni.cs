@@ -335,9 +335,9 @@ namespace Buildings
 
                     bool alt = (skill.PrerequisiteAlt != EducationType.None) &&
                                _player.Educations.HasFinished(skill.PrerequisiteAlt);
-                    bool normal = _player.Educations.HasFinished(skill.Prerequisite) || alt;
+                    bool prerequisiteMet = _player.Educations.HasFinished(skill.Prerequisite) || alt;
 
-                    skill.SetState(false, normal);
+                    skill.SetState(false, prerequisiteMet);
                     defaultButton = unfinishedCount == 0 ? skill.gameObject : defaultButton;
                     unfinishedCount++;
                 }

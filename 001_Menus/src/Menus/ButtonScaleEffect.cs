@@ -20,7 +20,7 @@ namespace Menus
         private RectTransform _rectTransform;
         private Tweener       _tweener;
 
-        private bool _flag;
+        private bool _pointerEntered;
 
         private void Awake()
         {
@@ -55,7 +55,7 @@ namespace Menus
 
         public void OnPointerEnter(PointerEventData eventData)
         {
-            _flag = true;
+            _pointerEntered = true;
             Enter();
         }
 
@@ -66,9 +66,9 @@ namespace Menus
 
         public void OnSelect(BaseEventData eventData)
         {
-            if (_flag)
+            if (_pointerEntered)
             {
-                _flag = false;
+                _pointerEntered = false;
                 return;
             }
             

@@ -40,11 +40,11 @@ namespace Menus
         {
             for (int i = 0; i < 3; i++)
             {
-                var value = (i + 1) * 10;
-                var money = Menu.Game.PlayerCount * value;
+                var weeks = (i + 1) * 10;
+                var minutes = Menu.Game.PlayerCount * weeks;
 
-                var str = LocalizationManager.GetTranslation("k_ui_weeks").ToLower();
-                _menuButtons[i].transform.GetChild(1).GetComponent<Text>().text = value + " " + str + "\n(~" + money + "m)";
+                var weeksLabel = LocalizationManager.GetTranslation("k_ui_weeks").ToLower();
+                _menuButtons[i].transform.GetChild(1).GetComponent<Text>().text = weeks + " " + weeksLabel + "\n(~" + minutes + "m)";
             }
         }
     }

@@ -249,38 +249,38 @@ namespace Menus
 
             if (newPanel.FirstSelectedObject)
             {
-                Navigation n = _audioButton.navigation;
-                Navigation n2 = _videoButton.navigation;
-                Navigation n3 = _gameplayButton.navigation;
-                Navigation n4 = _controlsButton.navigation;
-                Navigation n5 = _aboutButton.navigation;
+                Navigation audioNavigation = _audioButton.navigation;
+                Navigation videoNavigation = _videoButton.navigation;
+                Navigation gameplayNavigation = _gameplayButton.navigation;
+                Navigation controlsNavigation = _controlsButton.navigation;
+                Navigation aboutNavigation = _aboutButton.navigation;
 
-                n.selectOnDown = newPanel.FirstSelectedObject;
-                n2.selectOnDown = newPanel.FirstSelectedObject;
-                n3.selectOnDown = newPanel.FirstSelectedObject;
-                n4.selectOnDown = newPanel.FirstSelectedObject;
-                n5.selectOnDown = newPanel.FirstSelectedObject;
+                audioNavigation.selectOnDown = newPanel.FirstSelectedObject;
+                videoNavigation.selectOnDown = newPanel.FirstSelectedObject;
+                gameplayNavigation.selectOnDown = newPanel.FirstSelectedObject;
+                controlsNavigation.selectOnDown = newPanel.FirstSelectedObject;
+                aboutNavigation.selectOnDown = newPanel.FirstSelectedObject;
 
-                _audioButton.navigation = n;
-                _videoButton.navigation = n2;
-                _gameplayButton.navigation = n3;
-                _controlsButton.navigation = n4;
-                _aboutButton.navigation = n5;
+                _audioButton.navigation = audioNavigation;
+                _videoButton.navigation = videoNavigation;
+                _gameplayButton.navigation = gameplayNavigation;
+                _controlsButton.navigation = controlsNavigation;
+                _aboutButton.navigation = aboutNavigation;
             }
 
             if (newPanel.LastSelectedObject)
             {
-                Navigation n = _defaultButton.navigation;
-                Navigation n2 = _closeButton.navigation;
+                Navigation defaultNavigation = _defaultButton.navigation;
+                Navigation closeNavigation = _closeButton.navigation;
 
-                n.selectOnUp = newPanel.LastSelectedObject;
-                n.selectOnDown = button;
+                defaultNavigation.selectOnUp = newPanel.LastSelectedObject;
+                defaultNavigation.selectOnDown = button;
 
-                n2.selectOnUp = newPanel.LastSelectedObject;
-                n2.selectOnDown = button;
+                closeNavigation.selectOnUp = newPanel.LastSelectedObject;
+                closeNavigation.selectOnDown = button;
 
-                _defaultButton.navigation = n;
-                _closeButton.navigation = n2;
+                _defaultButton.navigation = defaultNavigation;
+                _closeButton.navigation = closeNavigation;
             }
         }
 
@@ -451,19 +451,19 @@ namespace Menus
 
             _resolutionDropdown.ClearOptions();
             int resIndex = 0;
-            List<string> sss = new List<string>(_availableMenuResolutions.Count);
+            List<string> resolutionOptions = new List<string>(_availableMenuResolutions.Count);
             for (int i = 0; i < _availableMenuResolutions.Count; i++)
             {
                 Vector2Int res = _availableMenuResolutions[i];
 
-                sss.Add(res.x + " x " + res.y);
+                resolutionOptions.Add(res.x + " x " + res.y);
 
                 if (Screen.width == res.x && Screen.height == res.y)
                 {
                     resIndex = i;
                 }
             }
-            _resolutionDropdown.AddOptions(sss);
+            _resolutionDropdown.AddOptions(resolutionOptions);
             _resolutionDropdown.value = resIndex;
             ChangeDropdownsTranslations();
         }

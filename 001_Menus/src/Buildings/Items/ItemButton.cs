@@ -24,9 +24,9 @@ namespace Buildings.Items {
 		private void Awake() {
 			Button = GetComponent<Button>();
 
-			var tempArray = GetComponentsInChildren<Image>();
-			if (tempArray.Length >= 2) {
-				ItemImage = tempArray[1];
+			var images = GetComponentsInChildren<Image>();
+			if (images.Length >= 2) {
+				ItemImage = images[1];
 			}
 
 			PriceTag = _priceUi.transform.parent.gameObject;
